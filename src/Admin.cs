@@ -398,7 +398,7 @@ public class Admin
 						case Globals.FADE_TYPE.SCENE:
 							NextStoryScreen(true);
 							
-							if (Admin.CurrentScene.sceneType == Scene.SCENE_TYPE.HO)
+							if (Admin.CurrentScene.sceneType == Scene.SCENE_TYPE.HIDDENOBJECT)
 							{
 								FadeType = Globals.FADE_TYPE.HOSCENE;
 							}
@@ -645,7 +645,7 @@ public class Admin
 	
 	public static void ShowCurrentScene()
 	{
-		if (Admin.CurrentScene.sceneType == Scene.SCENE_TYPE.HO)
+		if (Admin.CurrentScene.sceneType == Scene.SCENE_TYPE.HIDDENOBJECT)
 		{
 			((HoScene)Admin.CurrentScene).ShowScene(GetStoryHiddenObjectScene(Admin.CurrentHoScene));
 		}
@@ -760,7 +760,7 @@ public class Admin
 		// Create just a fade in animation
 		Admin.HasSetNextScene = true;
 
-		if (Admin.CurrentScene.sceneType == Scene.SCENE_TYPE.HO)
+		if (Admin.CurrentScene.sceneType == Scene.SCENE_TYPE.HIDDENOBJECT)
 		{
 			Admin.FadeType = Globals.FADE_TYPE.HOSCENE;
 		}
@@ -811,7 +811,7 @@ public class Admin
 	{
 		if (Admin.IsArcadeMode) return;
 		
-		if (Admin.CurrentScene != null && Admin.CurrentScene.sceneType == Scene.SCENE_TYPE.HO)
+		if (Admin.CurrentScene != null && Admin.CurrentScene.sceneType == Scene.SCENE_TYPE.HIDDENOBJECT)
 		{
 			HoScene hoScene = (HoScene)Admin.CurrentScene;
 			
@@ -875,7 +875,7 @@ public class Admin
 	{
 		foreach(Scene auxScene in OpenScenes)
 		{
-			if (auxScene.name == sceneName && auxScene.sceneType == Scene.SCENE_TYPE.HO)
+			if (auxScene.name == sceneName && auxScene.sceneType == Scene.SCENE_TYPE.HIDDENOBJECT)
 			{
 				return (HoScene)auxScene;
 			}
@@ -977,7 +977,7 @@ public class Admin
 		EZAnimator.instance.EndAll();
 		
 		// Reset rotation back to the stored hint values
-		if (Admin.HintStored && Admin.CurrentScene != null && Admin.CurrentScene.sceneType == Scene.SCENE_TYPE.HO)
+		if (Admin.HintStored && Admin.CurrentScene != null && Admin.CurrentScene.sceneType == Scene.SCENE_TYPE.HIDDENOBJECT)
 		{
 			HoScene hoScene = (HoScene)Admin.CurrentScene;
 			
@@ -1318,7 +1318,7 @@ public class Admin
 			Scene.SCENE_TYPE sceneType = (Scene.SCENE_TYPE)int.Parse(sr.ReadLine());
 			switch(sceneType)
 			{
-				case Scene.SCENE_TYPE.HO:
+				case Scene.SCENE_TYPE.HIDDENOBJECT:
 					HoScene newHoScene = new HoScene();
 					newHoScene.Create();
 					newHoScene.Load(sr);
@@ -1382,7 +1382,7 @@ public class Admin
 			}
 		}
 		
-		if (Admin.CurrentScene != null && Admin.CurrentScene.sceneType == Scene.SCENE_TYPE.HO)
+		if (Admin.CurrentScene != null && Admin.CurrentScene.sceneType == Scene.SCENE_TYPE.HIDDENOBJECT)
 		{
 			SetHoScene(CurrentHoScene);
 		}

@@ -157,7 +157,7 @@ public class HoSceneUI : MonoBehaviour
                 Admin.StoreHintValues();
                 EZAnimator.instance.EndAll();
 
-                if(Admin.HintStored && Admin.CurrentScene != null && Admin.CurrentScene.sceneType == StoryScene.SCENE_TYPE.HIDDEN_OBJECT)
+                if(Admin.HintStored && Admin.CurrentScene != null && Admin.CurrentScene.sceneType == Scene.SCENE_TYPE.HIDDENOBJECT)
                 {
                     currentScene.goHintArrow.transform.localEulerAngles = new Vector3(0,0,Admin.HintArrowRotation);
                     currentScene.goHintMask.transform.localEulerAngles = new Vector3(0,0,Admin.HintMaskRotation);

@@ -98,7 +98,7 @@ public class ScreenGame : MonoBehaviour
 		// Active objects
 		if (Admin.CurrentScene != null)
 		{
-			if (Admin.CurrentScene.sceneType == SceneType.HO)
+			if (Admin.CurrentScene.sceneType == Scene.SCENE_TYPE.HIDDENOBJECT)
 			{
 				HoScene hoScene = (HoScene)Admin.CurrentScene;
 				if (hoScene.completedScene == false)

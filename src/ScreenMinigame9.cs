@@ -283,7 +283,7 @@ public class ScreenMinigame9 : MonoBehaviour {
 
                 // go to next story screen
                 EZAnimator.instance.EndAll();
-                Admin.NextStoryScreen();
+                Admin.NextStoryScreen(false);
                 if (!Application.isLoadingLevel) {
                     Globals.LoadGotoScreen("ScreenGame");
                 }

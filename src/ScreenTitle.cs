@@ -348,9 +348,9 @@ public class ScreenTitle : MonoBehaviour
 
                 Admin.SetStoryScreen(false);
 
-                Admin.SoundCore.StopMusic(false);
-                Admin.SoundCore.StopEnvironment(false);
-                Admin.SoundCore.StopSweetener(false);
+                Admin.SoundCore.StopMusic(false, 0.0f);
+                Admin.SoundCore.StopEnvironment(false, 0.0f);
+                Admin.SoundCore.StopSweetener(false, 0.0f);
 
                 EZAnimator.instance.EndAll();
 

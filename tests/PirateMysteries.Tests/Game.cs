@@ -1,0 +1,83 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using Xunit;
+
+// The game is one process with static state and one config folder: the tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace PirateMysteries.Tests
+{
+	// Runs the built play program as a player would, in its own process, with the given input lines; returns the
+	// lines it printed. The config folder is wiped first unless keepConfig (a restart of the same install). Anything
+	// on standard error (an exception in the game, an unknown command or method) fails the test.
+	public static class Game
+	{
+		public const string ConfigRoot = "/Norvitia Games";
+		public const string ConfigFolder = "/Norvitia Games/Pirate Mysteries/Norvitia/";
+
+		public static List<string> Run(params string[] input)
+		{
+			return Run(false, input);
+		}
+
+		public static List<string> Run(bool keepConfig, params string[] input)
+		{
+			if (!keepConfig && Directory.Exists(ConfigRoot))
+			{
+				try
+				{
+					Directory.Delete(ConfigRoot, true);
+				}
+				catch (DirectoryNotFoundException)
+				{
+				}
+			}
+			ProcessStartInfo start = new ProcessStartInfo(Environment.GetEnvironmentVariable("DOTNET_HOST_PATH") ?? "dotnet");
+			start.ArgumentList.Add(PlayDll());
+			start.RedirectStandardInput = true;
+			start.RedirectStandardOutput = true;
+			start.RedirectStandardError = true;
+			using (Process p = Process.Start(start))
+			{
+				var error = p.StandardError.ReadToEndAsync();
+				var output = p.StandardOutput.ReadToEndAsync();
+				foreach (string line in input)
+				{
+					p.StandardInput.WriteLine(line);
+				}
+				p.StandardInput.Close();
+				if (!p.WaitForExit(120000))
+				{
+					p.Kill(true);
+					throw new TimeoutException("the game did not end: " + string.Join(" / ", input));
+				}
+				Assert.True(p.ExitCode == 0 && error.Result == string.Empty, "exit code " + p.ExitCode + ": " + error.Result);
+				return new List<string>(output.Result.Split('\n', StringSplitOptions.RemoveEmptyEntries));
+			}
+		}
+
+		// Play.dll next to the test assembly (the project reference copies it), else in play/bin.
+		static string PlayDll()
+		{
+			string beside = Path.Combine(AppContext.BaseDirectory, "Play.dll");
+			if (File.Exists(beside))
+			{
+				return beside;
+			}
+			for (DirectoryInfo d = new DirectoryInfo(AppContext.BaseDirectory); d != null; d = d.Parent)
+			{
+				string play = Path.Combine(d.FullName, "play", "bin");
+				if (Directory.Exists(play))
+				{
+					foreach (string dll in Directory.GetFiles(play, "Play.dll", SearchOption.AllDirectories))
+					{
+						return dll;
+					}
+				}
+			}
+			throw new FileNotFoundException("Play.dll not built");
+		}
+	}
+}
