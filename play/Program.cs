@@ -1,7 +1,8 @@
 // The host's part of the Unity stand-in (what Unity's player does): makes the GameStart scene's persistent roots,
 // loads level "GameStart", then reads typed commands from standard input (or the file given as argument) and runs
 // each, then one frame. Commands: frames N, wait SECONDS, mouse X Y, click X Y, drag X1 Y1 X2 Y2, key NAME[+NAME],
-// type TEXT, press COMPONENT METHOD, show, quit; lines starting with # are comments. At the end of input it quits.
+// type TEXT, press COMPONENT METHOD (or OBJECT:TYPE METHOD, or ... MEMBER=VALUE), show, quit; lines starting with #
+// are comments. At the end of input it quits.
 using System;
 using System.Globalization;
 using System.IO;
@@ -109,10 +110,18 @@ public static class Program
 		return a + (float.Parse(to) - a) * i / 10f;
 	}
 
-	// What an EZ GUI control does on a click: the method (private ones too) on the live component of that type.
+	// What an EZ GUI control does on a click: the method (private ones too) on the live component of that type, or
+	// (OBJECT:TYPE) on the live object of that name. MEMBER=VALUE sets a value instead (a slider's Value).
 	static void Press(string typeName, string methodName)
 	{
-		Component c = Engine.FindComponent(typeName);
+		Component c = typeName.Contains(':') ? FindOn(typeName) : Engine.FindComponent(typeName);
+		if (c != null && methodName.Contains('='))
+		{
+			string[] set = methodName.Split('=');
+			PropertyInfo p = c.GetType().GetProperty(set[0]);
+			p.SetValue(c, Convert.ChangeType(set[1], p.PropertyType, CultureInfo.InvariantCulture));
+			return;
+		}
 		MethodInfo m = c == null ? null : c.GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
 		if (m == null)
 		{
@@ -127,6 +136,19 @@ public static class Program
 		{
 			Console.Error.WriteLine("exception in " + typeName + "." + methodName + ": " + e.InnerException);
 		}
+	}
+
+	static Component FindOn(string objectAndType)
+	{
+		string[] part = objectAndType.Split(':');
+		foreach (Component c in UnityEngine.Object.FindObjectsOfType(typeof(Component)))
+		{
+			if (c.name == part[0] && c.GetType().Name == part[1])
+			{
+				return c;
+			}
+		}
+		return null;
 	}
 
 	// The level, the current panel and the texts on screen.

@@ -76,7 +76,12 @@ public class Globals
 			Admin.SetStoryScreen(false);
 		}
 
-		if (Admin.CurrentStoryScreen.ScreenType == "hiddenobjectscene")
+		// The screen's all completed minigame was being played: the story goes on from it
+		if (Admin.CurrentStoryScreen.ScreenType == "hiddenobjectscene" && Admin.ShowingAllCompletedMinigame)
+		{
+			LoadGotoScreen("ScreenMinigame" + int.Parse(Admin.CurrentStoryScreen.AllCompletedMinigame.Substring(1)));
+		}
+		else if (Admin.CurrentStoryScreen.ScreenType == "hiddenobjectscene")
 		{
 			LoadGotoScreen("ScreenGame");
 		}

@@ -801,11 +801,17 @@ public class HoScene : Scene
 			{
 				foreach(HiddenObjectPart auxPart in auxObject.Parts)
 				{
+					if (!auxPart.foundObject && auxPart.IfFoundOpenScene != string.Empty && !Admin.IsArcadeMode)
+					{
+						Admin.GetStoryHiddenObjectScene(auxPart.IfFoundOpenScene).Open = true;
+					}
+
 					auxPart.foundObject = true;
 					auxPart.iconModeFindable = false;
 				}
 			}
 
+			UpdateNavigationButtons();
 			RefreshSceneObjects();
 			CheckHowManyObjectsLeft();
 		}

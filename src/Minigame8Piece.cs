@@ -60,7 +60,7 @@ public class Minigame8Piece
 		}
 		
 		// NOTE: Regardless of any update to Rotation, it always rotates 90 degrees.  (Logic change for new ANIMATION settings.)
-		animateRotation = AnimateRotation.Do(gameObject, EZAnimation.ANIM_MODE.To, new Vector3(0f, 0f, -90f), EZAnimation.linear, 0.25f, 0f, null, null);
+		animateRotation = AnimateRotation.Do(gameObject, EZAnimation.ANIM_MODE.By, new Vector3(0f, 0f, -90f), EZAnimation.linear, 0.25f, 0f, null, null);
 		
 		GameObject panelminigame = GameObject.Find("PanelMinigame");
 		EZAnimation.CompletionDelegate d = new EZAnimation.CompletionDelegate(RotationFinished);

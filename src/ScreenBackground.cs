@@ -359,6 +359,7 @@ public class ScreenBackground : MonoBehaviour
 		{
 			this.ChapterTimer = null;
 			this.ScrollTimer = null;
+			this.VideoStartTimer = null;
 
 			this.FadeToExit = new Timer(1.0f);
 			this.FadeToExit.Start();

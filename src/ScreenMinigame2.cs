@@ -356,7 +356,7 @@ public class ScreenMinigame2 : MonoBehaviour
                     if (Input.GetMouseButtonDown(0) || Input.GetMouseButtonDown(1))
                     {
                         Vector3 temp = Globals.GetScreenToWorldPoint(draggingPiece.StartX, draggingPiece.StartY, 3f, 0f, 0.78f, true);
-                        flyAnimation = AnimatePosition.Do(draggingPiece.gameObject, EZAnimation.ANIM_MODE.By, draggingPiece.gameObject.transform.position, temp, EZAnimation.sinusInOut, FLY_LENGTH, 0, null, null);
+                        flyAnimation = AnimatePosition.Do(draggingPiece.gameObject, EZAnimation.ANIM_MODE.FromTo, draggingPiece.gameObject.transform.position, temp, EZAnimation.sinusInOut, FLY_LENGTH, 0, null, null);
                         flyingPiece = draggingPiece;
                         draggingPiece = null;
                         SetGlowing();

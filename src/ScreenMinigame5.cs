@@ -337,7 +337,7 @@ public class ScreenMinigame5 : MonoBehaviour
 					if((Globals.CheckPositionTexturePixel(resultRect, spriteInstance, Rect1, (Texture2D)go.renderer.sharedMaterial.mainTexture) == true))
 					{
 						// RUN ROTATION ANIMATE ON THIS
-						AnimateRotation.Do(go, EZAnimation.ANIM_MODE.FromTo, new Vector3(0, 0, -90), EZAnimation.linear, 0.5f, 0.0f, null, null);
+						AnimateRotation.Do(go, EZAnimation.ANIM_MODE.By, new Vector3(0, 0, -90), EZAnimation.linear, 0.5f, 0.0f, null, null);
 						rotateTimer = new Timer(0.5f);
 						rotateTimer.Start();
 						Admin.SoundCore.PlaySound(Admin.SoundCore.SoundRotateWheel);

@@ -205,7 +205,7 @@ public class ScreenMinigame7 : MonoBehaviour {
 					smallGlass.gameObject.transform.position = new Vector3(smallGlass.gameObject.transform.position.x, smallGlass.gameObject.transform.position.y, 5.0f);
 				}
                 // Check if this one is being moused over.
-                if (smallGlass.IsMouseOver() && this.draggingSmallGlass != smallGlass) {
+                if (smallGlass.IsMouseOver() && !smallGlass.HasBeenUsed && this.draggingSmallGlass != smallGlass) {
 					// Go ahead and check whether we should release other glasses if we release this one.
 					if (this.draggingSmallGlass != null) {
 						// If previous glass, reset.

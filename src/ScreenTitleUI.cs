@@ -298,8 +298,8 @@ public class ScreenTitleUI : MonoBehaviour {
 					        id++;
 					    }
 						
-						if (UserProfileManager.Players.Count == 1) {
-							CheckMarkedPlayer();
+						if (UserProfileManager.Players.Count == 1 || UserProfileManager.CurrentPlayer == chosenUserProfile) {
+							chosenUserProfile = (UserProfile)UserProfileManager.Players[0];
 							UserProfileManager.SetCurrentPlayer(chosenUserProfile);
 						}
 					}				

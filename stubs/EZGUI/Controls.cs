@@ -99,6 +99,11 @@ public class UIRadioBtn : AutoSpriteControlBase
 		set
 		{
 			this.value = value;
+			if (!all.Contains(this))
+			{
+				// one not yet awoken (its object inactive) joins its group when set
+				all.Add(this);
+			}
 			all.RemoveAll(r => r == null);
 			foreach (UIRadioBtn r in all)
 			{

@@ -1,8 +1,8 @@
 // Stand-in for EZ GUI's UIPanelManager, UIPanelBase and UIPanel. The manager's panels are its child objects, found
 // by name when brought in (also ones parented at run time; an object of that name elsewhere is taken in as a child).
 // Bringing a panel in dismisses the current one. A panel brought in is activated with its children and prints
-// `panel NAME in`; a dismissed one is deactivated and prints `panel NAME out` (Engine.Print). The slide transitions
-// are not animated: they take effect at once.
+// `panel NAME in`; a dismissed one is deactivated (GameObject.Find still sees into it, as it is only off screen in
+// EZ GUI) and prints `panel NAME out` (Engine.Print). The slide transitions are not animated: they take effect at once.
 using UnityEngine;
 
 public class UIPanelManager : MonoBehaviour
@@ -70,6 +70,7 @@ public class UIPanelBase : MonoBehaviour
 	{
 		bool bringIn = (mode == UIPanelManager.SHOW_MODE.BringInForward || mode == UIPanelManager.SHOW_MODE.BringInBack);
 		gameObject.SetActiveRecursively(bringIn);
+		gameObject.hidden = !bringIn;
 		Engine.Print("panel " + name + (bringIn ? " in" : " out"));
 	}
 }

@@ -1,6 +1,7 @@
 // Stand-in for Unity's Application, Resources and Debug. LoadLevel/LoadLevelAsync take effect at the end of the frame:
 // the old level's objects go (except DontDestroyOnLoad ones) and the new level is an object NAME carrying the
-// MonoBehaviour NAME and NAMEUI where those types exist; it prints `level NAME`. dataPath is the repository's Assets
+// MonoBehaviour NAME, and an object NAMEUI carrying NAMEUI where that type exists (ScreenArcadeMode finds it by that
+// name); it prints `level NAME`. dataPath is the repository's Assets
 // folder ($PIRATE_ASSETS, else the first "Assets" folder found walking up from the program's folder); the platform is
 // LinuxPlayer (neither Windows nor OSX). Resources.Load reads Assets/Resources/PATH.*: text files give a TextAsset,
 // pictures and sounds a blank asset, nothing there gives null. Quit and OpenURL print `quit` / `url URL`.
@@ -96,7 +97,7 @@ namespace UnityEngine
 				Type type = Engine.FindType(typeName);
 				if (type != null)
 				{
-					level.AddComponent(type);
+					(typeName == name ? level : new GameObject(typeName)).AddComponent(type);
 				}
 			}
 		}

@@ -21,7 +21,7 @@ namespace UnityEngine
 		internal static List<GameObject> objects = new List<GameObject>();
 		internal static List<Invocation> invokes = new List<Invocation>();
 		internal static List<Coroutine> routines = new List<Coroutine>();
-		static int frameCount;
+		internal static int frameCount;
 
 		internal class Invocation
 		{
@@ -365,8 +365,8 @@ namespace UnityEngine
 			if (type == typeof(GameObject[]))
 			{
 				// The one GameObject[] field, ScreenTitleUI.Players, is indexed 0..5 (ScreenTitleUI.cs:121-133, 263): six
-				// templates "Players1".."Players6" under one parent "Players" (one radio group).
-				GameObject group = new GameObject(name, true);
+				// scene objects "Players1".."Players6" under one parent "Players" (one radio group).
+				GameObject group = new GameObject(name);
 				GameObject[] array = new GameObject[6];
 				for (int i = 0; i < array.Length; i++)
 				{

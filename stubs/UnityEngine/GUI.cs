@@ -1,6 +1,9 @@
 // Stand-in for Unity's immediate-mode GUI, called once a frame from OnGUI. Nothing is drawn; Button and TextField
 // work on the input state: a button is pressed when the mouse went down inside its rectangle this frame (GUI
 // rectangles have their origin at the top left), the focused text field takes the typed text (backspace deletes).
+// A label prints `label TEXT` when it appears.
+using System.Collections.Generic;
+
 namespace UnityEngine
 {
 	public class GUIStyle
@@ -11,11 +14,26 @@ namespace UnityEngine
 	{
 		static string nextName;
 		static string focused;
+		static int labelFrame;
+		static List<string> shown = new List<string>();
+		static List<string> drawn = new List<string>();
 
 		public static Color color = Color.white;
 
+		// Prints `label TEXT` when a label shows that was not there the frame before.
 		public static void Label(Rect position, string text)
 		{
+			if (labelFrame != Engine.frameCount)
+			{
+				shown = labelFrame == Engine.frameCount - 1 ? drawn : new List<string>();
+				drawn = new List<string>();
+				labelFrame = Engine.frameCount;
+			}
+			if (!shown.Contains(text) && !drawn.Contains(text))
+			{
+				Engine.Print("label " + text.Replace("\r\n", "\n").Replace("\n", "\\n"));
+			}
+			drawn.Add(text);
 		}
 
 		public static void DrawTexture(Rect position, Texture image)

@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine.GameObject (Unity 3 API: `active`, SetActiveRecursively). It also stands in for the scene
-// files: Find returns the active object of that name or makes a blank one; GetComponent("TypeName") adds the
-// component when the object lacks it. A template (a placeholder prefab) is not in the scene: Find, FindObjectsOfType
+// files: Find returns the active object of that name (or one in a panel that is only dismissed) or makes a blank one;
+// GetComponent("TypeName") adds the component when the object lacks it. A template (a placeholder prefab) is not in the scene: Find, FindObjectsOfType
 // and the frame loop do not see it, and level loads keep it. An object under an inactive parent counts as inactive.
 using System;
 using System.Collections.Generic;
@@ -19,6 +19,10 @@ namespace UnityEngine
 		internal bool self = true;
 		internal bool prefab;
 		internal bool keep;
+		// made by Find for want of the scene's object; its place in the scene is known once FindChild asks for it
+		internal bool blank;
+		// a panel dismissed by the EZ GUI stand-in: inactive here, but in the scene it is only off screen
+		internal bool hidden;
 		Transform t;
 
 		public int layer;
@@ -183,7 +187,21 @@ namespace UnityEngine
 					return go;
 				}
 			}
-			return new GameObject(name);
+			foreach (GameObject go in Engine.objects)
+			{
+				if (go.name == name && go.InHiddenPanel)
+				{
+					return go;
+				}
+			}
+			GameObject made = new GameObject(name);
+			made.blank = true;
+			return made;
+		}
+
+		bool InHiddenPanel
+		{
+			get { return !destroyed && !Root.prefab && (hidden || ((object)t.p != null && t.p.gameObject.InHiddenPanel)); }
 		}
 
 		internal void DestroyTree()

@@ -101,13 +101,24 @@ namespace UnityEngine
 			return null;
 		}
 
-		// The child of that name (active or not); made blank when the object has none.
+		// The child of that name (active or not); when the object has none, a blank one Find made without a parent is
+		// taken in, else a blank one is made.
 		public Transform FindChild(string name)
 		{
 			Transform child = Find(name);
+			foreach (GameObject go in Engine.objects)
+			{
+				if ((object)child == null && go.blank && go.name == name && (object)go.transform.p == null)
+				{
+					child = go.transform;
+				}
+			}
 			if ((object)child == null)
 			{
 				child = new GameObject(name).transform;
+			}
+			if ((object)child.p != this)
+			{
 				child.Attach(this);
 			}
 			return child;
