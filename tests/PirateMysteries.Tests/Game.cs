@@ -10,12 +10,20 @@ using Xunit;
 namespace PirateMysteries.Tests
 {
 	// Runs the built play program as a player would, in its own process, with the given input lines; returns the
-	// lines it printed. The config folder is wiped first unless keepConfig (a restart of the same install). Anything
-	// on standard error (an exception in the game, an unknown command or method) fails the test.
+	// lines it printed. The game's config folder ("/Norvitia Games" on this platform) is, for that process alone, a
+	// folder of the test's own (a private mount), new unless keepConfig (a restart of the same install), so that
+	// runs never share saves. Anything on standard error (an exception in the game, an unknown command or method)
+	// fails the test.
 	public static class Game
 	{
 		public const string ConfigRoot = "/Norvitia Games";
-		public const string ConfigFolder = "/Norvitia Games/Pirate Mysteries/Norvitia/";
+		static string root = Directory.CreateTempSubdirectory("pirate-").FullName;
+
+		// The config folder of the last run, as the test sees it.
+		public static string ConfigFolder
+		{
+			get { return root + "/Pirate Mysteries/Norvitia/"; }
+		}
 
 		public static List<string> Run(params string[] input)
 		{
@@ -24,18 +32,18 @@ namespace PirateMysteries.Tests
 
 		public static List<string> Run(bool keepConfig, params string[] input)
 		{
-			if (!keepConfig && Directory.Exists(ConfigRoot))
+			if (!keepConfig)
 			{
-				try
-				{
-					Directory.Delete(ConfigRoot, true);
-				}
-				catch (DirectoryNotFoundException)
-				{
-				}
+				Directory.Delete(root, true);
+				root = Directory.CreateTempSubdirectory("pirate-").FullName;
 			}
-			ProcessStartInfo start = new ProcessStartInfo(Environment.GetEnvironmentVariable("DOTNET_HOST_PATH") ?? "dotnet");
-			start.ArgumentList.Add(PlayDll());
+			ProcessStartInfo start = new ProcessStartInfo("unshare");
+			foreach (string arg in new string[] { "--mount", "--propagation", "private", "sh", "-c",
+				"mkdir -p \"$0\" && mount --bind \"$1\" \"$0\" && exec \"$2\" \"$3\"", ConfigRoot, root,
+				Environment.GetEnvironmentVariable("DOTNET_HOST_PATH") ?? "dotnet", PlayDll() })
+			{
+				start.ArgumentList.Add(arg);
+			}
 			start.RedirectStandardInput = true;
 			start.RedirectStandardOutput = true;
 			start.RedirectStandardError = true;
