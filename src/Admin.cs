@@ -475,6 +475,7 @@ public class Admin
 		
 		Admin.CurrentScene = ArcadeHoScene.OldCurrentScene;
 		Admin.CurrentStoryScreen = ArcadeHoScene.OldCurrentStoryScreen;
+		Admin.UsedHoFiles = ArcadeHoScene.OldUsedHoFiles;
 	}
 	
 	public static void CheckShowDialogOrChatOrMinigame(string theDialog, string theChat, string theMinigame)

@@ -1,5 +1,6 @@
 using System.IO;
 using UnityEngine;
+using System.Collections;
 using System.Collections.Generic;
 
 public class StoryScreen
@@ -44,6 +45,7 @@ public class ArcadeHoScene : Scene
 		arcadeScene = theScene;
 		
         // First clear any HOs in UsedHoFiles
+        OldUsedHoFiles = new ArrayList(Admin.UsedHoFiles);
         Admin.UsedHoFiles.Clear();
 		
 		currentScene = new HoScene();
@@ -150,4 +152,5 @@ public class ArcadeHoScene : Scene
 	
 	public Scene OldCurrentScene = null;
 	public StoryScreen OldCurrentStoryScreen = null;
+	public ArrayList OldUsedHoFiles = null;
 }

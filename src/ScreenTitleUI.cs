@@ -229,6 +229,7 @@ public class ScreenTitleUI : MonoBehaviour {
 						UserProfile z = UserProfileManager.AddPlayer(playerID, nameInputField.Text);
 						Admin.Clear();
 						z.Save(false);
+						UserProfileManager.CurrentPlayer.Load(true);
 						UIRadioBtn radio = (UIRadioBtn)Players[playerID - 1].GetComponent("UIRadioBtn");
 						
 						radio.Value = true;

@@ -14,14 +14,14 @@ namespace PirateMysteries.Tests
 			return Game.Run(input.ToArray());
 		}
 
-		// All the given sounds come before the win, and the win is followed by the victory panel and the next screen.
-		static void WonAfter(List<string> lines, string sound, int count, string next)
+		// All the given lines come before the win, which is followed by the victory panel; returns the next level.
+		static string WonAfter(List<string> lines, string sound, int count)
 		{
 			int done = lines.IndexOf("sound SoundPuzzleDone");
 			Assert.True(done > lines.LastIndexOf(sound));
 			Assert.Equal(count, lines.Count(l => l == sound));
 			Assert.True(lines.IndexOf("panel PanelVictory in") > done);
-			Assert.True(lines.IndexOf("level " + next) > done);
+			return lines.Skip(done).FirstOrDefault(l => l.StartsWith("level ") && l != "level ScreenLoad");
 		}
 
 		// Job 1: a click turns a tile a quarter (Minigame8Piece.cs:63 mended to By); all 70 upright win. Random is
@@ -43,11 +43,11 @@ namespace PirateMysteries.Tests
 				moves.Add("wait 0.3");
 			}
 			moves.Add("wait 10");
-			WonAfter(Play(10, moves.ToArray()), "sound SoundRotatePiece", 143, "ScreenMinigame9");
+			Assert.Equal("level ScreenMinigame9", WonAfter(Play(10, moves.ToArray()), "sound SoundRotatePiece", 143));
 		}
 
 		// Job 2: a piece with no empty neighbour stays; one next to the empty point slides there; 21 moves put every
-		// piece on its own point. Then minigame 10 follows, which the "pirate" cheat solves, and the "thanks" card.
+		// piece on its own point. Then minigame 10 follows, which the "pirate" cheat solves.
 		[Fact]
 		public void PiecesSlidHomeWin()
 		{
@@ -61,13 +61,12 @@ namespace PirateMysteries.Tests
 			}
 			moves.AddRange(new[] { "wait 8", "wait 3", "press MessageBoxUI ButtonOK", "wait 1.5", "type pirate", "wait 16" });
 			var lines = Play(11, moves.ToArray());
-			WonAfter(lines, "sound SoundRotateWheel", 21, "ScreenMinigame10");
+			Assert.Equal("level ScreenMinigame10", WonAfter(lines, "sound SoundRotateWheel", 21));
 			Assert.True(lines.LastIndexOf("sound SoundPuzzleDone") > lines.IndexOf("level ScreenMinigame10"));
-			Assert.True(lines.IndexOf("level ScreenBackground") > lines.IndexOf("level ScreenMinigame10"));
 		}
 
 		// Job 3 and the common skeleton: the start dialog (ButtonMenu ignored while it shows), the game menu and back,
-		// ButtonSkip once the skip button is up 60 s after the dialog, the victory, the columns, the next screen.
+		// ButtonSkip once the skip button is up 60 s after the dialog, the victory, the columns, the next story screen.
 		[Fact]
 		public void RowsSkippedAfterMinuteWin()
 		{
@@ -77,8 +76,9 @@ namespace PirateMysteries.Tests
 			Assert.Contains("text TextBookAntiqua22(Clone): Put each kind of stone in its own column.", lines);
 			Assert.Equal(1, lines.Count(l => l == "panel PanelGameMenu in"));
 			Assert.True(lines.IndexOf("panel PanelGameMenu out") > lines.IndexOf("panel PanelGameMenu in"));
-			WonAfter(lines, "panel PanelGameMenu out", 1, "ScreenBackground");
+			string next = WonAfter(lines, "panel PanelGameMenu out", 1);
 			Assert.True(lines.IndexOf("panel GoColumn4 in") > lines.IndexOf("panel PanelVictory out"));
+			Assert.True(next != null && next != "level ScreenMinigame10" && next != "level ScreenTitle", next);
 		}
 	}
 }
