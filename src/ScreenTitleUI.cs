@@ -243,8 +243,10 @@ public class ScreenTitleUI : MonoBehaviour {
 							ShowMessageBox(Admin.GameTextCore.GetText("PLAYER MESSAGE ERROR EMPTY NAME"));
 							MessageBoxOKReturnPanel = "PanelPlayers";
 						} else {						
+							chosenUserProfile.Load(true);
 							chosenUserProfile.PlayerName = nameInputFieldR.Text;
 							chosenUserProfile.Save(false);
+							UserProfileManager.CurrentPlayer.Load(true);
 							ButtonChangePlayer();
 						}
 					}
@@ -302,6 +304,7 @@ public class ScreenTitleUI : MonoBehaviour {
 						if (UserProfileManager.Players.Count == 1 || UserProfileManager.CurrentPlayer == chosenUserProfile) {
 							chosenUserProfile = (UserProfile)UserProfileManager.Players[0];
 							UserProfileManager.SetCurrentPlayer(chosenUserProfile);
+							chosenUserProfile.Load(true);
 						}
 					}				
 					break;
