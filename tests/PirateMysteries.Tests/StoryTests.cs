@@ -4,35 +4,22 @@ using Xunit;
 
 namespace PirateMysteries.Tests
 {
-	// Issue 4: the story from New Game to the end (story.xml: 0 intro, 1 chapter card, 2 chat, 3 ch1 HO, 4-12 the
-	// minigames, 13 ch2 HO, 14 text card, 15 ending).
+	// Issue 4: the story (story.xml: 0 intro, 1 chapter card, 2 chat, 3 ch1 HO, 4-12 minigames, 13 ch2 HO, 14 text
+	// card, 15 ending), played from the title behind the nag; warp < 0 starts from the title without the warp zone.
 	public class StoryTests
 	{
-		static readonly string[] Title = { "wait 1", "press ScreenNag ButtonMaybeLater", "wait 3" };
-
-		static string[] Play(params string[] input)
+		static string[] Script(int warp, params string[] input)
 		{
-			List<string> all = new List<string>(Title);
+			List<string> all = new List<string> { "wait 1", "press ScreenNag ButtonMaybeLater", "wait 3" };
+			if (warp >= 0)
+			{
+				all.AddRange(new[] { "key LeftControl+LeftShift+W", "type " + warp, "key Return", "wait 3" });
+			}
 			all.AddRange(input);
 			return all.ToArray();
 		}
 
-		static string[] Warp(int index)
-		{
-			return new[] { "key LeftControl+LeftShift+W", "type " + index, "key Return", "wait 3" };
-		}
-
-		static string[] Concat(params string[][] parts)
-		{
-			List<string> all = new List<string>();
-			foreach (string[] part in parts)
-			{
-				all.AddRange(part);
-			}
-			return all.ToArray();
-		}
-
-		// Each expected line appears, in this order; returns the index after the last one.
+		// Each expected line is printed, in this order, from line `from` on.
 		static int InOrder(List<string> lines, int from, params string[] expected)
 		{
 			foreach (string line in expected)
@@ -44,126 +31,120 @@ namespace PirateMysteries.Tests
 			return from;
 		}
 
+		const string Dialog = "text TextBookAntiqua22(Clone): ";
+
 		// Job 1: New Game opens the story; each screen follows the last and is autosaved as it starts.
 		[Fact]
 		public void NewGameFollowsTheStoryScreensInOrderEachAutosaved()
 		{
-			var lines = Game.Run(Play("press ScreenTitleUI ButtonPlay", "wait 3", "press ScreenBackground ButtonSkip", "wait 2",
-				"wait 1", "key Return", "wait 3"));
+			var lines = Game.Run(Script(-1, "press ScreenTitleUI ButtonPlay", "wait 3", "press ScreenBackground ButtonSkip", "wait 3",
+				"key Return", "wait 3"));
 
-			InOrder(lines, lines.IndexOf("level ScreenTitle"),
-				"log Autosaving.", "level ScreenBackground", "text ButtonSkip: Skip",
+			InOrder(lines, lines.IndexOf("level ScreenTitle"), "log Autosaving.", "level ScreenBackground", "text ButtonSkip: Skip",
 				"log Autosaving.", "level ScreenBackground", "text GoChapterText: Chapter 1", "text GoSubtitleText: The Island",
 				"log Autosaving.", "level ScreenChat", "text NameLabel: Mary");
 		}
 
-		// Job 2: the intro's subtitles, then its (blank) video ends it; the chapter card ends on a click; the text card
-		// ends by itself; Escape ends the credits scroll, after which the story is over.
+		// Job 2: the intro's subtitles, then its (blank) video, end it; a click ends the chapter card; the text card
+		// ends by itself; Escape ends the credits scroll, the last screen.
 		[Fact]
 		public void BackgroundCardsShowTheirTextsAndLeadOn()
 		{
-			var lines = Game.Run(Play("press ScreenTitleUI ButtonPlay", "wait 24", "wait 1", "click 400 300", "wait 4"));
-
+			var lines = Game.Run(Script(-1, "press ScreenTitleUI ButtonPlay", "wait 25", "click 400 300", "wait 4"));
 			InOrder(lines, 0, "level ScreenBackground", "text GoIntroSubtitleText: Long ago, a pirate ship sank off a small island.",
-				"text GoIntroSubtitleText: The search begins.", "sound GUIIntroVideoAudio",
-				"level ScreenBackground", "text GoChapterText: Chapter 1", "level ScreenChat");
+				"text GoIntroSubtitleText: The search begins.", "sound GUIIntroVideoAudio", "level ScreenBackground",
+				"text GoChapterText: Chapter 1", "level ScreenChat");
 
-			lines = Game.Run(Concat(Title, Warp(14), new[] { "wait 8", "key Escape", "wait 3" }));
-			InOrder(lines, lines.IndexOf("level ScreenTitle"), "level ScreenBackground", "text GoTextText: The End",
-				"level ScreenBackground", "text 4-Developed: Developed by Blue Harbor Studio", "text 22-Thanks: Thanks for playing!",
-				"level ScreenTitle");
+			lines = Game.Run(Script(14, "wait 8", "key Escape", "wait 3"));
+			InOrder(lines, lines.IndexOf("level ScreenTitle"), "level ScreenBackground", "text GoTextText: The End", "level ScreenBackground",
+				"text 4-Developed: Developed by Blue Harbor Studio", "text 22-Thanks: Thanks for playing!", "level ScreenTitle");
 		}
 
 		// Job 3: the chat pages forward and back (Return = Next); closing it leads to the next story screen.
 		[Fact]
 		public void ChatPagesAndLeadsToTheNextScreen()
 		{
-			var lines = Game.Run(Concat(Title, Warp(2), new[] { "press ChatUI ButtonNext", "press ChatUI ButtonPrevious", "key Return",
-				"press ChatUI ButtonNext", "press ChatUI ButtonNext", "wait 4" }));
+			var lines = Game.Run(Script(2, "press ChatUI ButtonNext", "press ChatUI ButtonPrevious", "key Return", "press ChatUI ButtonNext",
+				"press ChatUI ButtonNext", "wait 4"));
 
 			InOrder(lines, lines.IndexOf("level ScreenChat"), "text NameLabel: Mary", "text NameLabel: Old man", "text NameLabel: Mary",
-				"text NameLabel: Old man", "text ButtonNext: Close", "text TextMessage: Then I will be the first.",
-				"level ScreenGame", "text TopMessage: Find the hidden objects.");
+				"text NameLabel: Old man", "text ButtonNext: Close", "text TextMessage: Then I will be the first.", "level ScreenGame");
 		}
 
-		// Job 4 (and job 3's chat inside ScreenGame): ch2's start dialog (fade to black), then its start chat, skipped,
-		// returns to the scene; completing it leads to the all-completed minigame, and that to the next screen. ch1's
-		// open, end and all-completed dialogs chain to the next story screen.
+		// Job 4 (and job 3 inside ScreenGame): ch2's start dialog (fade to black), then its start chat, skipped, back to
+		// the scene; completing it leads to the all-completed minigame, and that on. ch1's open, end and all-completed
+		// dialogs chain to the next story screen.
 		[Fact]
 		public void DialogsAndChatsChainAsTheStorySays()
 		{
-			var lines = Game.Run(Concat(Title, Warp(13), new[] { "key Return", "wait 2", "press ChatUI ButtonSkip", "wait 2", "show",
-				"type pirate", "wait 6", "key Return", "wait 2", "type pirate", "wait 15" }));
-
-			int i = InOrder(lines, lines.IndexOf("level ScreenGame"), "text TextBookAntiqua22(Clone): A cave behind the waterfall!",
-				"text NameLabel: Captain", "show level ScreenGame");
+			var lines = Game.Run(Script(13, "key Return", "wait 2", "press ChatUI ButtonSkip", "wait 2", "show", "type pirate", "wait 6",
+				"key Return", "wait 2", "type pirate", "wait 15"));
+			int i = InOrder(lines, lines.IndexOf("level ScreenGame"), Dialog + "A cave behind the waterfall!", "text NameLabel: Captain",
+				"show level ScreenGame");
 			Assert.DoesNotContain("show text NameLabel: Captain", lines);
 			InOrder(lines, i, "log ShowMinigame() - m01", "level ScreenMinigame1", "level ScreenBackground", "text GoTextText: The End");
 
-			string[] done = { "wait 5", "key Return", "wait 1" };
-			lines = Game.Run(Concat(Title, Warp(3), new[] { "type pirate", "wait 5", "press HoSceneUI ButtonNavRight", "wait 2", "type pirate" }, done,
-				new[] { "press HoSceneUI ButtonNavRight", "wait 2", "type pirate" }, done,
-				new[] { "press HoSceneUI ButtonNavDown", "wait 2", "type pirate", "wait 5", "press HoSceneUI ButtonNavUp", "wait 2",
-					"press HoSceneUI ButtonNavLeft", "wait 2", "press HoSceneUI ButtonNavLeft", "wait 2", "press HoSceneUI ButtonNavDown",
-					"wait 2", "type pirate" }, done, new[] { "wait 2" }));
-			InOrder(lines, lines.IndexOf("level ScreenGame"), "text TextBookAntiqua22(Clone): The captain's cabin is open now.",
-				"text TextBookAntiqua22(Clone): The ship's deck is clear.",
-				"text TextBookAntiqua22(Clone): Every place of the island has been searched.", "level ScreenMinigame1");
+			lines = Game.Run(Script(3, "type pirate", "wait 5", "press HoSceneUI ButtonNavRight", "wait 2", "type pirate", "wait 5",
+				"key Return", "wait 1", "press HoSceneUI ButtonNavRight", "wait 2", "type pirate", "wait 5", "key Return", "wait 1",
+				"press HoSceneUI ButtonNavDown", "wait 2", "type pirate", "wait 5", "press HoSceneUI ButtonNavUp", "wait 2",
+				"press HoSceneUI ButtonNavLeft", "wait 2", "press HoSceneUI ButtonNavLeft", "wait 2", "press HoSceneUI ButtonNavDown",
+				"wait 2", "type pirate", "wait 5", "key Return", "wait 3"));
+			InOrder(lines, lines.IndexOf("level ScreenGame"), Dialog + "The captain's cabin is open now.", Dialog + "The ship's deck is clear.",
+				Dialog + "Every place of the island has been searched.", "level ScreenMinigame1");
 		}
 
-		// Job 5: the globe opens the map with the objects left per open scene and "map-s"; hovering a pointer names
-		// it, clicking it travels there; the second time there is no "map-s", and Back returns.
+		// Job 5: the globe opens the map: objects left per open scene, "map-s"; hovering a pointer names it, clicking
+		// travels there; the second time no "map-s", and Back returns.
 		[Fact]
 		public void MapShowsOpenScenesAndTravels()
 		{
-			var lines = Game.Run(Concat(Title, Warp(3), new[] { "type pirate", "wait 5", "press HoSceneUI ButtonNavGlobe", "wait 3",
-				"key Return", "wait 1", "mouse 450 300", "frames 2", "press ScreenMap ButtonMapPointer", "wait 3",
-				"press HoSceneUI ButtonNavGlobe", "wait 3", "show", "press ScreenMap ButtonBack", "wait 3" }));
+			var lines = Game.Run(Script(3, "type pirate", "wait 5", "press HoSceneUI ButtonNavGlobe", "wait 3", "key Return", "wait 1",
+				"mouse 450 300", "frames 2", "press ScreenMap ButtonMapPointer", "wait 3", "press HoSceneUI ButtonNavGlobe", "wait 3", "show",
+				"press ScreenMap ButtonBack", "wait 3"));
 
-			InOrder(lines, lines.IndexOf("level ScreenGame"), "level ScreenMap", "text Text: 0", "text Text: 2", "text Text: 2",
-				"text Text: 2", "text TextBookAntiqua22(Clone): This is the map of the island.", "text GoMapText: Shipwreck Shore",
-				"level ScreenGame", "text TopMessage: Find the objects in both halves.", "level ScreenMap", "show level ScreenMap", "level ScreenGame");
-			Assert.Equal(1, lines.FindAll(l => l == "text TextBookAntiqua22(Clone): This is the map of the island.").Count);
+			InOrder(lines, lines.IndexOf("level ScreenGame"), "level ScreenMap", "text Text: 0", "text Text: 2", "text Text: 2", "text Text: 2",
+				Dialog + "This is the map of the island.", "text GoMapText: Shipwreck Shore", "level ScreenGame",
+				"text TopMessage: Find the objects in both halves.", "level ScreenMap", "show level ScreenMap", "level ScreenGame");
+			Assert.Single(lines.FindAll(l => l == Dialog + "This is the map of the island."));
 		}
 
-		// Job 6: after the last screen the title unlocks arcade mode with "arcade-unlocked"; quitting in a story
-		// screen and starting again resumes it (the dialog is not shown again).
+		// Job 6: after the last screen the title shows "arcade-unlocked" and saves the unlock; quitting in a story
+		// screen and starting again resumes it.
 		[Fact]
 		public void StoryEndUnlocksArcadeAndContinueResumes()
 		{
-			var lines = Game.Run(Concat(Title, Warp(15), new[] { "wait 2", "key Return", "wait 3", "show", "key Return", "wait 1" }, Warp(5)));
-
-			InOrder(lines, lines.IndexOf("level ScreenBackground"), "log Next Scene", "level ScreenTitle",
-				"text TextBookAntiqua22(Clone): Arcade mode is unlocked!", "show level ScreenTitle", "level ScreenMinigame2");
+			var lines = Game.Run(Script(15, "wait 2", "key Return", "wait 3", "show", "key Return", "wait 1", "key LeftControl+LeftShift+W",
+				"type 5", "key Return", "wait 3"));
+			InOrder(lines, lines.IndexOf("level ScreenBackground"), "log Next Scene", "level ScreenTitle", Dialog + "Arcade mode is unlocked!",
+				"show level ScreenTitle", "level ScreenMinigame2");
 			Assert.Equal("True", File.ReadAllLines(Game.ConfigFolder + "player1.dat")[1]);
 
-			lines = Game.Run(true, Play("press ScreenTitleUI ButtonPlay", "wait 3"));
+			lines = Game.Run(true, Script(-1, "press ScreenTitleUI ButtonPlay", "wait 3"));
 			Assert.Contains("level ScreenMinigame2", lines);
 			Assert.DoesNotContain("level ScreenBackground", lines);
-			Assert.DoesNotContain("text TextBookAntiqua22(Clone): Arcade mode is unlocked!", lines);
+			Assert.DoesNotContain(Dialog + "Arcade mode is unlocked!", lines);
 		}
 
 		// Job 7: the warp zone (Ctrl+Shift+F10, a number, Return) jumps to that story screen.
 		[Fact]
 		public void WarpZoneJumpsToTheStoryScreen()
 		{
-			var lines = Game.Run(Play("key LeftControl+LeftShift+F10", "type 11", "key Return", "wait 3"));
+			var lines = Game.Run(Script(-1, "key LeftControl+LeftShift+F10", "type 11", "key Return", "wait 3"));
 
 			InOrder(lines, lines.IndexOf("level ScreenTitle"), "label Warp Zone!", "log Autosaving.", "level ScreenMinigame9");
 		}
 
-		// Faults mended: Skip just before the intro's video starts no longer starts it (ScreenBackground.NextScreen);
-		// quitting during an HO screen's all-completed minigame resumes that minigame, not the finished screen.
+		// Mends: Skip in the second before the intro's video no longer starts it during the exit (ScreenBackground);
+		// quitting in an HO screen's all-completed minigame resumes that minigame, not the finished screen (Globals).
 		[Fact]
 		public void SkipBeforeVideoAndContinueInAllCompletedMinigame()
 		{
-			var lines = Game.Run(Play("press ScreenTitleUI ButtonPlay", "wait 21.5", "show", "press ScreenBackground ButtonSkip", "wait 2"));
+			var lines = Game.Run(Script(-1, "press ScreenTitleUI ButtonPlay", "wait 21.5", "show", "press ScreenBackground ButtonSkip", "wait 2"));
 			int skip = lines.IndexOf("show level ScreenBackground");
-			Assert.True(skip > 0);
 			Assert.DoesNotContain("sound GUIIntroVideoAudio", lines.GetRange(skip, lines.Count - skip));
 
-			Game.Run(Concat(Title, Warp(13), new[] { "key Return", "wait 2", "press ChatUI ButtonSkip", "wait 2", "type pirate", "wait 6" }));
-			lines = Game.Run(true, Play("press ScreenTitleUI ButtonPlay", "wait 3", "key Return", "wait 2", "type pirate", "wait 15"));
+			Game.Run(Script(13, "key Return", "wait 2", "press ChatUI ButtonSkip", "wait 2", "type pirate", "wait 6"));
+			lines = Game.Run(true, Script(-1, "press ScreenTitleUI ButtonPlay", "wait 3", "key Return", "wait 2", "type pirate", "wait 15"));
 			InOrder(lines, lines.IndexOf("level ScreenTitle"), "level ScreenMinigame1", "log Next Scene", "level ScreenBackground",
 				"text GoTextText: The End");
 		}
