@@ -228,6 +228,7 @@ public class ScreenTitleUI : MonoBehaviour {
 						int playerID = ((UserProfile)UserProfileManager.Players[UserProfileManager.Players.Count - 1]).PlayerID + 1;
 						UserProfile z = UserProfileManager.AddPlayer(playerID, nameInputField.Text);
 						Admin.Clear();
+						Admin.ArcadeScenes.Clear();
 						z.Save(false);
 						UserProfileManager.CurrentPlayer.Load(true);
 						UIRadioBtn radio = (UIRadioBtn)Players[playerID - 1].GetComponent("UIRadioBtn");

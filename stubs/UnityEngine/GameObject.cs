@@ -1,7 +1,8 @@
 // Stand-in for UnityEngine.GameObject (Unity 3 API: `active`, SetActiveRecursively). It also stands in for the scene
 // files: Find returns the active object of that name (or one in a panel that is only dismissed) or makes a blank one;
-// GetComponent("TypeName") adds the component when the object lacks it. A template (a placeholder prefab) is not in the scene: Find, FindObjectsOfType
-// and the frame loop do not see it, and level loads keep it. An object under an inactive parent counts as inactive.
+// GetComponent("TypeName") adds the component when the object lacks it. A template (a placeholder prefab) is not in
+// the scene: Find, FindObjectsOfType and the frame loop do not see it, and level loads keep it. An object under an
+// inactive parent counts as inactive.
 using System;
 using System.Collections.Generic;
 

@@ -99,9 +99,10 @@ namespace PirateMysteries.Tests
 		}
 
 		// ArcadeHoScene clears the story's list of objects already asked for (Admin.UsedHoFiles), so that the arcade
-		// scene can pick any; leaving arcade mode gives the story its list back before the profile is saved.
+		// scene can pick any; leaving arcade mode gives the story its list back before the profile is saved. A new
+		// player starts with no arcade results of the player before.
 		[Fact]
-		public void ArcadeRoundKeepsTheStorysSave()
+		public void ArcadeResultsStayWithTheirStoryAndPlayer()
 		{
 			Game.Run("wait 1", "press ScreenNag ButtonMaybeLater", "wait 3", "key LeftControl+LeftShift+W", "type 3",
 				"key Return", "wait 4", "press HoSceneUI ButtonMenu", "wait 1", "press PanelGameMenuUI ButtonExit", "wait 3");
@@ -113,6 +114,10 @@ namespace PirateMysteries.Tests
 			{
 				Assert.True(after.Count(l => l == line.Key) >= line.Count(), "lost from the save: " + line.Key);
 			}
+
+			Game.Run(true, "wait 1", "press ScreenNag ButtonMaybeLater", "wait 3", "press ScreenTitleUI ButtonChangePlayer",
+				"press ScreenTitleUI ButtonPlayersNew", "type Bob", "press ScreenTitleUI ButtonNameOK", "wait 1");
+			Assert.DoesNotContain("Sandy Beach", File.ReadAllLines(Game.ConfigFolder + "player2.dat", Encoding.Unicode));
 		}
 	}
 }

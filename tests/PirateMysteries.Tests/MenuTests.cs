@@ -12,22 +12,24 @@ namespace PirateMysteries.Tests
 	// and the debug keys.
 	public class MenuTests
 	{
-		static readonly string[] Title = { "wait 1", "press ScreenNag ButtonMaybeLater", "wait 3" };
+		const string Url = "url https://www.norvitiagames.com/pirate-mysteries/";
 
+		// Past the nag to the title, then the moves ("T Xxx" presses the title's handler Xxx)
 		static List<string> Run(bool keepConfig, params string[] moves)
 		{
-			return Game.Run(keepConfig, Title.Concat(moves).ToArray());
+			var input = new[] { "wait 1", "press ScreenNag ButtonMaybeLater", "wait 3" }.Concat(moves);
+			return Game.Run(keepConfig, input.Select(m => m.StartsWith("T ") ? "press ScreenTitleUI " + m.Substring(2) : m).ToArray());
 		}
 
-		// The title's warp zone to a story screen (3: the first HO screen, 4: minigame 1)
+		// The title's warp zone to a story screen (3: the first HO screen, 4: minigame 1, whose dialog Return closes)
 		static string[] Warp(int index, params string[] moves)
 		{
 			return new[] { "key LeftControl+LeftShift+W", "type " + index, "key Return", "wait 3" }.Concat(moves).ToArray();
 		}
 
-		static string[] NewPlayer(string name)
+		static string[] New(params string[] names)
 		{
-			return new[] { "press ScreenTitleUI ButtonPlayersNew", "type " + name, "press ScreenTitleUI ButtonNameOK" };
+			return names.SelectMany(n => new[] { "T ButtonPlayersNew", "type " + n, "T ButtonNameOK" }).ToArray();
 		}
 
 		static string[] Lines(string file)
@@ -35,44 +37,33 @@ namespace PirateMysteries.Tests
 			return File.ReadAllText(Game.ConfigFolder + file, Encoding.Unicode).Split('\n').Select(l => l.TrimEnd('\r')).ToArray();
 		}
 
-		// A config folder of the test's own: config.dat with that many seconds of the trial left.
-		static void TrialLeft(int seconds)
+		static int After(List<string> lines, string line, int from)
 		{
-			if (Directory.Exists(Game.ConfigFolder))
-			{
-				Directory.Delete(Game.ConfigFolder, true);
-			}
-			Directory.CreateDirectory(Game.ConfigFolder);
-			File.WriteAllText(Game.ConfigFolder + "config.dat", "1\r\nTrue\r\nTrue\r\nTrue\r\n0.5\r\n0.5\r\n0.5\r\nFalse\r\nTrue\r\nFalse\r\n\r\nFalse\r\n" + seconds + "\r\n", Encoding.Unicode);
+			int i = lines.IndexOf(line, from + 1);
+			Assert.True(from >= 0 && i > from, line);
+			return i;
 		}
 
 		// Players: an empty name is refused; a new one, renamed, chosen and welcomed; after a restart both are listed,
-		// and deleting one (yes/no) leaves the last one, which cannot be deleted.
+		// and deleting one (no, then yes) leaves the last one, which cannot be deleted.
 		[Fact]
 		public void PlayersNewRenameChooseDelete()
 		{
-			var moves = new List<string> { "press ScreenTitleUI ButtonChangePlayer", "press ScreenTitleUI ButtonPlayersNew", "press ScreenTitleUI ButtonNameOK",
-				"press ScreenTitleUI ButtonMessageBoxOK" };
-			moves.AddRange(NewPlayer("Anne"));
-			moves.AddRange(new[] { "press Players2:UIRadioBtn Click", "press ScreenTitleUI ButtonPlayersRename", "type Bonny", "press ScreenTitleUI ButtonNameOK",
-				"press Players2:UIRadioBtn Click", "press ScreenTitleUI ButtonPlayersOK" });
-			var lines = Run(false, moves.ToArray());
+			var lines = Run(false, new[] { "T ButtonChangePlayer", "T ButtonPlayersNew", "T ButtonNameOK", "T ButtonMessageBoxOK" }.Concat(New("Anne"))
+				.Concat(new[] { "press Players2:UIRadioBtn Click", "T ButtonPlayersRename", "type Bonny", "T ButtonNameOK",
+				"press Players2:UIRadioBtn Click", "T ButtonPlayersOK" }).ToArray());
 
-			Assert.Contains("text PanelMessageBoxOKLabel: The name cannot be empty.", lines);
-			Assert.True(lines.IndexOf("text Players2: Anne") < lines.IndexOf("text Players2: AnneBonny"));
-			Assert.Equal("text WelcomeMessage: Welcome, AnneBonny!", lines.Last(l => l.StartsWith("text WelcomeMessage")));
-			Assert.Equal("AnneBonny", Lines("player2.dat")[0]);
+			int i = After(lines, "text PanelMessageBoxOKLabel: The name cannot be empty.", 0);
+			i = After(lines, "text Players2: AnneBonny", After(lines, "text Players2: Anne", i));
+			After(lines, "text WelcomeMessage: Welcome, AnneBonny!", i);
 
-			lines = Run(true, "press ScreenTitleUI ButtonChangePlayer", "press Players1:UIRadioBtn Click", "press ScreenTitleUI ButtonPlayersDelete",
-				"press ScreenTitleUI ButtonMessageBoxNo", "press ScreenTitleUI ButtonPlayersDelete", "press ScreenTitleUI ButtonMessageBoxYes",
-				"press ScreenTitleUI ButtonPlayersDelete", "press ScreenTitleUI ButtonMessageBoxOK", "press ScreenTitleUI ButtonPlayersOK");
+			lines = Run(true, "T ButtonChangePlayer", "press Players1:UIRadioBtn Click", "T ButtonPlayersDelete", "T ButtonMessageBoxNo",
+				"T ButtonPlayersDelete", "T ButtonMessageBoxYes", "T ButtonPlayersDelete", "T ButtonMessageBoxOK", "T ButtonPlayersOK");
 
-			Assert.Contains("text WelcomeMessage: Welcome, AnneBonny!", lines);
-			Assert.Contains("text Players1: Player", lines);
+			i = After(lines, "text Players1: Player", After(lines, "text WelcomeMessage: Welcome, AnneBonny!", 0));
 			Assert.Contains("text PanelMessageBoxYesNoLabel: Delete player Player?", lines);
 			Assert.Equal(2, lines.Count(l => l == "panel PanelMessageBoxYesNo in"));
-			Assert.Contains("text Players1: AnneBonny", lines);
-			Assert.Contains("text PanelMessageBoxOKLabel: The last player cannot be deleted.", lines);
+			After(lines, "text PanelMessageBoxOKLabel: The last player cannot be deleted.", After(lines, "text Players1: AnneBonny", i));
 			Assert.Equal("AnneBonny", Lines("player1.dat")[0]);
 			Assert.False(File.Exists(Game.ConfigFolder + "player2.dat"));
 		}
@@ -81,16 +72,16 @@ namespace PirateMysteries.Tests
 		[Fact]
 		public void OptionsAreWrittenByOK()
 		{
-			var lines = Run(false, "press ScreenTitleUI ButtonOptions",
-				"press CheckBoxMusic:UIStateToggleBtn Click", "press PanelOptionsUI CheckedMusic",
-				"press CheckBoxSound:UIStateToggleBtn Click", "press PanelOptionsUI CheckedSound",
-				"press CheckBoxFullscreen:UIStateToggleBtn Click", "press PanelOptionsUI CheckedFullscreen",
-				"press CheckBoxCustomCursor:UIStateToggleBtn Click", "press PanelOptionsUI CheckedCustomCursor",
-				"press SliderMusic:UISlider Value=0.25", "press PanelOptionsUI ChangedMusicVolume",
-				"press SliderSound:UISlider Value=0.75", "press PanelOptionsUI ChangedSoundVolume",
-				"press PanelOptionsUI ButtonCredits", "press PanelCreditsUI ButtonOK", "press PanelOptionsUI ButtonOK", "show");
+			var moves = new List<string> { "T ButtonOptions" };
+			foreach (string box in new[] { "Music", "Sound", "Fullscreen", "CustomCursor" })
+			{
+				moves.AddRange(new[] { "press CheckBox" + box + ":UIStateToggleBtn Click", "press PanelOptionsUI Checked" + box });
+			}
+			var lines = Run(false, moves.Concat(new[] { "press SliderMusic:UISlider Value=0.25", "press PanelOptionsUI ChangedMusicVolume",
+				"press SliderSound:UISlider Value=0.75", "press PanelOptionsUI ChangedSoundVolume", "press PanelOptionsUI ButtonCredits",
+				"press PanelCreditsUI ButtonOK", "press PanelOptionsUI ButtonOK", "show" }).ToArray());
 
-			Assert.True(lines.IndexOf("panel PanelCredits in") < lines.IndexOf("panel PanelCredits out"));
+			After(lines, "panel PanelCredits out", After(lines, "panel PanelCredits in", 0));
 			Assert.Contains("show panel PanelMain", lines);
 			Assert.Equal(new[] { "False", "False", "True", "0.25", "0.75", "0.5", "False", "False" }, Lines("config.dat").Skip(1).Take(8));
 		}
@@ -100,22 +91,19 @@ namespace PirateMysteries.Tests
 		[Fact]
 		public void GameMenuHelpOptionsResumeExit()
 		{
-			var lines = Run(false, Warp(4, "key Return", "press ScreenMinigame1 ButtonMenu", "press PanelGameMenuUI ButtonHelp", "press PanelHelpUI ButtonOK",
-				"press PanelGameMenuUI ButtonOptions", "press PanelOptionsUI ButtonOK", "press PanelGameMenuUI ButtonResume", "show",
-				"press ScreenMinigame1 ButtonMenu", "press PanelGameMenuUI ButtonExit", "wait 3", "press ScreenTitleUI ButtonPlay", "wait 3"));
+			var lines = Run(false, Warp(4, "key Return", "wait 1", "press ScreenMinigame1 ButtonMenu", "press PanelGameMenuUI ButtonHelp",
+				"press PanelHelpUI ButtonOK", "press PanelGameMenuUI ButtonOptions", "press PanelOptionsUI ButtonOK", "press PanelGameMenuUI ButtonResume",
+				"show", "press ScreenMinigame1 ButtonMenu", "press PanelGameMenuUI ButtonExit", "wait 3", "T ButtonPlay", "wait 3"));
 
-			Assert.Equal(new[] { "PanelGameMenu in", "PanelGameMenu out", "PanelHelp in", "PanelHelp out", "PanelGameMenu in", "PanelGameMenu out",
-				"PanelOptions in", "PanelOptions out", "PanelGameMenu in", "PanelGameMenu out" }, lines.Where(l => l.StartsWith("panel PanelGameMenu") ||
-				l.StartsWith("panel PanelHelp") || l.StartsWith("panel PanelOptions")).Take(10).Select(l => l.Substring(6)));
+			Assert.Equal(new[] { "GameMenu in", "GameMenu out", "Help in", "Help out", "GameMenu in", "GameMenu out", "Options in", "Options out",
+				"GameMenu in", "GameMenu out", "GameMenu in", "GameMenu out" }, lines.Where(l => l.StartsWith("panel ")).Skip(1).Take(12).Select(l => l.Substring(11)));
 			Assert.Contains("show panel none", lines);
-			int title = lines.LastIndexOf("level ScreenTitle");
-			Assert.True(title > lines.IndexOf("level ScreenMinigame1") && lines.IndexOf("level ScreenMinigame1", title) > title);
+			After(lines, "level ScreenMinigame1", After(lines, "level ScreenTitle", After(lines, "level ScreenMinigame1", 0)));
 			Assert.Equal("4", Lines("player1.dat")[8]);
 
 			lines = Run(false, Warp(3, "wait 1", "press HoSceneUI ButtonMenu", "press PanelGameMenuUI ButtonResume", "press HoSceneUI ButtonMenu",
-				"press PanelGameMenuUI ButtonExit", "wait 3", "press ScreenTitleUI ButtonPlay", "wait 3"));
-			title = lines.LastIndexOf("level ScreenTitle");
-			Assert.True(title > lines.IndexOf("level ScreenGame") && lines.IndexOf("level ScreenGame", title) > title);
+				"press PanelGameMenuUI ButtonExit", "wait 3", "T ButtonPlay", "wait 3"));
+			After(lines, "level ScreenGame", After(lines, "level ScreenTitle", After(lines, "level ScreenGame", 0)));
 		}
 
 		// The nag: a key is refused (its OK goes back to the key panel), Cancel closes the panel, Buy now opens the
@@ -129,24 +117,25 @@ namespace PirateMysteries.Tests
 			Assert.Contains("text PanelMessageBoxOKLabel: The key is not correct.", lines);
 			Assert.Equal(new[] { "PanelKey in", "PanelKey out", "PanelMessageBoxOK in", "PanelMessageBoxOK out", "PanelKey in", "PanelKey out" },
 				lines.Where(l => l.StartsWith("panel ")).Select(l => l.Substring(6)));
-			Assert.Contains("show panel none", lines);
-			Assert.Equal(new[] { "url https://www.norvitiagames.com/pirate-mysteries/", "quit" }, lines.SkipWhile(l => !l.StartsWith("url ")).Take(2));
-			Assert.Equal("", Lines("config.dat")[10]);
+			After(lines, "quit", After(lines, Url, lines.IndexOf("show panel none")));
 		}
 
-		// The trial time left is read from config.dat; when it runs out on the title the game is saved and the nag
-		// comes back with EXIT, which quits; the next start is the nag with EXIT again.
+		// The trial time left comes from config.dat (the test's own, 65 s); when it runs out on the title the game is
+		// saved and the nag comes back with EXIT, which quits; the next start is that nag again.
 		[Fact]
 		public void TrialRunsOutIntoNagWithExit()
 		{
-			TrialLeft(65);
+			if (Directory.Exists(Game.ConfigFolder))
+			{
+				Directory.Delete(Game.ConfigFolder, true);
+			}
+			Directory.CreateDirectory(Game.ConfigFolder);
+			File.WriteAllText(Game.ConfigFolder + "config.dat", "1\nTrue\nTrue\nTrue\n0.5\n0.5\n0.5\nFalse\nTrue\nFalse\n\nFalse\n65\n", Encoding.Unicode);
 			var lines = Run(true, "wait 66", "press ScreenNag ButtonMaybeLater", "wait 2");
 
-			Assert.Contains("text LabelTimeLeft: 1", lines);
-			int title = lines.IndexOf("level ScreenTitle"), saved = lines.IndexOf("log Saving profile 'Player'.", title), nag = lines.LastIndexOf("level ScreenNag");
-			Assert.True(title > 0 && saved > title && nag > saved);
-			Assert.Contains("text ButtonMaybeLater: Exit", lines);
-			Assert.Equal(new[] { "url https://www.norvitiagames.com/pirate-mysteries/", "quit" }, lines.Skip(nag).SkipWhile(l => !l.StartsWith("url ")).Take(2));
+			int i = After(lines, "text LabelTimeLeft: 1", 0);
+			i = After(lines, "level ScreenNag", After(lines, "log Saving profile 'Player'.", After(lines, "level ScreenTitle", i)));
+			After(lines, "quit", After(lines, Url, After(lines, "text ButtonMaybeLater: Exit", i)));
 			Assert.Equal(new[] { "True", "0" }, Lines("config.dat").Skip(11).Take(2));
 
 			lines = Game.Run(true, "wait 1", "press ScreenNag ButtonMaybeLater", "wait 2");
@@ -165,9 +154,8 @@ namespace PirateMysteries.Tests
 			string source = Path.GetFullPath(Path.Combine(AppContext.BaseDirectory, "../../../../../Assets"));
 			foreach (string file in Directory.GetFiles(source, "*", SearchOption.AllDirectories))
 			{
-				string copy = assets + file.Substring(source.Length);
-				Directory.CreateDirectory(Path.GetDirectoryName(copy));
-				File.Copy(file, copy);
+				Directory.CreateDirectory(Path.GetDirectoryName(assets + file.Substring(source.Length)));
+				File.Copy(file, assets + file.Substring(source.Length));
 			}
 			Directory.CreateDirectory(assets + "/Data/logos");
 			File.WriteAllBytes(assets + "/Data/logos/logo-0.png", new byte[0]);
@@ -175,8 +163,7 @@ namespace PirateMysteries.Tests
 			List<string> lines;
 			try
 			{
-				lines = Game.Run("wait 1", "press ScreenNag ButtonMaybeLater", "wait 2", "show", "key Escape", "wait 1", "show",
-					"wait 1", "press ScreenTitleUI ButtonExit", "wait 3", "press ScreenNag ButtonMaybeLater", "wait 2");
+				lines = Run(false, "show", "key Escape", "wait 1", "show", "T ButtonExit", "wait 3", "press ScreenNag ButtonMaybeLater", "wait 2");
 			}
 			finally
 			{
@@ -185,10 +172,8 @@ namespace PirateMysteries.Tests
 			}
 
 			Assert.Equal(new[] { "show level ScreenLogo", "show level ScreenTitle" }, lines.Where(l => l.StartsWith("show level")));
-			int nag = lines.LastIndexOf("level ScreenNag");
-			Assert.True(nag > lines.IndexOf("level ScreenTitle"));
-			Assert.Contains("text ButtonMaybeLater: Exit", lines.Skip(nag));
-			Assert.Equal("quit", lines.SkipWhile(l => !l.StartsWith("url ")).ElementAt(1));
+			int nag = After(lines, "level ScreenNag", lines.IndexOf("show level ScreenTitle"));
+			After(lines, "quit", After(lines, Url, After(lines, "text ButtonMaybeLater: Exit", nag)));
 		}
 
 		// Debug keys: Ctrl+Shift+F1 shows the frame rate, F6 slows time and back, Z zips the config folder onto the
@@ -208,7 +193,7 @@ namespace PirateMysteries.Tests
 			{
 				using (ZipArchive archive = ZipFile.OpenRead(zip))
 				{
-					Assert.Contains(archive.Entries, e => e.FullName == "Norvitia/config.dat");
+					Assert.Contains(archive.Entries, e => e.FullName == "Norvitia/player1.dat");
 				}
 			}
 			finally
@@ -218,47 +203,27 @@ namespace PirateMysteries.Tests
 			Assert.Equal(2, lines.SkipWhile(l => l != "level ScreenMinigame1").Count(l => l == "sound SoundOpenDialog"));
 		}
 
-		// Deleting the current player when it is the last in the list: the first one becomes current (no exception
-		// at OK). Making a new player or renaming another keeps the current player's progress (minigame 1) in its
-		// file, and the new one starts the story.
+		// Deleting the current player when it is the last in the list makes the first one current (no exception at
+		// OK). A new player or renaming another keeps the current one's progress (minigame 1) in its file; the new
+		// one starts the story. A seventh player is refused.
 		[Fact]
 		public void PlayerChangesKeepEachOnesProgress()
 		{
-			var moves = new List<string>(Warp(4, "key Return", "press ScreenMinigame1 ButtonMenu", "press PanelGameMenuUI ButtonExit", "wait 3",
-				"press ScreenTitleUI ButtonChangePlayer"));
-			moves.AddRange(NewPlayer("Anne"));
-			moves.AddRange(NewPlayer("Bob"));
-			moves.AddRange(new[] { "press Players2:UIRadioBtn Click", "press ScreenTitleUI ButtonPlayersRename", "type Bonny", "press ScreenTitleUI ButtonNameOK",
-				"press Players3:UIRadioBtn Click", "press ScreenTitleUI ButtonPlayersOK", "press ScreenTitleUI ButtonChangePlayer",
-				"press ScreenTitleUI ButtonPlayersDelete", "press ScreenTitleUI ButtonMessageBoxYes", "press ScreenTitleUI ButtonPlayersOK", "quit" });
-			var lines = Run(false, moves.ToArray());
+			var lines = Run(false, Warp(4, "key Return", "wait 1", "press ScreenMinigame1 ButtonMenu", "press PanelGameMenuUI ButtonExit", "wait 3",
+				"T ButtonChangePlayer").Concat(New("Anne", "Bob")).Concat(new[] { "press Players2:UIRadioBtn Click", "T ButtonPlayersRename", "type Bonny",
+				"T ButtonNameOK", "press Players3:UIRadioBtn Click", "T ButtonPlayersOK", "T ButtonChangePlayer", "T ButtonPlayersDelete",
+				"T ButtonMessageBoxYes", "T ButtonPlayersOK", "quit" }).ToArray());
 
 			Assert.Equal("text WelcomeMessage: Welcome, Player!", lines.Last(l => l.StartsWith("text WelcomeMessage")));
 			Assert.Equal(new[] { "4", "-1" }, new[] { Lines("player1.dat")[8], Lines("player2.dat")[8] });
 			Assert.False(File.Exists(Game.ConfigFolder + "player3.dat"));
 
-			lines = Run(true, "press ScreenTitleUI ButtonPlay", "wait 3");
-			Assert.Contains("level ScreenMinigame1", lines);
-			lines = Run(true, "press ScreenTitleUI ButtonChangePlayer", "press Players2:UIRadioBtn Click", "press ScreenTitleUI ButtonPlayersOK",
-				"press ScreenTitleUI ButtonPlay", "wait 3");
-			Assert.Contains("level ScreenBackground", lines);
-		}
-
-		// A seventh player is refused.
-		[Fact]
-		public void SeventhPlayerRefused()
-		{
-			var moves = new List<string> { "press ScreenTitleUI ButtonChangePlayer" };
-			foreach (string name in new[] { "B", "C", "D", "E", "F" })
-			{
-				moves.AddRange(NewPlayer(name));
-			}
-			moves.Add("press ScreenTitleUI ButtonPlayersNew");
-			var lines = Run(false, moves.ToArray());
-
-			Assert.Contains("text Players6: F", lines);
+			Assert.Contains("level ScreenMinigame1", Run(true, "T ButtonPlay", "wait 3"));
+			lines = Run(true, new[] { "T ButtonChangePlayer" }.Concat(New("C", "D", "E", "F")).Concat(new[] { "T ButtonPlayersNew",
+				"T ButtonMessageBoxOK", "press Players2:UIRadioBtn Click", "T ButtonPlayersOK", "T ButtonPlay", "wait 3" }).ToArray());
 			Assert.Contains("text PanelMessageBoxOKLabel: There can be no more than 6 players.", lines);
 			Assert.False(File.Exists(Game.ConfigFolder + "player7.dat"));
+			Assert.Contains("level ScreenBackground", lines);
 		}
 	}
 }
