@@ -29,7 +29,7 @@ public class Globals
 	public const GAME_BUILD_TYPE GAME_BUILD = GAME_BUILD_TYPE.STANDARD;
 	public const GAME_LANGUAGE_TYPE GAME_LANGUAGE = GAME_LANGUAGE_TYPE.ENGLISH;
 
-	public const string STORE_URL = "https://www.norvitiagames.com/pirate-mysteries/";
+	private const string STORE_URL = "https://www.norvitiagames.com/pirate-mysteries/";
 
 	private static bool isQuitting = false;
 
@@ -63,13 +63,10 @@ public class Globals
 			Admin.OpenStory();
 		}
 
+		// Other screens than hidden object ones are loaded by the story itself
 		if (Admin.CurrentStoryIndex == -1)
 		{
-			// Other screens than hidden object ones are loaded by the story itself
-			if (Admin.NextStoryScreen(false) == false)
-			{
-				return;
-			}
+			Admin.NextStoryScreen(false);
 		}
 		else if (Admin.CurrentStoryScreen.ScreenType != "hiddenobjectscene")
 		{
@@ -278,18 +275,7 @@ public class Globals
 		}
 		else
 		{
-			GameObject parent = GameObject.Find(parentName);
-
-			if (parent != null && parent.transform.FindChild(objName) != null)
-			{
-				theObject = parent.transform.FindChild(objName).gameObject;
-			}
-		}
-
-		// Objects not in this screen, or not shown now, are left alone
-		if (theObject == null)
-		{
-			return;
+			theObject = GameObject.Find(parentName).transform.FindChild(objName).gameObject;
 		}
 
 		switch (type)

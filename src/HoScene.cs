@@ -6,20 +6,18 @@ using System.Collections.Generic;
 
 public class HoScene : Scene
 {
-	public const int MAX_CURRENT_OBJECTS			= 12;
-	public const float HINT_RESET_TIME				= 60.0f;
-	public const float HINT_PARTICLE_TIME			= 3.0f;
-	public const float FOUND_FLY_TIME				= 1.0f;
-	public const float VICTORY_TIME					= 3.0f;
-	public const int TOO_MANY_CLICKS				= 6;
-	public const float TOO_MANY_CLICKS_TIME			= 3.0f;
-	public const float TOO_MANY_CLICKS_BLOCK		= 5.0f;
-	public const float HUD_TOP						= 500.0f;
+	private const int MAX_CURRENT_OBJECTS			= 12;
+	private const float HINT_RESET_TIME				= 60.0f;
+	private const float HINT_PARTICLE_TIME			= 3.0f;
+	private const float FOUND_FLY_TIME				= 1.0f;
+	private const float VICTORY_TIME				= 3.0f;
+	private const int TOO_MANY_CLICKS				= 6;
+	private const float TOO_MANY_CLICKS_TIME		= 3.0f;
+	private const float TOO_MANY_CLICKS_BLOCK		= 5.0f;
+	private const float HUD_TOP						= 500.0f;
 
 	public HoSceneObject hoSceneObject				= new HoSceneObject();
-	public List<HiddenObject> hiddenObjects			= new List<HiddenObject>();
 	public ArrayList currentObjects					= new ArrayList();
-	public List<DarkTorch> darkTorches				= new List<DarkTorch>();
 	public bool typeDarkTreasureCaveIsLit			= false;
 
 	public StoryHiddenObjectScene StoryScene		= null;
@@ -31,12 +29,14 @@ public class HoScene : Scene
 	public AnimateRotation animateRotationHintArrow	= null;
 
 	public Timer victoryParticleTimer				= null;
-	public GameObject goTopMessage					= null;
 	public GameObject goBottomMessage				= null;
 
 	public HiddenObjectPart placingHop				= null;
 
+	private List<HiddenObject> hiddenObjects		= new List<HiddenObject>();
+	private List<DarkTorch> darkTorches				= new List<DarkTorch>();
 	private GameObject goScene						= null;
+	private GameObject goTopMessage					= null;
 	private GameObject goSky						= null;
 	private GameObject goDarkness					= null;
 	private GameObject goCrosshair					= null;
@@ -47,10 +47,6 @@ public class HoScene : Scene
 	private List<float> wrongClickTimes				= new List<float>();
 	private List<HiddenObjectPartParticle> foundParticles	= new List<HiddenObjectPartParticle>();
 	private List<Timer> foundParticleTimers			= new List<Timer>();
-
-	public HoScene()
-	{
-	}
 
 	// Initialize instance variables
 	public override void Create()
@@ -64,12 +60,6 @@ public class HoScene : Scene
 		TextAsset theFile = (TextAsset)Resources.Load(resourcePath);
 		XmlCore theXml = new XmlCore(resourcePath, theFile.text);
 		theXml.Open();
-
-		hoSceneObject = new HoSceneObject();
-		hiddenObjects.Clear();
-		currentObjects.Clear();
-		darkTorches.Clear();
-		typeDarkTreasureCaveIsLit = false;
 
 		hoSceneObject.Name				= (string)theXml.GetXmlValue("name", name);
 		hoSceneObject.SceneType			= (HoSceneObject.SCENE_TYPE)Enum.Parse(typeof(HoSceneObject.SCENE_TYPE), (string)theXml.GetXmlValue("scenetype", "normal"));
@@ -146,7 +136,6 @@ public class HoScene : Scene
 
 				// Which half of a split scene the part is drawn in
 				newPart.splitScreen = (newPart.X + newPart.FullOffsetX + newPart.FullWidth / 2 >= 400) ? 1 : 0;
-				newObject.splitScreen = newPart.splitScreen;
 
 				newObject.Parts.Add(newPart);
 			}
@@ -217,8 +206,8 @@ public class HoScene : Scene
 	{
 		foreach(HiddenObject auxObject in hiddenObjects)
 		{
-			auxObject.Description = GetObjectText(auxObject.Description);
-			auxObject.OneItemLeftText = GetObjectText(auxObject.OneItemLeftText);
+			auxObject.Description = Admin.GameObjectTextCore.GetText(auxObject.Description);
+			auxObject.OneItemLeftText = Admin.GameObjectTextCore.GetText(auxObject.OneItemLeftText);
 		}
 
 		currentObjects.Sort(new CompareCurrentHiddenObjects(false));
@@ -231,23 +220,9 @@ public class HoScene : Scene
 		}
 	}
 
-	private string GetObjectText(string textId)
-	{
-		string text = Admin.GameObjectTextCore.GetText(textId);
-
-		if (text == string.Empty)
-		{
-			return textId;
-		}
-
-		return text;
-	}
-
 	// Caled once when the scene is loaded (and again after a level load): the scene's objects from its data
 	public override void CreateSceneGameObjects()
 	{
-		DestroySceneGameObjects();
-
 		hasCreatedGameObjects = true;
 		placingHop = null;
 		foundParticles.Clear();
@@ -291,7 +266,7 @@ public class HoScene : Scene
 
 				if (auxPart.foundObject && hoSceneObject.SceneType == HoSceneObject.SCENE_TYPE.place)
 				{
-					auxPart.goHop.transform.position = GetWorldPoint(auxPart.X + auxPart.MaskOffsetX + auxPart.MaskWidth / 2, auxPart.Y + auxPart.MaskOffsetY + auxPart.MaskHeight / 2, 5.0f - auxPart.Layer * 0.1f);
+					auxPart.goHop.transform.position = GetSpotWorldPoint(auxPart, 5.0f - auxPart.Layer * 0.1f);
 				}
 				else
 				{
@@ -347,6 +322,17 @@ public class HoScene : Scene
 		return GetWorldPoint(part.X + part.FullOffsetX + part.FullWidth / 2, part.Y + part.FullOffsetY + part.FullHeight / 2, 5.0f - part.Layer * 0.1f);
 	}
 
+	// A part's spot is its mask rectangle: where a place scene's part is put, and the piece of scene in front of a part
+	private Rect GetSpotRect(HiddenObjectPart part)
+	{
+		return new Rect(part.X + part.MaskOffsetX, part.Y + part.MaskOffsetY, part.MaskWidth, part.MaskHeight);
+	}
+
+	private Vector3 GetSpotWorldPoint(HiddenObjectPart part, float z)
+	{
+		return GetWorldPoint(part.X + part.MaskOffsetX + part.MaskWidth / 2, part.Y + part.MaskOffsetY + part.MaskHeight / 2, z);
+	}
+
 	private GameObject GetSkyPrefab(string sky)
 	{
 		switch(sky.ToLower())
@@ -396,27 +382,14 @@ public class HoScene : Scene
 		part.goHopIcon.transform.position = part.iconModePosition;
 	}
 
-	private void DestroySceneGameObjects()
+	// Unload graphics: the scene's objects go (a next story screen may be made in the same level)
+	public override void UnloadGraphics()
 	{
 		if (goScene != null)
 		{
 			GameObject.Destroy(goScene);
 		}
 
-		goScene = null;
-		goSky = null;
-		goDarkness = null;
-		goCrosshair = null;
-		goHintParticle = null;
-		goVictoryParticle = null;
-		goTopMessage = null;
-		goBottomMessage = null;
-	}
-
-	// Unload graphics: the scene's objects go (a next story screen may be made in the same level)
-	public override void UnloadGraphics()
-	{
-		DestroySceneGameObjects();
 		hasCreatedGameObjects = false;
 	}
 
@@ -475,11 +448,6 @@ public class HoScene : Scene
 	// Objects, list texts and messages from the state of the scene
 	private void RefreshSceneObjects()
 	{
-		if (goScene == null)
-		{
-			return;
-		}
-
 		foreach(HiddenObject auxObject in currentObjects)
 		{
 			foreach(HiddenObjectPart auxPart in auxObject.Parts)
@@ -543,7 +511,7 @@ public class HoScene : Scene
 	}
 
 	// The list entry of an object: its riddle, "# Coins" with the count left, or the one item left text
-	public string GetHudText(HiddenObject hiddenObject)
+	private string GetHudText(HiddenObject hiddenObject)
 	{
 		int left = hiddenObject.GetNotFoundObjectCount();
 
@@ -578,19 +546,14 @@ public class HoScene : Scene
 
 	private string SetNavigationButton(GameObject goButton, string sceneName, string direction)
 	{
-		StoryHiddenObjectScene auxScene = null;
-
-		if (sceneName != string.Empty)
-		{
-			auxScene = Admin.GetStoryHiddenObjectScene(sceneName);
-		}
+		bool isOpen = (sceneName != string.Empty && Admin.GetStoryHiddenObjectScene(sceneName).Open);
 
 		if (goButton != null)
 		{
-			goButton.active = (auxScene != null && auxScene.Open);
+			goButton.active = isOpen;
 		}
 
-		if (auxScene != null && auxScene.Open)
+		if (isOpen)
 		{
 			return direction + " " + sceneName;
 		}
@@ -669,7 +632,7 @@ public class HoScene : Scene
 
 		if (part.iconModeFindable)
 		{
-			position = GetWorldPoint(part.X + part.MaskOffsetX + part.MaskWidth / 2, part.Y + part.MaskOffsetY + part.MaskHeight / 2, 1.0f);
+			position = GetSpotWorldPoint(part, 1.0f);
 		}
 
 		goHintParticle = (GameObject)GameObject.Instantiate(Admin.AnimParticleHint, position, Quaternion.identity);
@@ -692,10 +655,7 @@ public class HoScene : Scene
 	{
 		if (goTopMessage != null)
 		{
-			FadeText.Do((SpriteText)goTopMessage.GetComponent("SpriteText"), EZAnimation.ANIM_MODE.FromTo,
-			            new Color(1.0f, 1.0f, 1.0f, 1.0f),
-			            new Color(1.0f, 1.0f, 1.0f, 0.0f),
-			            EZAnimation.linear, 1.0f, 0.0f, null, null);
+			FadeText.Do((SpriteText)goTopMessage.GetComponent("SpriteText"), EZAnimation.ANIM_MODE.FromTo, new Color(1.0f, 1.0f, 1.0f, 1.0f), new Color(1.0f, 1.0f, 1.0f, 0.0f), EZAnimation.linear, 1.0f, 0.0f, null, null);
 		}
 	}
 
@@ -745,16 +705,12 @@ public class HoScene : Scene
 	}
 
 	// Nothing left: the scene is done (also when a game was saved before the end of the last find)
-	public int CheckHowManyObjectsLeft()
+	public void CheckHowManyObjectsLeft()
 	{
-		int left = GetAllObjectsHowManyLeft();
-
-		if (left == 0 && !completedScene && victoryParticleTimer == null)
+		if (GetAllObjectsHowManyLeft() == 0 && !completedScene && victoryParticleTimer == null)
 		{
 			StartVictory();
 		}
-
-		return left;
 	}
 
 	// Perform Update()
@@ -801,7 +757,7 @@ public class HoScene : Scene
 			{
 				foreach(HiddenObjectPart auxPart in auxObject.Parts)
 				{
-					if (!auxPart.foundObject && auxPart.IfFoundOpenScene != string.Empty && !Admin.IsArcadeMode)
+					if (auxPart.IfFoundOpenScene != string.Empty && !Admin.IsArcadeMode)
 					{
 						Admin.GetStoryHiddenObjectScene(auxPart.IfFoundOpenScene).Open = true;
 					}
@@ -1169,7 +1125,7 @@ public class HoScene : Scene
 			return false;
 		}
 
-		return !(part.HasPartialMask && new Rect(part.X + part.MaskOffsetX, part.Y + part.MaskOffsetY, part.MaskWidth, part.MaskHeight).Contains(point));
+		return !(part.HasPartialMask && GetSpotRect(part).Contains(point));
 	}
 
 	private void FoundPart(HiddenObjectPart part)
@@ -1246,17 +1202,13 @@ public class HoScene : Scene
 				CreateTorchParticle(auxTorch);
 				Admin.SoundCore.PlaySound(Admin.SoundCore.SoundTorchStart);
 
-				foreach(DarkTorch otherTorch in darkTorches)
+				if (darkTorches.TrueForAll(delegate(DarkTorch t) { return t.IsLit; }))
 				{
-					if (!otherTorch.IsLit)
-					{
-						return;
-					}
+					typeDarkTreasureCaveIsLit = true;
+					Admin.SoundCore.PlaySound(Admin.SoundCore.SoundTorchFound);
+					RefreshSceneObjects();
 				}
 
-				typeDarkTreasureCaveIsLit = true;
-				Admin.SoundCore.PlaySound(Admin.SoundCore.SoundTorchFound);
-				RefreshSceneObjects();
 				return;
 			}
 		}
@@ -1267,14 +1219,14 @@ public class HoScene : Scene
 	{
 		HiddenObjectPart part = placingHop;
 
-		if (new Rect(part.X + part.MaskOffsetX, part.Y + part.MaskOffsetY, part.MaskWidth, part.MaskHeight).Contains(new Vector2(x, y)))
+		if (GetSpotRect(part).Contains(new Vector2(x, y)))
 		{
 			placingHop = null;
 			part.iconModeFindable = false;
 			part.foundObject = true;
 			GameObject.Destroy(part.goHopIcon);
 			part.goHopIcon = null;
-			part.goHop.transform.position = GetWorldPoint(part.X + part.MaskOffsetX + part.MaskWidth / 2, part.Y + part.MaskOffsetY + part.MaskHeight / 2, 5.0f - part.Layer * 0.1f);
+			part.goHop.transform.position = GetSpotWorldPoint(part, 5.0f - part.Layer * 0.1f);
 
 			Admin.SoundCore.PlaySound(Admin.SoundCore.SoundPieceLand);
 

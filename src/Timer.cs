@@ -8,7 +8,6 @@ public class Timer
 	public float ElapsedTime = 0.0f;	// time inside the current phase
 
 	private int currentPhase = 0;
-	private bool running = false;
 	private bool finished = false;
 
 	public Timer(float firstPhaseLength)
@@ -36,13 +35,12 @@ public class Timer
 		currentPhase = 0;
 		ElapsedTime = 0.0f;
 		finished = false;
-		running = true;
 	}
 
 	// Moves on at most one phase a frame, so that every phase is seen; the last phase stays current once finished
 	public void Update()
 	{
-		if (running == false || finished)
+		if (finished)
 		{
 			return;
 		}
@@ -67,16 +65,8 @@ public class Timer
 	// Jump to the start of the next phase now
 	public void NextPhase()
 	{
-		if (currentPhase < Phases.Count - 1)
-		{
-			currentPhase++;
-			ElapsedTime = 0.0f;
-		}
-		else
-		{
-			ElapsedTime = Phases[currentPhase];
-			finished = true;
-		}
+		currentPhase++;
+		ElapsedTime = 0.0f;
 	}
 
 	public float GetCurrentPhaseLength()

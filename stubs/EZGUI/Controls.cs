@@ -1,73 +1,44 @@
 // Stand-in for the EZ GUI controls: UIButton, UIBtnChangePanel, UIRadioBtn, UIStateToggleBtn, UISlider, UITextField.
-// They keep the state the game sets and reads. Text changes print `text OBJECT: TEXT` (Engine.Print). Click() is what
-// a click on the control does in EZ GUI (radio set, toggle flipped, then scriptWithMethodToInvoke.Invoke(methodToInvoke,
-// delay) when enabled); it is a hook for the host, as the mouse is not routed to controls (the scenes' layout is not
-// there). A button's controlState follows the mouse over its rectangle. Typing into a UITextField: see UIManager.
+// They keep the state the game sets and reads. Text changes print `text OBJECT: TEXT` (Engine.Print). The mouse is
+// not routed to the controls (the scenes' layout is not there): the host's `press` calls the game's handler, and
+// Click() on a radio button or a toggle is what a click on it does in EZ GUI (radio set, toggle flipped). A button's
+// controlState follows the mouse over its rectangle. Nothing invokes scriptWithMethodToInvoke and nothing plays
+// soundOnClick. Typing into a UITextField: see UIManager.
 using UnityEngine;
 
 public class AutoSpriteControlBase : SpriteRoot
 {
 	public bool controlIsEnabled = true;
 	public MonoBehaviour scriptWithMethodToInvoke { get; set; }
-	public string methodToInvoke = string.Empty;
-	public float delay;
 	string text = string.Empty;
 
 	public string Text
 	{
 		get { return text; }
-		set { text = SpriteText.PrintChange(this, text, value); }
-	}
-
-	public void Click()
-	{
-		if (controlIsEnabled)
-		{
-			Clicked();
-			if (scriptWithMethodToInvoke != null && methodToInvoke != string.Empty)
-			{
-				scriptWithMethodToInvoke.Invoke(methodToInvoke, delay);
-			}
-		}
-	}
-
-	protected virtual void Clicked()
-	{
+		set { text = Engine.SetText(this, text, value); }
 	}
 }
 
 public class UIButton : AutoSpriteControlBase
 {
-	public enum CONTROL_STATE { NORMAL, OVER, ACTIVE, DISABLED }
+	public enum CONTROL_STATE { NORMAL, OVER, ACTIVE }
 
 	public AudioSource soundOnClick { get; set; }
 
-	// OVER while the mouse is over the button's rectangle, ACTIVE while the left button is held there.
+	// OVER while the mouse is over the enabled button's rectangle, ACTIVE while the left button is held there.
 	public CONTROL_STATE controlState
 	{
 		get
 		{
-			if (!controlIsEnabled)
-			{
-				return CONTROL_STATE.DISABLED;
-			}
 			Vector3 p = transform.position;
 			Vector3 a = Camera.main.WorldToScreenPoint(new Vector3(p.x - width * 0.5f, p.y - height * 0.5f, p.z));
 			Vector3 b = Camera.main.WorldToScreenPoint(new Vector3(p.x + width * 0.5f, p.y + height * 0.5f, p.z));
 			Vector3 m = Input.mousePosition;
-			if (m.x < a.x || m.x > b.x || m.y < a.y || m.y > b.y)
+			if (!controlIsEnabled || m.x < a.x || m.x > b.x || m.y < a.y || m.y > b.y)
 			{
 				return CONTROL_STATE.NORMAL;
 			}
 			return Input.GetMouseButton(0) ? CONTROL_STATE.ACTIVE : CONTROL_STATE.OVER;
-		}
-	}
-
-	protected override void Clicked()
-	{
-		if (soundOnClick != null)
-		{
-			soundOnClick.Play();
 		}
 	}
 
@@ -82,16 +53,10 @@ public class UIBtnChangePanel : UIButton
 {
 }
 
-// One checked radio per group; the group is the radios with the same parent.
+// One checked radio among the radios with the same parent.
 public class UIRadioBtn : AutoSpriteControlBase
 {
-	static System.Collections.Generic.List<UIRadioBtn> all = new System.Collections.Generic.List<UIRadioBtn>();
 	bool value;
-
-	void Awake()
-	{
-		all.Add(this);
-	}
 
 	public bool Value
 	{
@@ -99,47 +64,44 @@ public class UIRadioBtn : AutoSpriteControlBase
 		set
 		{
 			this.value = value;
-			if (!all.Contains(this))
+			if (value && transform.parent != null)
 			{
-				// one not yet awoken (its object inactive) joins its group when set
-				all.Add(this);
-			}
-			all.RemoveAll(r => r == null);
-			foreach (UIRadioBtn r in all)
-			{
-				if (value && r != this && r.transform.parent == transform.parent)
+				foreach (Transform sibling in transform.parent)
 				{
-					r.value = false;
+					UIRadioBtn r = (UIRadioBtn)sibling.gameObject.GetComponent(typeof(UIRadioBtn));
+					if (r != null && r != this)
+					{
+						r.value = false;
+					}
 				}
 			}
 		}
 	}
 
-	protected override void Clicked()
+	public void Click()
 	{
 		Value = true;
 	}
 }
 
-// A button cycling through named states; a click moves to the next state before invoking.
+// A check box: the states "Unchecked" and "Checked".
 public class UIStateToggleBtn : AutoSpriteControlBase
 {
-	public string[] states = { "Unchecked", "Checked" };
-	int state;
+	string state = "Unchecked";
 
 	public string StateName
 	{
-		get { return states[state]; }
+		get { return state; }
 	}
 
 	public void SetToggleState(string stateName)
 	{
-		state = System.Array.IndexOf(states, stateName);
+		state = stateName;
 	}
 
-	protected override void Clicked()
+	public void Click()
 	{
-		state = (state + 1) % states.Length;
+		state = (state == "Checked") ? "Unchecked" : "Checked";
 	}
 }
 

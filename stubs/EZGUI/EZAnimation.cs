@@ -3,32 +3,19 @@
 // running animation by Time.deltaTime. Modes as in EZ GUI: To (and `On`, which the game names but EZ GUI lacks) and
 // FromTo go to the absolute dest, By adds dest to the start. The forms without a start value start from the current
 // value when the delay is over. A negative duration loops ping-pong until ended; a zero duration sets the end value
-// at once. End() jumps to the end value and calls the end delegate. Positions, angles and scales are local.
+// at once. End() jumps to the end value and calls the end delegate. Positions, angles and scales are local. Only these
+// five animations and three easings (linear, quadraticIn, sinusInOut); nothing is drawn.
 using System.Collections.Generic;
 using UnityEngine;
 
 public class EZAnimator : MonoBehaviour
 {
 	static EZAnimator theInstance;
-	List<EZAnimation> animations = new List<EZAnimation>();
+	internal List<EZAnimation> animations = new List<EZAnimation>();
 
 	public static EZAnimator instance
 	{
-		get
-		{
-			if (theInstance == null)
-			{
-				GameObject go = new GameObject("EZAnimator");
-				DontDestroyOnLoad(go);
-				theInstance = (EZAnimator)go.AddComponent(typeof(EZAnimator));
-			}
-			return theInstance;
-		}
-	}
-
-	internal void Add(EZAnimation anim)
-	{
-		animations.Add(anim);
+		get { return Engine.Own(ref theInstance); }
 	}
 
 	void Update()
@@ -120,11 +107,11 @@ public abstract class EZAnimation
 		startDelegate = startDel;
 		endDelegate = endDel;
 		running = true;
-		EZAnimator.instance.Add(this);
+		EZAnimator.instance.animations.Add(this);
 		if (wait <= 0f)
 		{
 			Begin();
-			if (duration == 0f && !loop)
+			if (duration == 0f)
 			{
 				End();
 			}
@@ -183,13 +170,10 @@ public abstract class EZAnimation
 				End();
 				return;
 			}
-			elapsed = (duration > 0f) ? elapsed % duration : 0f;
+			elapsed %= duration;
 			backwards = !backwards;
 		}
-		if (duration > 0f)
-		{
-			Apply(interpolator(backwards ? duration - elapsed : elapsed, 0f, 1f, duration));
-		}
+		Apply(interpolator(backwards ? duration - elapsed : elapsed, 0f, 1f, duration));
 	}
 
 	public void End()

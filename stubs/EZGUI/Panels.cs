@@ -7,8 +7,8 @@ using UnityEngine;
 
 public class UIPanelManager : MonoBehaviour
 {
-	public enum MENU_DIRECTION { Auto, Forwards, Backwards, None }
-	public enum SHOW_MODE { BringInForward, BringInBack, DismissForward, DismissBack }
+	public enum MENU_DIRECTION { Auto, Forwards, Backwards }
+	public enum SHOW_MODE { BringInForward, DismissForward }
 
 	public UIPanelBase CurrentPanel { get; private set; }
 
@@ -68,7 +68,7 @@ public class UIPanelBase : MonoBehaviour
 {
 	public void StartTransition(UIPanelManager.SHOW_MODE mode)
 	{
-		bool bringIn = (mode == UIPanelManager.SHOW_MODE.BringInForward || mode == UIPanelManager.SHOW_MODE.BringInBack);
+		bool bringIn = (mode == UIPanelManager.SHOW_MODE.BringInForward);
 		gameObject.SetActiveRecursively(bringIn);
 		gameObject.hidden = !bringIn;
 		Engine.Print("panel " + name + (bringIn ? " in" : " out"));

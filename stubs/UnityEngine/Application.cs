@@ -1,10 +1,11 @@
 // Stand-in for Unity's Application, Resources and Debug. LoadLevel/LoadLevelAsync take effect at the end of the frame:
 // the old level's objects go (except DontDestroyOnLoad ones) and the new level is an object NAME carrying the
 // MonoBehaviour NAME, and an object NAMEUI carrying NAMEUI where that type exists (ScreenArcadeMode finds it by that
-// name); it prints `level NAME`. dataPath is the repository's Assets
-// folder ($PIRATE_ASSETS, else the first "Assets" folder found walking up from the program's folder); the platform is
-// LinuxPlayer (neither Windows nor OSX). Resources.Load reads Assets/Resources/PATH.*: text files give a TextAsset,
-// pictures and sounds a blank asset, nothing there gives null. Quit and OpenURL print `quit` / `url URL`.
+// name); it prints `level NAME`. dataPath is the repository's Assets folder ($PIRATE_ASSETS, else the first "Assets"
+// folder found walking up from the program's folder); the platform is LinuxPlayer (neither Windows nor OSX).
+// Resources.Load gives the file Assets/Resources/PATH.* as a TextAsset (the game loads only text, UTF-8), or null when
+// there is none. Quit and OpenURL print `quit` / `url URL`; Debug.Log prints `log MESSAGE`. No asynchronous loading:
+// an AsyncOperation is an empty token.
 using System;
 using System.IO;
 using System.Text;
@@ -51,10 +52,6 @@ namespace UnityEngine
 						{
 							assets = Path.Combine(d.FullName, "Assets");
 						}
-					}
-					if (string.IsNullOrEmpty(assets))
-					{
-						assets = Path.Combine(Directory.GetCurrentDirectory(), "Assets");
 					}
 				}
 				return assets;
@@ -121,22 +118,10 @@ namespace UnityEngine
 	{
 		public byte[] bytes = new byte[0];
 
-		// Decoded by its byte order mark (UTF-8 when there is none), the mark itself left out.
+		// UTF-8, a byte order mark left out.
 		public string text
 		{
-			get
-			{
-				Encoding encoding = new UTF8Encoding(false);
-				if (bytes.Length >= 2 && bytes[0] == 0xFF && bytes[1] == 0xFE)
-				{
-					encoding = Encoding.Unicode;
-				}
-				else if (bytes.Length >= 2 && bytes[0] == 0xFE && bytes[1] == 0xFF)
-				{
-					encoding = Encoding.BigEndianUnicode;
-				}
-				return encoding.GetString(bytes).TrimStart('\uFEFF');
-			}
+			get { return Encoding.UTF8.GetString(bytes).TrimStart('\uFEFF'); }
 		}
 	}
 
@@ -146,26 +131,11 @@ namespace UnityEngine
 		{
 			string folder = Path.GetDirectoryName(Path.Combine(Application.dataPath, "Resources", path));
 			string name = Path.GetFileName(path);
-			string[] files = Directory.Exists(folder) ? Directory.GetFiles(folder, name + ".*") : new string[0];
-			Array.Sort(files, StringComparer.Ordinal);
-			foreach (string file in files)
+			foreach (string file in Directory.Exists(folder) ? Directory.GetFiles(folder, name + ".*") : new string[0])
 			{
 				if (Path.GetFileNameWithoutExtension(file) == name)
 				{
-					switch (Path.GetExtension(file).ToLowerInvariant())
-					{
-						case ".png":
-						case ".jpg":
-						case ".psd":
-						case ".tga":
-							return new Texture2D { name = name };
-						case ".ogg":
-						case ".wav":
-						case ".mp3":
-							return new AudioClip { name = name };
-						default:
-							return new TextAsset { name = name, bytes = File.ReadAllBytes(file) };
-					}
+					return new TextAsset { name = name, bytes = File.ReadAllBytes(file) };
 				}
 			}
 			return null;

@@ -9,12 +9,12 @@ namespace UnityEngine
 {
 	public class Texture : Object
 	{
-		public virtual int width
+		public int width
 		{
 			get { return 256; }
 		}
 
-		public virtual int height
+		public int height
 		{
 			get { return 256; }
 		}
@@ -61,21 +61,17 @@ namespace UnityEngine
 
 	public class Material : Object
 	{
-		Texture texture;
-
 		public Texture mainTexture
 		{
-			get { return texture ?? (texture = new Texture2D { name = name }); }
+			get { return new Texture2D { name = name }; }
 		}
 	}
 
 	public class Renderer : Component
 	{
-		Material shared;
-
 		public Material sharedMaterial
 		{
-			get { return shared ?? (shared = new Material { name = name }); }
+			get { return new Material { name = name }; }
 		}
 	}
 
@@ -87,7 +83,7 @@ namespace UnityEngine
 		}
 	}
 
-	public class AudioSource : Behaviour
+	public class AudioSource : Component
 	{
 		public AudioClip clip;
 		public bool loop;
@@ -139,7 +135,7 @@ namespace UnityEngine
 	}
 
 	// Its texture is a movie: the game casts it to MovieTexture (ScreenTitle.cs:86, ScreenNag.cs:48, ScreenBackground.cs:135).
-	public class GUITexture : Behaviour
+	public class GUITexture : Component
 	{
 		Texture shown;
 
@@ -161,18 +157,11 @@ namespace UnityEngine
 		public string text
 		{
 			get { return shown; }
-			set
-			{
-				if (value != shown)
-				{
-					shown = value;
-					Engine.PrintText(name, value);
-				}
-			}
+			set { shown = Engine.SetText(this, shown, value); }
 		}
 	}
 
-	public class Camera : Behaviour
+	public class Camera : Component
 	{
 		static Camera mainCamera_;
 

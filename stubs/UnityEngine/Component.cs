@@ -1,7 +1,8 @@
-// Stand-in for UnityEngine.Component, Behaviour and MonoBehaviour. The messages (Awake, Start, Update, OnGUI,
-// OnApplicationQuit) are called by Engine through reflection, private methods too: Awake when the component is added
-// to a live, active object (or when it becomes so), Start before its first Update. Invoke runs a method after a delay
-// in game time; StartCoroutine runs the routine at once up to its first yield (null, WaitForSeconds, an IEnumerator).
+// Stand-in for UnityEngine.Component and MonoBehaviour (there is no Behaviour: nothing is enabled or disabled). The
+// messages (Awake, Start, Update, OnGUI, OnApplicationQuit) are called by Engine through reflection, private methods
+// too: Awake when the component is added to a live, active object (or when it becomes so), Start before its first
+// Update. Invoke runs a method after a delay in game time; StartCoroutine runs the routine at once up to its first
+// yield (null, WaitForSeconds, an IEnumerator).
 using System.Collections;
 using System.Collections.Generic;
 
@@ -26,19 +27,9 @@ namespace UnityEngine
 			get { return go.name; }
 			set { go.name = value; }
 		}
-
-		public Component GetComponent(string type)
-		{
-			return go.GetComponent(type);
-		}
 	}
 
-	public class Behaviour : Component
-	{
-		public bool enabled = true;
-	}
-
-	public class MonoBehaviour : Behaviour
+	public class MonoBehaviour : Component
 	{
 		internal bool awoken;
 		internal bool started;
@@ -65,8 +56,6 @@ namespace UnityEngine
 		internal Stack<IEnumerator> stack = new Stack<IEnumerator>();
 		internal float wait;
 		internal int frame;
-		internal Coroutine waitFor;
-		internal bool done;
 	}
 
 	public sealed class WaitForSeconds

@@ -7,7 +7,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.IO;
 using System.Reflection;
 
 namespace UnityEngine
@@ -36,10 +35,15 @@ namespace UnityEngine
 			Output.Add(line);
 		}
 
-		// `text OBJECT: TEXT`, newlines shown as \n (TextMesh; the EZ GUI stand-in may use it too).
-		internal static void PrintText(string objectName, string text)
+		// A text set on a TextMesh, SpriteText or EZ GUI control: prints `text OBJECT: TEXT` (newlines shown as \n) when
+		// it changes; returns the new text.
+		internal static string SetText(Component owner, string oldText, string newText)
 		{
-			Print("text " + objectName + ": " + (text ?? string.Empty).Replace("\r\n", "\n").Replace("\n", "\\n"));
+			if (newText != oldText)
+			{
+				Print("text " + owner.name + ": " + (newText ?? string.Empty).Replace("\r\n", "\n").Replace("\n", "\\n"));
+			}
+			return newText;
 		}
 
 		public static void Frame()
@@ -54,14 +58,14 @@ namespace UnityEngine
 				{
 					Awake(b);
 					b.started = true;
-					Call(b, "Start", null);
+					Call(b, "Start");
 				}
 			}
 			foreach (MonoBehaviour b in Behaviours())
 			{
 				if (b.started && Running(b))
 				{
-					Call(b, "Update", null);
+					Call(b, "Update");
 				}
 			}
 			foreach (Invocation i in invokes.ToArray())
@@ -73,18 +77,17 @@ namespace UnityEngine
 				else if (Time.time >= i.time)
 				{
 					invokes.Remove(i);
-					Call(i.target, i.method, null);
+					Call(i.target, i.method);
 				}
 			}
 			foreach (Coroutine co in routines.ToArray())
 			{
-				if (co.done || !Running(co.owner))
+				if (!Running(co.owner))
 				{
 					// a coroutine dies with its object or when the object is deactivated, as in Unity
-					co.done = true;
 					routines.Remove(co);
 				}
-				else if (co.frame != frameCount && Time.time >= co.wait && (co.waitFor == null || co.waitFor.done))
+				else if (co.frame != frameCount && Time.time >= co.wait)
 				{
 					Step(co);
 				}
@@ -93,7 +96,7 @@ namespace UnityEngine
 			{
 				if (b.started && Running(b))
 				{
-					Call(b, "OnGUI", null);
+					Call(b, "OnGUI");
 				}
 			}
 			Application.EndOfFrame();
@@ -108,7 +111,7 @@ namespace UnityEngine
 		public static void MouseButton(int button, bool down)
 		{
 			Input.held[button] = down;
-			(down ? Input.down : Input.up)[button] = true;
+			Input.down[button] |= down;
 		}
 
 		public static void Key(KeyCode key, bool down)
@@ -139,7 +142,7 @@ namespace UnityEngine
 			HasQuit = true;
 			foreach (MonoBehaviour b in Behaviours())
 			{
-				Call(b, "OnApplicationQuit", null);
+				Call(b, "OnApplicationQuit");
 			}
 		}
 
@@ -159,6 +162,19 @@ namespace UnityEngine
 		}
 
 		// ---- the player's work behind the API ----
+
+		// The add-ons' own component (EZAnimator, UIManager): made on first use on an object of its name, kept across
+		// levels.
+		internal static T Own<T>(ref T instance) where T : MonoBehaviour
+		{
+			if (instance == null)
+			{
+				GameObject go = new GameObject(typeof(T).Name);
+				Object.DontDestroyOnLoad(go);
+				instance = go.AddComponent<T>();
+			}
+			return instance;
+		}
 
 		static List<MonoBehaviour> Behaviours()
 		{
@@ -181,7 +197,7 @@ namespace UnityEngine
 
 		static bool Running(MonoBehaviour b)
 		{
-			return !b.destroyed && b.enabled && b.gameObject.Live;
+			return !b.destroyed && b.gameObject.Live;
 		}
 
 		internal static void Awake(Component c)
@@ -190,7 +206,7 @@ namespace UnityEngine
 			if ((object)b != null && !b.awoken)
 			{
 				b.awoken = true;
-				Call(b, "Awake", null);
+				Call(b, "Awake");
 			}
 		}
 
@@ -213,8 +229,9 @@ namespace UnityEngine
 
 		static Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
 
-		// Calls a message (private methods too) with no or one argument; no receiver is required.
-		internal static void Call(Component target, string name, object arg)
+		// Calls a message without arguments (private methods too, declared here or in a base class); no receiver is
+		// required.
+		internal static void Call(Component target, string name)
 		{
 			string key = target.GetType().FullName + "." + name;
 			MethodInfo m;
@@ -222,14 +239,7 @@ namespace UnityEngine
 			{
 				for (System.Type t = target.GetType(); t != null && m == null; t = t.BaseType)
 				{
-					foreach (MethodInfo candidate in t.GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-					{
-						if (candidate.Name == name && candidate.GetParameters().Length <= 1)
-						{
-							m = candidate;
-							break;
-						}
-					}
+					m = t.GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, System.Type.EmptyTypes, null);
 				}
 				methods[key] = m;
 			}
@@ -239,11 +249,7 @@ namespace UnityEngine
 			}
 			try
 			{
-				object result = m.Invoke(target, m.GetParameters().Length == 1 ? new object[] { arg } : null);
-				if (result is IEnumerator && target is MonoBehaviour)
-				{
-					((MonoBehaviour)target).StartCoroutine((IEnumerator)result);
-				}
+				m.Invoke(target, null);
 			}
 			catch (TargetInvocationException e)
 			{
@@ -251,11 +257,11 @@ namespace UnityEngine
 			}
 		}
 
-		// Runs a coroutine up to its next yield: null = next frame, WaitForSeconds, a nested IEnumerator or Coroutine.
+		// Runs a coroutine up to its next yield: null = next frame, WaitForSeconds, a nested IEnumerator. A finished one
+		// leaves the list.
 		internal static void Step(Coroutine co)
 		{
 			co.frame = frameCount;
-			co.waitFor = null;
 			try
 			{
 				while (co.stack.Count > 0)
@@ -275,7 +281,6 @@ namespace UnityEngine
 					{
 						co.wait = Time.time + ((WaitForSeconds)e.Current).seconds;
 					}
-					co.waitFor = e.Current as Coroutine;
 					return;
 				}
 			}
@@ -283,13 +288,12 @@ namespace UnityEngine
 			{
 				Console.Error.WriteLine("exception in coroutine of " + co.owner.GetType().Name + ": " + e);
 			}
-			co.done = true;
+			routines.Remove(co);
 		}
 
-		static bool probed;
 		static Dictionary<string, System.Type> types = new Dictionary<string, System.Type>();
 
-		// A Component type by its name, over the loaded assemblies (and, once, the assemblies beside the program).
+		// A Component type by its name, over the loaded assemblies: the game's (global namespace) and the stand-ins'.
 		internal static System.Type FindType(string name)
 		{
 			System.Type found;
@@ -297,34 +301,12 @@ namespace UnityEngine
 			{
 				return found;
 			}
-			if (!probed)
-			{
-				probed = true;
-				foreach (string file in Directory.GetFiles(AppContext.BaseDirectory, "*.dll"))
-				{
-					try
-					{
-						Assembly.Load(AssemblyName.GetAssemblyName(file));
-					}
-					catch (Exception)
-					{
-					}
-				}
-			}
-			string engine = typeof(Object).Assembly.GetName().Name;
 			foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
 			{
-				bool usesEngine = a == typeof(Object).Assembly;
-				foreach (AssemblyName n in a.GetReferencedAssemblies())
+				System.Type t = a.GetType(name) ?? a.GetType("UnityEngine." + name);
+				if (t != null && typeof(Component).IsAssignableFrom(t))
 				{
-					usesEngine |= n.Name == engine;
-				}
-				foreach (System.Type t in usesEngine ? a.GetTypes() : new System.Type[0])
-				{
-					if (t.Name == name && typeof(Component).IsAssignableFrom(t))
-					{
-						return types[name] = t;
-					}
+					return types[name] = t;
 				}
 			}
 			return null;
@@ -375,10 +357,6 @@ namespace UnityEngine
 				}
 				return array;
 			}
-			if (type.IsAbstract || type == typeof(Component) || type == typeof(Behaviour) || type == typeof(MonoBehaviour))
-			{
-				return null;
-			}
 			if (typeof(Component).IsAssignableFrom(type))
 			{
 				// a child object named after the field, carrying the component
@@ -386,17 +364,15 @@ namespace UnityEngine
 				go.transform.Attach(owner.transform);
 				return go.AddComponent(type);
 			}
-			if (type == typeof(Texture))
+			if (type == typeof(GUIStyle))
 			{
-				type = typeof(Texture2D);
+				return new GUIStyle();
 			}
-			if (typeof(Object).IsAssignableFrom(type) || type == typeof(GUIStyle))
+			if (typeof(Object).IsAssignableFrom(type))
 			{
-				object asset = Activator.CreateInstance(type);
-				if (asset is Object)
-				{
-					((Object)asset).name = name;
-				}
+				// an asset (Texture, Material, Shader) named after the field; a Texture is a blank Texture2D
+				Object asset = (Object)Activator.CreateInstance(type == typeof(Texture) ? typeof(Texture2D) : type);
+				asset.name = name;
 				return asset;
 			}
 			return null;

@@ -2,18 +2,12 @@
 // files: Find returns the active object of that name (or one in a panel that is only dismissed) or makes a blank one;
 // GetComponent("TypeName") adds the component when the object lacks it. A template (a placeholder prefab) is not in
 // the scene: Find, FindObjectsOfType and the frame loop do not see it, and level loads keep it. An object under an
-// inactive parent counts as inactive.
+// inactive parent counts as inactive. No tags; SendMessage takes no argument and needs no receiver.
 using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum SendMessageOptions
-	{
-		RequireReceiver,
-		DontRequireReceiver
-	}
-
 	public sealed class GameObject : Object
 	{
 		internal List<Component> components = new List<Component>();
@@ -27,13 +21,6 @@ namespace UnityEngine
 		Transform t;
 
 		public int layer;
-
-		// Looked up by name but never added: the code adds it itself and tests for it (ScreenMinigame9.cs:203).
-		static readonly string[] notAdded = { "iTween" };
-
-		public GameObject() : this("New Game Object")
-		{
-		}
 
 		public GameObject(string name) : this(name, false)
 		{
@@ -121,19 +108,21 @@ namespace UnityEngine
 			{
 				return null;
 			}
-			return GetComponent(found) ?? (Array.IndexOf(notAdded, type) >= 0 ? null : AddComponent(found));
+			// iTween is looked up but never added: the code adds it itself and tests for it (ScreenMinigame9.cs:203).
+			return GetComponent(found) ?? (type == "iTween" ? null : AddComponent(found));
 		}
 
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
+		// The components of that type on the object and its children, active ones only.
+		public Component[] GetComponentsInChildren(Type type)
 		{
 			List<Component> list = new List<Component>();
-			Collect(type, includeInactive, list);
+			Collect(type, list);
 			return list.ToArray();
 		}
 
-		void Collect(Type type, bool includeInactive, List<Component> list)
+		void Collect(Type type, List<Component> list)
 		{
-			if (includeInactive || ActiveInHierarchy)
+			if (ActiveInHierarchy)
 			{
 				foreach (Component c in components)
 				{
@@ -144,7 +133,7 @@ namespace UnityEngine
 				}
 				foreach (Transform child in t.children)
 				{
-					child.gameObject.Collect(type, includeInactive, list);
+					child.gameObject.Collect(type, list);
 				}
 			}
 		}
@@ -168,13 +157,13 @@ namespace UnityEngine
 		}
 
 		// Calls the method on every MonoBehaviour of the object; no receiver is required.
-		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+		public void SendMessage(string methodName)
 		{
 			foreach (Component c in components.ToArray())
 			{
 				if (c is MonoBehaviour)
 				{
-					Engine.Call(c, methodName, value);
+					Engine.Call(c, methodName);
 				}
 			}
 		}

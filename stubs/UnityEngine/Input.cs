@@ -1,6 +1,7 @@
 // Stand-in for Unity's Input, Screen and Time. Input is set by the host through Engine (MouseMove, MouseButton, Key,
-// Type); the one-frame edges (button/key down and up, inputString) are cleared after each frame. The mouse position
-// has its origin at the bottom left of an 800x600 screen. Time advances 1/60 s (x timeScale) each Engine.Frame().
+// Type); the one-frame edges (button down, key down and up, inputString) are cleared after each frame. The mouse
+// position has its origin at the bottom left of an 800x600 screen. No axes, no touch, no button-up edge (the game
+// reads none). Time advances 1/60 s (x timeScale) each Engine.Frame().
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -27,7 +28,6 @@ namespace UnityEngine
 		internal static Vector3 mouse;
 		internal static bool[] held = new bool[3];
 		internal static bool[] down = new bool[3];
-		internal static bool[] up = new bool[3];
 		internal static HashSet<KeyCode> keys = new HashSet<KeyCode>();
 		internal static HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
 		internal static HashSet<KeyCode> keysUp = new HashSet<KeyCode>();
@@ -53,11 +53,6 @@ namespace UnityEngine
 			return down[button];
 		}
 
-		public static bool GetMouseButtonUp(int button)
-		{
-			return up[button];
-		}
-
 		public static bool GetKey(KeyCode key)
 		{
 			return keys.Contains(key);
@@ -77,7 +72,6 @@ namespace UnityEngine
 		public static void ResetInputAxes()
 		{
 			System.Array.Clear(down, 0, down.Length);
-			System.Array.Clear(up, 0, up.Length);
 			keysDown.Clear();
 			keysUp.Clear();
 		}

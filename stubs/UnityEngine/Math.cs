@@ -1,7 +1,7 @@
-// Stand-in for Unity's value types and maths: Vector2, Vector3, Quaternion (kept as Euler angles, no rotation maths),
-// Color, Rect (Contains), Mathf and Random (seeded with a fixed value, so that runs repeat).
+// Stand-in for Unity's value types and maths: Vector2, Vector3, Quaternion (only identity: the game rotates nothing
+// through it), Color, Rect (Contains), Mathf and Random (seeded with a fixed value, so that runs repeat). No matrices,
+// no rotation maths, no string forms.
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {
@@ -14,16 +14,6 @@ namespace UnityEngine
 		{
 			this.x = x;
 			this.y = y;
-		}
-
-		public static implicit operator Vector3(Vector2 v)
-		{
-			return new Vector3(v.x, v.y, 0f);
-		}
-
-		public static implicit operator Vector2(Vector3 v)
-		{
-			return new Vector2(v.x, v.y);
 		}
 	}
 
@@ -76,17 +66,10 @@ namespace UnityEngine
 		{
 			return new Vector3(a.x * d, a.y * d, a.z * d);
 		}
-
-		public override string ToString()
-		{
-			return string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1}, {2:F1})", x, y, z);
-		}
 	}
 
 	public struct Quaternion
 	{
-		public Vector3 eulerAngles;
-
 		public static Quaternion identity
 		{
 			get { return new Quaternion(); }
@@ -184,19 +167,9 @@ namespace UnityEngine
 			return a > b ? a : b;
 		}
 
-		public static float Clamp(float value, float min, float max)
-		{
-			return value < min ? min : value > max ? max : value;
-		}
-
-		public static int Clamp(int value, int min, int max)
-		{
-			return value < min ? min : value > max ? max : value;
-		}
-
 		public static float Clamp01(float value)
 		{
-			return Clamp(value, 0f, 1f);
+			return value < 0f ? 0f : value > 1f ? 1f : value;
 		}
 
 		public static float Cos(float f)

@@ -1,8 +1,9 @@
-// Stand-in for UnityEngine.Object, the base of scene objects and assets. Instantiate clones a GameObject with its
-// children and components: fields are copied shallowly, and references into the cloned hierarchy are remapped to the
-// copies (direct fields only, not inside arrays or lists); the clone is named NAME(Clone) and is live even when the
-// original is a template. Destroy takes effect at once (Unity waits for the end of the frame); a destroyed object
-// compares equal to null. No serialization, instance IDs or HideFlags.
+// Stand-in for UnityEngine.Object, the base of scene objects and assets. Instantiate clones a GameObject (the game
+// clones nothing else) with its children and components: fields are copied shallowly, and references into the cloned
+// hierarchy are remapped to the copies (direct fields only, not inside arrays or lists); the clone is named
+// NAME(Clone) and is live even when the original is a template; the rotation given is identity, so the clone has none.
+// Destroy takes effect at once (Unity waits for the end of the frame); a destroyed object compares equal to null.
+// No serialization, instance IDs, HideFlags or string form.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -18,11 +19,6 @@ namespace UnityEngine
 		{
 			get { return objectName; }
 			set { objectName = value; }
-		}
-
-		public override string ToString()
-		{
-			return name;
 		}
 
 		public override bool Equals(object other)
@@ -49,28 +45,22 @@ namespace UnityEngine
 
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
 		{
-			return Copy(original, true, position, rotation);
+			return Copy((GameObject)original, position, Vector3.zero);
 		}
 
 		public static Object Instantiate(Object original)
 		{
-			return Copy(original, false, Vector3.zero, Quaternion.identity);
+			GameObject source = (GameObject)original;
+			return Copy(source, source.transform.position, source.transform.eulerAngles);
 		}
 
-		static Object Copy(Object original, bool place, Vector3 position, Quaternion rotation)
+		static GameObject Copy(GameObject source, Vector3 position, Vector3 angles)
 		{
-			if (!(original is GameObject) && !(original is Component))
-			{
-				Object asset = (Object)original.MemberwiseClone();
-				asset.name = original.name + "(Clone)";
-				return asset;
-			}
-			GameObject source = original is Component ? ((Component)original).gameObject : (GameObject)original;
 			Dictionary<Object, Object> map = new Dictionary<Object, Object>();
 			GameObject clone = Clone(source, map);
 			clone.name = source.name + "(Clone)";
-			clone.transform.localPosition = place ? position : source.transform.position;
-			clone.transform.localEulerAngles = place ? rotation.eulerAngles : source.transform.eulerAngles;
+			clone.transform.localPosition = position;
+			clone.transform.localEulerAngles = angles;
 			foreach (Object o in map.Values)
 			{
 				if (o is Component && !(o is Transform))
@@ -79,7 +69,7 @@ namespace UnityEngine
 				}
 			}
 			Engine.AwakeTree(clone);
-			return map[original];
+			return clone;
 		}
 
 		static GameObject Clone(GameObject source, Dictionary<Object, Object> map)
@@ -136,20 +126,11 @@ namespace UnityEngine
 			{
 				((GameObject)obj).DestroyTree();
 			}
-			else if (obj is Component && !(obj is Transform))
+			else if (obj is Component)
 			{
 				((Component)obj).gameObject.components.Remove((Component)obj);
 				obj.destroyed = true;
 			}
-			else if ((object)obj != null)
-			{
-				obj.destroyed = true;
-			}
-		}
-
-		public static void DestroyImmediate(Object obj)
-		{
-			Destroy(obj);
 		}
 
 		// The object's root is kept over level loads.

@@ -89,7 +89,9 @@ namespace UnityEngine
 			return children[index];
 		}
 
-		Transform Find(string name)
+		// The child of that name (active or not); when the object has none, a blank one Find made without a parent is
+		// taken in, else a blank one is made.
+		public Transform FindChild(string name)
 		{
 			foreach (Transform child in children)
 			{
@@ -98,30 +100,17 @@ namespace UnityEngine
 					return child;
 				}
 			}
-			return null;
-		}
-
-		// The child of that name (active or not); when the object has none, a blank one Find made without a parent is
-		// taken in, else a blank one is made.
-		public Transform FindChild(string name)
-		{
-			Transform child = Find(name);
+			GameObject found = null;
 			foreach (GameObject go in Engine.objects)
 			{
-				if ((object)child == null && go.blank && go.name == name && (object)go.transform.p == null)
+				if ((object)found == null && go.blank && go.name == name && (object)go.transform.p == null)
 				{
-					child = go.transform;
+					found = go;
 				}
 			}
-			if ((object)child == null)
-			{
-				child = new GameObject(name).transform;
-			}
-			if ((object)child.p != this)
-			{
-				child.Attach(this);
-			}
-			return child;
+			Transform made = ((object)found == null) ? new GameObject(name).transform : found.transform;
+			made.Attach(this);
+			return made;
 		}
 
 		public IEnumerator GetEnumerator()

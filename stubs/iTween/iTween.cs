@@ -72,7 +72,7 @@ public class iTween : MonoBehaviour
 		Destroy(this);
 		if (onComplete != null)
 		{
-			onCompleteTarget.SendMessage(onComplete, null, SendMessageOptions.DontRequireReceiver);
+			onCompleteTarget.SendMessage(onComplete);
 		}
 	}
 

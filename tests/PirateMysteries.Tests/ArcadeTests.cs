@@ -40,20 +40,14 @@ namespace PirateMysteries.Tests
 			return int.Parse(mmss[0]) * 60 + int.Parse(mmss[1]);
 		}
 
-		// Job 1: "swashbuckler" typed on the title, or the end of the story (the "arcade-unlocked" dialog on the
-		// title), unlocks arcade mode in the profile.
+		// Job 1: "swashbuckler" typed on the title (here in two parts) unlocks arcade mode in the profile. The end of the
+		// story unlocks it too: StoryTests.StoryEndUnlocksArcadeAndContinueResumes.
 		[Fact]
-		public void UnlockByCheatOrByFinishingTheStory()
+		public void UnlockByCheat()
 		{
 			Game.Run("wait 1", "press ScreenNag ButtonMaybeLater", "wait 3");
 			Assert.Equal("False", Profile()[1]);
 			Game.Run("wait 1", "press ScreenNag ButtonMaybeLater", "wait 3", "type swash", "type buckler", "wait 1");
-			Assert.Equal("True", Profile()[1]);
-
-			var lines = Game.Run("wait 1", "press ScreenNag ButtonMaybeLater", "wait 3", "key LeftControl+LeftShift+W",
-				"type 99", "key Return", "wait 3", "key Escape", "wait 4");
-			int title = lines.LastIndexOf("level ScreenTitle");
-			Assert.True(lines.IndexOf("text TextBookAntiqua22(Clone): Arcade mode is unlocked!") > title);
 			Assert.Equal("True", Profile()[1]);
 		}
 

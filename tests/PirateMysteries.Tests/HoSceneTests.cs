@@ -1,8 +1,5 @@
-using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using System.Xml.Linq;
 using Xunit;
 
 namespace PirateMysteries.Tests
@@ -13,30 +10,17 @@ namespace PirateMysteries.Tests
 	// (y = 600 - the data's y, which counts from the top); list entries are at 200/400/600, 520 (mouse y 80).
 	public class HoSceneTests
 	{
-		const string Key = "click 120 290", Sword = "click 332 434", Coin1 = "click 510 490", Coin2 = "click 610 340",
+		const string Key = "click 120 290", Coin1 = "click 510 490", Coin2 = "click 610 340",
 			Coin3 = "click 710 190", MapMasked = "click 210 165", Map = "click 240 165", FirstListEntry = "click 200 80",
-			Bottle = "click 115 475", Hat = "click 425 385", ParrotMirrored = "click 520 380", AnchorMirrored = "click 220 280",
+			Bottle = "click 115 475", ParrotMirrored = "click 520 380", AnchorMirrored = "click 220 280",
 			Torch1 = "click 70 515", Torch2 = "click 720 515", Skull = "click 320 280", OK = "press MessageBoxUI ButtonOK";
 
-		// Past the nag, the title's warp zone (Ctrl+Shift+W, the story index, Return) to ch1, then its fade-in.
+		// Past the nag, the title's warp zone (Ctrl+Shift+W, the story index of ch1, Return), then its fade-in.
 		static string[] Ch1(params string[] input)
 		{
 			string[] start = { "wait 1", "press ScreenNag ButtonMaybeLater", "wait 3", "key LeftControl+LeftShift+W",
-				"type " + StoryIndex("ch1"), "key Return", "wait 3" };
+				"type 3", "key Return", "wait 3" };
 			return start.Concat(input).ToArray();
-		}
-
-		static int StoryIndex(string screen)
-		{
-			for (DirectoryInfo d = new DirectoryInfo(AppContext.BaseDirectory); d != null; d = d.Parent)
-			{
-				string story = Path.Combine(d.FullName, "Assets", "Resources", "scenes", "story.xml");
-				if (File.Exists(story))
-				{
-					return XDocument.Load(story).Root.Elements("screen").ToList().FindIndex(s => (string)s.Element("name") == screen);
-				}
-			}
-			throw new FileNotFoundException("story.xml");
 		}
 
 		static string Nav(string direction)

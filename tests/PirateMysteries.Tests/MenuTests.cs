@@ -21,7 +21,7 @@ namespace PirateMysteries.Tests
 			return Game.Run(keepConfig, input.Select(m => m.StartsWith("T ") ? "press ScreenTitleUI " + m.Substring(2) : m).ToArray());
 		}
 
-		// The title's warp zone to a story screen (3: the first HO screen, 4: minigame 1, whose dialog Return closes)
+		// The title's warp zone to a story screen (4: minigame 1, whose dialog Return closes)
 		static string[] Warp(int index, params string[] moves)
 		{
 			return new[] { "key LeftControl+LeftShift+W", "type " + index, "key Return", "wait 3" }.Concat(moves).ToArray();
@@ -44,28 +44,36 @@ namespace PirateMysteries.Tests
 			return i;
 		}
 
-		// Players: an empty name is refused; a new one, renamed, chosen and welcomed; after a restart both are listed,
-		// and deleting one (no, then yes) leaves the last one, which cannot be deleted.
+		// Players: the last one cannot be deleted; an empty name and a seventh player are refused; a new one is renamed
+		// and another chosen and welcomed; each keeps its own progress (the first has minigame 1) in its file. Deleting the
+		// current one when it is the last in the list makes the first one current. After a restart the players are listed
+		// again, and deleting the current first one (no, then yes) makes the next one current, whose story is new.
 		[Fact]
 		public void PlayersNewRenameChooseDelete()
 		{
-			var lines = Run(false, new[] { "T ButtonChangePlayer", "T ButtonPlayersNew", "T ButtonNameOK", "T ButtonMessageBoxOK" }.Concat(New("Anne"))
-				.Concat(new[] { "press Players2:UIRadioBtn Click", "T ButtonPlayersRename", "type Bonny", "T ButtonNameOK",
-				"press Players2:UIRadioBtn Click", "T ButtonPlayersOK" }).ToArray());
+			var lines = Run(false, Warp(4, "key Return", "wait 1", "press ScreenMinigame1 ButtonMenu", "press PanelGameMenuUI ButtonExit", "wait 3",
+				"T ButtonChangePlayer", "T ButtonPlayersDelete", "T ButtonMessageBoxOK", "T ButtonPlayersNew", "T ButtonNameOK", "T ButtonMessageBoxOK")
+				.Concat(New("Anne", "Bob", "C", "D", "E")).Concat(new[] { "T ButtonPlayersNew", "T ButtonMessageBoxOK", "press Players2:UIRadioBtn Click",
+				"T ButtonPlayersRename", "type Bonny", "T ButtonNameOK", "press Players6:UIRadioBtn Click", "T ButtonPlayersOK", "T ButtonChangePlayer",
+				"T ButtonPlayersDelete", "T ButtonMessageBoxYes", "T ButtonPlayersOK" }).ToArray());
 
-			int i = After(lines, "text PanelMessageBoxOKLabel: The name cannot be empty.", 0);
-			i = After(lines, "text Players2: AnneBonny", After(lines, "text Players2: Anne", i));
-			After(lines, "text WelcomeMessage: Welcome, AnneBonny!", i);
+			int i = After(lines, "text PanelMessageBoxOKLabel: The last player cannot be deleted.", 0);
+			i = After(lines, "text PanelMessageBoxOKLabel: The name cannot be empty.", i);
+			i = After(lines, "text PanelMessageBoxOKLabel: There can be no more than 6 players.", i);
+			i = After(lines, "text WelcomeMessage: Welcome, E!", After(lines, "text Players2: AnneBonny", i));
+			After(lines, "text WelcomeMessage: Welcome, Player!", i);
+			Assert.Equal(new[] { "4", "-1" }, new[] { Lines("player1.dat")[8], Lines("player2.dat")[8] });
+			Assert.False(File.Exists(Game.ConfigFolder + "player6.dat"));
 
 			lines = Run(true, "T ButtonChangePlayer", "press Players1:UIRadioBtn Click", "T ButtonPlayersDelete", "T ButtonMessageBoxNo",
-				"T ButtonPlayersDelete", "T ButtonMessageBoxYes", "T ButtonPlayersDelete", "T ButtonMessageBoxOK", "T ButtonPlayersOK");
+				"T ButtonPlayersDelete", "T ButtonMessageBoxYes", "T ButtonPlayersOK", "T ButtonPlay", "wait 3");
 
-			i = After(lines, "text Players1: Player", After(lines, "text WelcomeMessage: Welcome, AnneBonny!", 0));
+			After(lines, "text Players2: AnneBonny", After(lines, "text Players1: Player", 0));
 			Assert.Contains("text PanelMessageBoxYesNoLabel: Delete player Player?", lines);
 			Assert.Equal(2, lines.Count(l => l == "panel PanelMessageBoxYesNo in"));
-			After(lines, "text PanelMessageBoxOKLabel: The last player cannot be deleted.", After(lines, "text Players1: AnneBonny", i));
+			After(lines, "level ScreenBackground", After(lines, "text WelcomeMessage: Welcome, AnneBonny!", 0));
 			Assert.Equal("AnneBonny", Lines("player1.dat")[0]);
-			Assert.False(File.Exists(Game.ConfigFolder + "player2.dat"));
+			Assert.False(File.Exists(Game.ConfigFolder + "player5.dat"));
 		}
 
 		// Options from the title: the four boxes and two sliders, then credits and back; OK writes config.dat.
@@ -87,7 +95,7 @@ namespace PirateMysteries.Tests
 		}
 
 		// The in-game menu in minigame 1: help and options and back, resume; then exit to the title with the game
-		// saved, and Play goes on there. In an HO screen: the same menu, exit, and back.
+		// saved, and Play goes on there. (The menu from an HO screen: ArcadeTests.ChooseATileOnAPageThenLeave.)
 		[Fact]
 		public void GameMenuHelpOptionsResumeExit()
 		{
@@ -100,10 +108,6 @@ namespace PirateMysteries.Tests
 			Assert.Contains("show panel none", lines);
 			After(lines, "level ScreenMinigame1", After(lines, "level ScreenTitle", After(lines, "level ScreenMinigame1", 0)));
 			Assert.Equal("4", Lines("player1.dat")[8]);
-
-			lines = Run(false, Warp(3, "wait 1", "press HoSceneUI ButtonMenu", "press PanelGameMenuUI ButtonResume", "press HoSceneUI ButtonMenu",
-				"press PanelGameMenuUI ButtonExit", "wait 3", "T ButtonPlay", "wait 3"));
-			After(lines, "level ScreenGame", After(lines, "level ScreenTitle", After(lines, "level ScreenGame", 0)));
 		}
 
 		// The nag: a key is refused (its OK goes back to the key panel), Cancel closes the panel, Buy now opens the
@@ -201,29 +205,6 @@ namespace PirateMysteries.Tests
 				File.Delete(zip);
 			}
 			Assert.Equal(2, lines.SkipWhile(l => l != "level ScreenMinigame1").Count(l => l == "sound SoundOpenDialog"));
-		}
-
-		// Deleting the current player when it is the last in the list makes the first one current (no exception at
-		// OK). A new player or renaming another keeps the current one's progress (minigame 1) in its file; the new
-		// one starts the story. A seventh player is refused.
-		[Fact]
-		public void PlayerChangesKeepEachOnesProgress()
-		{
-			var lines = Run(false, Warp(4, "key Return", "wait 1", "press ScreenMinigame1 ButtonMenu", "press PanelGameMenuUI ButtonExit", "wait 3",
-				"T ButtonChangePlayer").Concat(New("Anne", "Bob")).Concat(new[] { "press Players2:UIRadioBtn Click", "T ButtonPlayersRename", "type Bonny",
-				"T ButtonNameOK", "press Players3:UIRadioBtn Click", "T ButtonPlayersOK", "T ButtonChangePlayer", "T ButtonPlayersDelete",
-				"T ButtonMessageBoxYes", "T ButtonPlayersOK", "quit" }).ToArray());
-
-			Assert.Equal("text WelcomeMessage: Welcome, Player!", lines.Last(l => l.StartsWith("text WelcomeMessage")));
-			Assert.Equal(new[] { "4", "-1" }, new[] { Lines("player1.dat")[8], Lines("player2.dat")[8] });
-			Assert.False(File.Exists(Game.ConfigFolder + "player3.dat"));
-
-			Assert.Contains("level ScreenMinigame1", Run(true, "T ButtonPlay", "wait 3"));
-			lines = Run(true, new[] { "T ButtonChangePlayer" }.Concat(New("C", "D", "E", "F")).Concat(new[] { "T ButtonPlayersNew",
-				"T ButtonMessageBoxOK", "press Players2:UIRadioBtn Click", "T ButtonPlayersOK", "T ButtonPlay", "wait 3" }).ToArray());
-			Assert.Contains("text PanelMessageBoxOKLabel: There can be no more than 6 players.", lines);
-			Assert.False(File.Exists(Game.ConfigFolder + "player7.dat"));
-			Assert.Contains("level ScreenBackground", lines);
 		}
 	}
 }

@@ -90,17 +90,16 @@ namespace PirateMysteries.Tests
 			AssertWonThenNext(lines, "ScreenMinigame5");
 		}
 
-		// The skeleton of the three: Skip and Menu do nothing while the start dialog is up; Menu brings in the game
-		// menu (Resume dismisses it); after 60 s ButtonSkip completes the puzzle and the story goes on.
+		// The skeleton of the three: Skip and Menu do nothing while the start dialog is up; after 60 s ButtonSkip
+		// completes the puzzle and the story goes on. (The game menu in minigame 1: MenuTests.GameMenuHelpOptionsResumeExit.)
 		[Fact]
 		public void SkeletonDialogMenuSkip()
 		{
-			var lines = Play(4, "press ScreenMinigame1 ButtonSkip", "press ScreenMinigame1 ButtonMenu", "key Return", "wait 2",
-				"press ScreenMinigame1 ButtonMenu", "press PanelGameMenuUI ButtonResume", "wait 60", "press ScreenMinigame1 ButtonSkip", "wait 11");
+			var lines = Play(4, "press ScreenMinigame1 ButtonSkip", "press ScreenMinigame1 ButtonMenu", "key Return", "show", "wait 62",
+				"press ScreenMinigame1 ButtonSkip", "wait 11");
 
-			int menu = lines.IndexOf("panel PanelGameMenu in");
-			Assert.True(menu > lines.IndexOf("sound SoundOpenDialog") && lines.IndexOf("panel PanelGameMenu out") > menu);
-			Assert.Single(lines, "panel PanelGameMenu in");
+			Assert.True(lines.IndexOf("sound SoundPuzzleDone") > lines.IndexOf("show level ScreenMinigame1"));
+			Assert.DoesNotContain("panel PanelGameMenu in", lines);
 			Assert.DoesNotContain("sound SoundFoundObject", lines);
 			AssertWonThenNext(lines, "ScreenMinigame2");
 		}

@@ -65,18 +65,20 @@ namespace PirateMysteries.Tests
 			Assert.True(lines.LastIndexOf("sound SoundPuzzleDone") > lines.IndexOf("level ScreenMinigame10"));
 		}
 
-		// Job 3 and the common skeleton: the start dialog (ButtonMenu ignored while it shows), the game menu and back,
-		// ButtonSkip once the skip button is up 60 s after the dialog, the victory, the columns, the next story screen.
+		// Job 3 and the common skeleton: the start dialog (ButtonMenu ignored while it shows), the game menu and back; a
+		// click on the arrows shifts (the 16 placeholder arrows lie on one spot, so each shift is undone by its opposite
+		// and the puzzle can't be won by clicks); ButtonSkip once the skip button is up 60 s after the dialog, the
+		// victory, the columns, the next story screen.
 		[Fact]
 		public void RowsSkippedAfterMinuteWin()
 		{
 			var lines = Play(12, "press ScreenMinigame10 ButtonMenu", "press MessageBoxUI ButtonOK", "wait 1.5",
-				"press ScreenMinigame10 ButtonMenu", "press PanelGameMenuUI ButtonResume", "wait 61",
+				"press ScreenMinigame10 ButtonMenu", "press PanelGameMenuUI ButtonResume", "wait 1", "click 400 300", "wait 60",
 				"press ScreenMinigame10 ButtonSkip", "wait 16");
 			Assert.Contains("text TextBookAntiqua22(Clone): Put each kind of stone in its own column.", lines);
 			Assert.Equal(1, lines.Count(l => l == "panel PanelGameMenu in"));
 			Assert.True(lines.IndexOf("panel PanelGameMenu out") > lines.IndexOf("panel PanelGameMenu in"));
-			string next = WonAfter(lines, "panel PanelGameMenu out", 1);
+			string next = WonAfter(lines, "sound SoundRotatePiece", 16);
 			Assert.True(lines.IndexOf("panel GoColumn4 in") > lines.IndexOf("panel PanelVictory out"));
 			Assert.True(next != null && next != "level ScreenMinigame10" && next != "level ScreenTitle", next);
 		}

@@ -33,27 +33,28 @@ namespace PirateMysteries.Tests
 
 		const string Dialog = "text TextBookAntiqua22(Clone): ";
 
-		// Job 1: New Game opens the story; each screen follows the last and is autosaved as it starts.
+		// Jobs 1 and 2: New Game opens the story; each screen follows the last and is autosaved as it starts: the intro's
+		// subtitles, then its (blank) video, which a click ends; the chapter card; the chat.
 		[Fact]
 		public void NewGameFollowsTheStoryScreensInOrderEachAutosaved()
 		{
-			var lines = Game.Run(Script(-1, "press ScreenTitleUI ButtonPlay", "wait 3", "press ScreenBackground ButtonSkip", "wait 3",
-				"key Return", "wait 3"));
+			var lines = Game.Run(Script(-1, "press ScreenTitleUI ButtonPlay", "wait 25", "click 400 300", "wait 4"));
 
-			InOrder(lines, lines.IndexOf("level ScreenTitle"), "log Autosaving.", "level ScreenBackground", "text ButtonSkip: Skip",
-				"log Autosaving.", "level ScreenBackground", "text GoChapterText: Chapter 1", "text GoSubtitleText: The Island",
-				"log Autosaving.", "level ScreenChat", "text NameLabel: Mary");
+			InOrder(lines, lines.IndexOf("level ScreenTitle"), "log Autosaving.", "level ScreenBackground",
+				"text GoIntroSubtitleText: Long ago, a pirate ship sank off a small island.", "text GoIntroSubtitleText: The search begins.",
+				"sound GUIIntroVideoAudio", "log Autosaving.", "level ScreenBackground", "text GoChapterText: Chapter 1",
+				"text GoSubtitleText: The Island", "log Autosaving.", "level ScreenChat", "text NameLabel: Mary");
 		}
 
-		// Job 2: the intro's subtitles, then its (blank) video, end it; a click ends the chapter card; the text card
-		// ends by itself; Escape ends the credits scroll, the last screen.
+		// Job 2: Skip in the second before the intro's video ends the intro without starting the video (mend in
+		// ScreenBackground); the text card ends by itself; Escape ends the credits scroll, the last screen.
 		[Fact]
 		public void BackgroundCardsShowTheirTextsAndLeadOn()
 		{
-			var lines = Game.Run(Script(-1, "press ScreenTitleUI ButtonPlay", "wait 25", "click 400 300", "wait 4"));
-			InOrder(lines, 0, "level ScreenBackground", "text GoIntroSubtitleText: Long ago, a pirate ship sank off a small island.",
-				"text GoIntroSubtitleText: The search begins.", "sound GUIIntroVideoAudio", "level ScreenBackground",
-				"text GoChapterText: Chapter 1", "level ScreenChat");
+			var lines = Game.Run(Script(-1, "press ScreenTitleUI ButtonPlay", "wait 21.5", "show", "press ScreenBackground ButtonSkip", "wait 3"));
+			int skip = lines.IndexOf("show level ScreenBackground");
+			Assert.DoesNotContain("sound GUIIntroVideoAudio", lines.GetRange(skip, lines.Count - skip));
+			InOrder(lines, skip, "level ScreenBackground", "text GoChapterText: Chapter 1");
 
 			lines = Game.Run(Script(14, "wait 8", "key Escape", "wait 3"));
 			InOrder(lines, lines.IndexOf("level ScreenTitle"), "level ScreenBackground", "text GoTextText: The End", "level ScreenBackground",
@@ -72,25 +73,20 @@ namespace PirateMysteries.Tests
 		}
 
 		// Job 4 (and job 3 inside ScreenGame): ch2's start dialog (fade to black), then its start chat, skipped, back to
-		// the scene; completing it leads to the all-completed minigame, and that on. ch1's open, end and all-completed
-		// dialogs chain to the next story screen.
+		// the scene; completing it leads to the all-completed minigame. Quitting there and playing on resumes that
+		// minigame, not the finished screen (mend in Globals), which leads on. ch1's open, end and all-completed dialogs
+		// are in HoSceneTests.
 		[Fact]
 		public void DialogsAndChatsChainAsTheStorySays()
 		{
-			var lines = Game.Run(Script(13, "key Return", "wait 2", "press ChatUI ButtonSkip", "wait 2", "show", "type pirate", "wait 6",
-				"key Return", "wait 2", "type pirate", "wait 15"));
-			int i = InOrder(lines, lines.IndexOf("level ScreenGame"), Dialog + "A cave behind the waterfall!", "text NameLabel: Captain",
-				"show level ScreenGame");
+			var lines = Game.Run(Script(13, "key Return", "wait 2", "press ChatUI ButtonSkip", "wait 2", "show", "type pirate", "wait 6"));
+			InOrder(lines, lines.IndexOf("level ScreenGame"), Dialog + "A cave behind the waterfall!", "text NameLabel: Captain",
+				"show level ScreenGame", "log ShowMinigame() - m01", "level ScreenMinigame1");
 			Assert.DoesNotContain("show text NameLabel: Captain", lines);
-			InOrder(lines, i, "log ShowMinigame() - m01", "level ScreenMinigame1", "level ScreenBackground", "text GoTextText: The End");
 
-			lines = Game.Run(Script(3, "type pirate", "wait 5", "press HoSceneUI ButtonNavRight", "wait 2", "type pirate", "wait 5",
-				"key Return", "wait 1", "press HoSceneUI ButtonNavRight", "wait 2", "type pirate", "wait 5", "key Return", "wait 1",
-				"press HoSceneUI ButtonNavDown", "wait 2", "type pirate", "wait 5", "press HoSceneUI ButtonNavUp", "wait 2",
-				"press HoSceneUI ButtonNavLeft", "wait 2", "press HoSceneUI ButtonNavLeft", "wait 2", "press HoSceneUI ButtonNavDown",
-				"wait 2", "type pirate", "wait 5", "key Return", "wait 3"));
-			InOrder(lines, lines.IndexOf("level ScreenGame"), Dialog + "The captain's cabin is open now.", Dialog + "The ship's deck is clear.",
-				Dialog + "Every place of the island has been searched.", "level ScreenMinigame1");
+			lines = Game.Run(true, Script(-1, "press ScreenTitleUI ButtonPlay", "wait 3", "key Return", "wait 2", "type pirate", "wait 15"));
+			InOrder(lines, lines.IndexOf("level ScreenTitle"), "level ScreenMinigame1", "log Next Scene", "level ScreenBackground",
+				"text GoTextText: The End");
 		}
 
 		// Job 5: the globe opens the map: objects left per open scene, "map-s"; hovering a pointer names it, clicking
@@ -132,21 +128,6 @@ namespace PirateMysteries.Tests
 			var lines = Game.Run(Script(-1, "key LeftControl+LeftShift+F10", "type 11", "key Return", "wait 3"));
 
 			InOrder(lines, lines.IndexOf("level ScreenTitle"), "label Warp Zone!", "log Autosaving.", "level ScreenMinigame9");
-		}
-
-		// Mends: Skip in the second before the intro's video no longer starts it during the exit (ScreenBackground);
-		// quitting in an HO screen's all-completed minigame resumes that minigame, not the finished screen (Globals).
-		[Fact]
-		public void SkipBeforeVideoAndContinueInAllCompletedMinigame()
-		{
-			var lines = Game.Run(Script(-1, "press ScreenTitleUI ButtonPlay", "wait 21.5", "show", "press ScreenBackground ButtonSkip", "wait 2"));
-			int skip = lines.IndexOf("show level ScreenBackground");
-			Assert.DoesNotContain("sound GUIIntroVideoAudio", lines.GetRange(skip, lines.Count - skip));
-
-			Game.Run(Script(13, "key Return", "wait 2", "press ChatUI ButtonSkip", "wait 2", "type pirate", "wait 6"));
-			lines = Game.Run(true, Script(-1, "press ScreenTitleUI ButtonPlay", "wait 3", "key Return", "wait 2", "type pirate", "wait 15"));
-			InOrder(lines, lines.IndexOf("level ScreenTitle"), "level ScreenMinigame1", "log Next Scene", "level ScreenBackground",
-				"text GoTextText: The End");
 		}
 	}
 }
