@@ -69,6 +69,14 @@ public static class Program
 				string[] keys = word[1].Split('+');
 				foreach (string k in keys)
 				{
+					if (!Enum.TryParse(k, true, out KeyCode code) || !Enum.IsDefined(code))
+					{
+						Console.Error.WriteLine("unknown key: " + k);
+						return;
+					}
+				}
+				foreach (string k in keys)
+				{
 					Engine.Key(Enum.Parse<KeyCode>(k, true), true);
 				}
 				Engine.Frame();
@@ -111,7 +119,8 @@ public static class Program
 	}
 
 	// What an EZ GUI control does on a click: the method (private ones too) on the live component of that type, or
-	// (OBJECT:TYPE) on the live object of that name. MEMBER=VALUE sets a value instead (a slider's Value).
+	// (OBJECT:TYPE) on the live object of that name. MEMBER=VALUE sets a value instead (a slider's Value). When the
+	// scene has objects named after the method and none is active with its control enabled, nothing is called.
 	static void Press(string typeName, string methodName)
 	{
 		Component c = typeName.Contains(':') ? FindOn(typeName) : Engine.FindComponent(typeName);
@@ -128,6 +137,11 @@ public static class Program
 			Console.Error.WriteLine("no method " + typeName + "." + methodName);
 			return;
 		}
+		if (Engine.InScene(methodName) && !Array.Exists(UnityEngine.Object.FindObjectsOfType(typeof(GameObject)), o => Clickable((GameObject)o, methodName)))
+		{
+			Engine.Print("press " + methodName + ": the button can't be clicked");
+			return;
+		}
 		try
 		{
 			m.Invoke(c, null);
@@ -136,6 +150,14 @@ public static class Program
 		{
 			Console.Error.WriteLine("exception in " + typeName + "." + methodName + ": " + e.InnerException);
 		}
+	}
+
+	// EZ GUI takes a click only on an active object whose control is enabled; the game names a button's object after
+	// the method it calls.
+	static bool Clickable(GameObject go, string name)
+	{
+		AutoSpriteControlBase control = (AutoSpriteControlBase)go.GetComponent(typeof(AutoSpriteControlBase));
+		return go.name == name && (control == null || control.controlIsEnabled);
 	}
 
 	static Component FindOn(string objectAndType)

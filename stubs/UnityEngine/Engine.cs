@@ -161,6 +161,12 @@ namespace UnityEngine
 			return new GameObject(typeName).AddComponent(type);
 		}
 
+		// Whether the scene holds an object of that name, active or not (templates and destroyed objects aside).
+		public static bool InScene(string name)
+		{
+			return objects.Exists(go => go.name == name && !go.destroyed && !go.Root.prefab);
+		}
+
 		// ---- the player's work behind the API ----
 
 		// The add-ons' own component (EZAnimator, UIManager): made on first use on an object of its name, kept across
