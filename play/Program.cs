@@ -66,23 +66,24 @@ public static class Program
 				Engine.MouseButton(0, false);
 				break;
 			case "key":
-				string[] keys = word[1].Split('+');
-				foreach (string k in keys)
+				string[] names = word[1].Split('+');
+				KeyCode[] keys = new KeyCode[names.Length];
+				for (int i = 0; i < names.Length; i++)
 				{
-					if (!Enum.TryParse(k, true, out KeyCode code) || !Enum.IsDefined(code))
+					if (!Enum.TryParse(names[i], true, out keys[i]) || !Enum.IsDefined(keys[i]))
 					{
-						Console.Error.WriteLine("unknown key: " + k);
+						Console.Error.WriteLine("unknown key: " + names[i]);
 						return;
 					}
 				}
-				foreach (string k in keys)
+				foreach (KeyCode k in keys)
 				{
-					Engine.Key(Enum.Parse<KeyCode>(k, true), true);
+					Engine.Key(k, true);
 				}
 				Engine.Frame();
-				foreach (string k in keys)
+				foreach (KeyCode k in keys)
 				{
-					Engine.Key(Enum.Parse<KeyCode>(k, true), false);
+					Engine.Key(k, false);
 				}
 				break;
 			case "type":
