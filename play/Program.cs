@@ -129,6 +129,11 @@ public static class Program
 		{
 			string[] set = methodName.Split('=');
 			PropertyInfo p = c.GetType().GetProperty(set[0]);
+			if (p == null)
+			{
+				Console.Error.WriteLine("no property " + typeName + "." + set[0]);
+				return;
+			}
 			p.SetValue(c, Convert.ChangeType(set[1], p.PropertyType, CultureInfo.InvariantCulture));
 			return;
 		}

@@ -672,10 +672,10 @@ public class Admin
 	public static void GlowNavigationArrows(){
 		if (Admin.IsArcadeMode) return;
 		
-		GlowNavigationArrowsOffFunction(fadingNavButtonUp, GameObject.Find("ButtonNavUpGlow"));
-		GlowNavigationArrowsOffFunction(fadingNavButtonDown, GameObject.Find("ButtonNavDownGlow"));
-		GlowNavigationArrowsOffFunction(fadingNavButtonLeft, GameObject.Find("ButtonNavLeftGlow"));
-		GlowNavigationArrowsOffFunction(fadingNavButtonRight, GameObject.Find("ButtonNavRightGlow"));
+		GlowNavigationArrowsOffFunction(ref fadingNavButtonUp, GameObject.Find("ButtonNavUpGlow"));
+		GlowNavigationArrowsOffFunction(ref fadingNavButtonDown, GameObject.Find("ButtonNavDownGlow"));
+		GlowNavigationArrowsOffFunction(ref fadingNavButtonLeft, GameObject.Find("ButtonNavLeftGlow"));
+		GlowNavigationArrowsOffFunction(ref fadingNavButtonRight, GameObject.Find("ButtonNavRightGlow"));
 			
 		if (Admin.CurrentHoScene != null && GetHiddenObjectScene(Admin.CurrentHoScene).completedScene == true)
 		{
@@ -686,7 +686,7 @@ public class Admin
 		}
 	}
 	
-	public static void GlowNavigationArrowsOffFunction(FadeSprite fadeSprite, GameObject goButton){
+	public static void GlowNavigationArrowsOffFunction(ref FadeSprite fadeSprite, GameObject goButton){
 		if(fadeSprite != null){			
 			fadeSprite.End();
 			fadeSprite.Clear();

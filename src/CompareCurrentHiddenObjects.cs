@@ -6,11 +6,11 @@ using System.Collections;
 /// </summary>
 public class CompareCurrentHiddenObjects: IComparer
 {
-    #region Static Variables (Private)
+    #region Variables (Private)
 
-        private static int sortOrderModifier = 1;
+        private int sortOrderModifier = 1;
 
-    #endregion Statoc Variables (Private)
+    #endregion Variables (Private)
 
     #region Constructor
 

@@ -276,6 +276,7 @@ public class GameChat {
 						}
 						line = text[i];
 					} 
+					i--; // the line that ended the chat is read again below
 					break;	
 			}
 			i++;
@@ -300,6 +301,7 @@ public class GameChat {
 		}
 		if(ChatIndex >= this.TextList.Count) {
 			CloseButton();
+			return -1;
 		}
 		GameChatText prevChatText = this.ChatText;
 		this.ChatText = (GameChatText)this.TextList[ChatIndex];

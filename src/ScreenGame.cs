@@ -179,13 +179,16 @@ public class ScreenGame : MonoBehaviour
 	// Reload hint
 	private void ReloadHint()
 	{
-		HoScene theScene = (HoScene)Admin.CurrentScene;
+		HoScene theScene = Admin.CurrentScene as HoScene;
 		
-		// Kill objects animation
-		EZAnimator.instance.End(theScene.goHintArrow);
-		EZAnimator.instance.End(theScene.goHintMask);
-		
-		Admin.SetHintValues();
+		if (theScene != null)
+		{
+			// Kill objects animation
+			EZAnimator.instance.End(theScene.goHintArrow);
+			EZAnimator.instance.End(theScene.goHintMask);
+			
+			Admin.SetHintValues();
+		}
 		
 		// Should reload hint done
 		this.hintWaitingForReload = false;

@@ -251,6 +251,12 @@ public class ScreenGameArcade : MonoBehaviour
     public static float HintMaskRotation = 0.0f;
     void ReloadHint()
     {
+        if (!HintStored) // nothing was stored: no hint to reload
+        {
+            hintWaitingForReload = false;
+            return;
+        }
+
         HoScene hoScene = (HoScene)Admin.ArcadeHoScene.currentScene;
 
         EZAnimator.instance.End(hoScene.goHintArrow);

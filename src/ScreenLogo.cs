@@ -138,6 +138,7 @@ public class ScreenLogo : MonoBehaviour
             LogoPart part = (LogoPart)logoList[logoIndex];
 
             WWW www = new WWW("file:///" + part.imageFile);
+            while (!www.isDone) { } // a local file: wait for it, else the texture is a placeholder
             currentLogo = www.texture;
 
             // load audio

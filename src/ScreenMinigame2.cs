@@ -263,6 +263,12 @@ public class ScreenMinigame2 : MonoBehaviour
     private void CompleteMinigame()
     {
         draggingPiece = null;
+        if (flyAnimation != null)
+        {
+            flyAnimation.End();
+            flyAnimation = null;
+            flyingPiece = null;
+        }
         foreach (MiniGame2Piece piece in piecesList)
         {
             MiniGame2Cell cell = GetCell(piece.SolutionArrayX, piece.SolutionArrayY);

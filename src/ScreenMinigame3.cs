@@ -223,6 +223,10 @@ public class ScreenMinigame3 : MonoBehaviour
 	
 	private void CompleteMinigame()
 	{
+		if ( finishedTimer != null ) {
+			return;
+		}
+		
 		// Get all riddles right in a row
 		ClearRiddles();
 		
@@ -289,7 +293,7 @@ public class ScreenMinigame3 : MonoBehaviour
 			
 			if ( objRiddle.IsMouseOver() && actualMouseOver == null ) {
 				
-				if ( objRiddle != actualMouseOver && mouseOverObjectGlow != null ) {
+				if ( objRiddle != mouseOverObjectGlow && mouseOverObjectGlow != null ) {
 					// Already previously showing another image, clear it
 					if ( mouseOverObjectGlow.fadingGlowObject == null ) {
 						mouseOverObjectGlow.glowGameObject.active = false;

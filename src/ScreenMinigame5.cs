@@ -246,8 +246,8 @@ public class ScreenMinigame5 : MonoBehaviour
 			{
 				foreach(GameObject go in listCircles)
 				{
-					if(correctValue == -1) correctValue = (int)go.transform.localEulerAngles.z;
-					if((int)go.transform.localEulerAngles.x != 0 || (int)go.transform.localEulerAngles.y != 0 || (int)go.transform.localEulerAngles.z != correctValue)
+					if(correctValue == -1) correctValue = Mathf.RoundToInt(go.transform.localEulerAngles.z) % 360;
+					if(Mathf.RoundToInt(go.transform.localEulerAngles.x) % 360 != 0 || Mathf.RoundToInt(go.transform.localEulerAngles.y) % 360 != 0 || Mathf.RoundToInt(go.transform.localEulerAngles.z) % 360 != correctValue)
 					{
 						complete = false;
 						break;

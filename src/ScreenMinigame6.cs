@@ -219,7 +219,10 @@ public class ScreenMinigame6 : MonoBehaviour
 	}
 	private void CompleteMinigame()
 	{
-		CreateFinishedParticle();
+		if (finishedTimer == null)
+		{
+			CreateFinishedParticle();
+		}
 	}
 	#endregion
 
@@ -703,9 +706,12 @@ public class ScreenMinigame6 : MonoBehaviour
 				bool[] openPaths = thePiece.GetOpenPaths();
 				if (openPaths[(int)BUTTON_DIRECTION.RIGHT] == true)
 				{
-					// turn on last piece
+					// turn on last piece (not made yet while CreateLevel checks the level)
 					pathToExitFound = true;
-					ExitPiece.PieceOn = true;
+					if (ExitPiece != null)
+					{
+						ExitPiece.PieceOn = true;
+					}
 				}
 			}
 			

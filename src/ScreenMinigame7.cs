@@ -201,7 +201,7 @@ public class ScreenMinigame7 : MonoBehaviour {
         if (Input.GetMouseButtonDown(0)) {
             foreach (Minigame7SmallGlass smallGlass in this.listSmallGlasses) {
 				// Pop back any glass in the air (might've exited before).
-				if (smallGlass.gameObject.transform.position.z == 4.25f && smallGlass.gameObject.GetComponent("ITween") == null) {
+				if (smallGlass.gameObject.transform.position.z == 4.25f && smallGlass.gameObject.GetComponent("iTween") == null) {
 					smallGlass.gameObject.transform.position = new Vector3(smallGlass.gameObject.transform.position.x, smallGlass.gameObject.transform.position.y, 5.0f);
 				}
                 // Check if this one is being moused over.
@@ -222,7 +222,7 @@ public class ScreenMinigame7 : MonoBehaviour {
         }
 		// Check the big glasses.
 		foreach (Minigame7BigGlass bigGlass in this.listBigGlasses) {
-			if (this.draggingSmallGlass != null && bigGlass.IsMouseOver() && Input.GetMouseButtonDown(0) && this.bigGlassIncreaseTimer == null && bigGlass.filledVolume != bigGlass.correctVolume) {
+			if (this.draggingSmallGlass != null && bigGlass.IsMouseOver() && Input.GetMouseButtonDown(0) && this.bigGlassIncreaseTimer == null && !Mathf.Approximately(bigGlass.filledVolume, bigGlass.correctVolume)) {
 				// Check whether we can increase this glass or not.
 				if (bigGlass.filledVolume + this.draggingSmallGlass.Volume <= 0.81f) {
                     // Move the small glass.
@@ -267,7 +267,7 @@ public class ScreenMinigame7 : MonoBehaviour {
 					hasFinishedGlasses = false;
 				} else {
 					foreach (Minigame7BigGlass bigGlass in this.listBigGlasses) {
-						if (bigGlass.filledVolume != bigGlass.correctVolume) {
+						if (!Mathf.Approximately(bigGlass.filledVolume, bigGlass.correctVolume)) {
 							hasFinishedGlasses = false;
 						}
 					}
@@ -316,7 +316,7 @@ public class ScreenMinigame7 : MonoBehaviour {
 				hasFinishedGlasses = false;
 			} else {
 				foreach (Minigame7BigGlass bigGlass in this.listBigGlasses) {
-					if (bigGlass.filledVolume != bigGlass.correctVolume) {
+					if (!Mathf.Approximately(bigGlass.filledVolume, bigGlass.correctVolume)) {
 						hasFinishedGlasses = false;
 						break;
 					}
@@ -463,7 +463,7 @@ public class ScreenMinigame7 : MonoBehaviour {
 	private void SetBigGlassLevel(Minigame7BigGlass bigGlass, float percentage) {
 		PackedSprite thePackedSprite = null;
 		bigGlass.textVolume.text = string.Empty;
-		if (percentage == bigGlass.correctVolume) {
+		if (Mathf.Approximately(percentage, bigGlass.correctVolume)) {
 			bigGlass.correctGameObject.active = true;
 			bigGlass.notCorrectGameObject.active = false;
 			if (bigGlass.particleObject == null) {
@@ -547,6 +547,7 @@ public class ScreenMinigame7 : MonoBehaviour {
 			bigGlass.SmallGlasses.Clear();
             this.SetBigGlassLevel(bigGlass, 0.0f);
 		}
+		this.bigGlassIncreaseTimer = null;
 		// Move all the small glasses back to position.
 		foreach (Minigame7SmallGlass smallGlass in this.listSmallGlasses) {
 			smallGlass.HasBeenUsed = false;

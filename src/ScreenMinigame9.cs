@@ -177,6 +177,10 @@ public class ScreenMinigame9 : MonoBehaviour {
 	}
 	
     private void CompleteMinigame() {
+        if (movingObject != null) {
+            Destroy(movingObject.GetComponent("iTween"));
+            movingObject = null;
+        }
         foreach (Minigame9Point MP in listPoints) {
             MP.CurrentPieceID = MP.CorrectID;
             if (MP.CorrectID != 0) {

@@ -281,7 +281,7 @@ public class ScreenTitle : MonoBehaviour
 
         if (this.cheatString.Length >= 20)
         {
-            this.cheatString = this.cheatString.Substring(10);
+            this.cheatString = this.cheatString.Substring(this.cheatString.Length - 11); // the last 11: a 12-letter cheat being typed stays whole
         }
     }
 

@@ -370,7 +370,10 @@ public class SoundCore : MonoBehaviour
 				}
 			}
 		}
-		isGameInFocus = true;
+		if(Application.platform == RuntimePlatform.WindowsPlayer)
+		{
+			isGameInFocus = true;
+		}
 	}
 	
 	public void StopMusic(bool fadeOut, float fadeOutLength)
@@ -575,6 +578,12 @@ public class SoundCore : MonoBehaviour
 	{
 		if(theMusic != null)
 		{
+			// The song before ends here, and a fade-out still running ends with it
+			FadeMusicTimer = null;
+			if(CurrentAudioMusic != null)
+			{
+				CurrentAudioMusic.Stop();
+			}
 			CurrentAudioMusic = theMusic;
 			CurrentAudioMusic.volume = Config.MusicVolume;
 			CurrentAudioMusic.Play();	

@@ -164,6 +164,7 @@ public class UserProfile
 			}
 			catch(System.Exception e)
 			{
+				Globals.WriteLog("Backing up the profile failed: " + e.Message);
 			}
 		}
 		

@@ -165,7 +165,7 @@ using UnityEngine;
 				}
 				if (defaultValue.GetType() == typeof(bool[])){
 					int byteCount = ((bool[])defaultValue).GetUpperBound(0) + 1;
-					returnObj = new bool[byteCount];
+					returnObj = ((bool[])defaultValue).Clone(); // entries not read keep their defaults
 					node = root.SelectSingleNode("//" + fieldName.ToLower());
 					if (node != null) 
 					{

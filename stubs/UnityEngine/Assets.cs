@@ -113,7 +113,7 @@ namespace UnityEngine
 		}
 	}
 
-	// A download: the file's picture or sound, as blank assets named after the file.
+	// A download, done at once: the file's picture or sound, as blank assets named after the file.
 	public class WWW
 	{
 		string url;
@@ -121,6 +121,11 @@ namespace UnityEngine
 		public WWW(string url)
 		{
 			this.url = url;
+		}
+
+		public bool isDone
+		{
+			get { return true; }
 		}
 
 		public Texture2D texture

@@ -186,6 +186,12 @@ namespace UnityEngine
 		{
 			return (int)Math.Round(f, MidpointRounding.ToEven);
 		}
+
+		// Equal but for float rounding: a millionth apart at most (relative above 1).
+		public static bool Approximately(float a, float b)
+		{
+			return Math.Abs(a - b) <= 1e-6f * Math.Max(1f, Math.Max(Math.Abs(a), Math.Abs(b)));
+		}
 	}
 
 	public static class Random

@@ -19,6 +19,28 @@ namespace PirateMysteries.Tests
 		public const string ConfigRoot = "/Norvitia Games";
 		static string root = Directory.CreateTempSubdirectory("pirate-").FullName;
 
+		// The game's data folder for the runs ($PIRATE_ASSETS), or null for the repository's Assets.
+		public static string Assets;
+
+		// A copy of the repository's Assets in which one file (a path under Assets) holds the given text, in UTF-16
+		// as the game's data files.
+		public static string AssetsWith(string file, string text)
+		{
+			DirectoryInfo d = new DirectoryInfo(AppContext.BaseDirectory);
+			while (!Directory.Exists(Path.Combine(d.FullName, "Assets")))
+			{
+				d = d.Parent;
+			}
+			string from = Path.Combine(d.FullName, "Assets"), to = Directory.CreateTempSubdirectory("assets-").FullName;
+			foreach (string f in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
+			{
+				Directory.CreateDirectory(Path.GetDirectoryName(Path.Combine(to, Path.GetRelativePath(from, f))));
+				File.Copy(f, Path.Combine(to, Path.GetRelativePath(from, f)));
+			}
+			File.WriteAllText(Path.Combine(to, file), text, System.Text.Encoding.Unicode);
+			return to;
+		}
+
 		// The config folder of the last run, as the test sees it.
 		public static string ConfigFolder
 		{
@@ -43,6 +65,10 @@ namespace PirateMysteries.Tests
 				Environment.GetEnvironmentVariable("DOTNET_HOST_PATH") ?? "dotnet", PlayDll() })
 			{
 				start.ArgumentList.Add(arg);
+			}
+			if (Assets != null)
+			{
+				start.Environment["PIRATE_ASSETS"] = Assets;
 			}
 			start.RedirectStandardInput = true;
 			start.RedirectStandardOutput = true;

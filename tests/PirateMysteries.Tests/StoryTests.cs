@@ -61,7 +61,8 @@ namespace PirateMysteries.Tests
 				"text 4-Developed: Developed by Blue Harbor Studio", "text 22-Thanks: Thanks for playing!", "level ScreenTitle");
 		}
 
-		// Job 3: the chat pages forward and back (Return = Next); closing it leads to the next story screen.
+		// Job 3: the chat pages forward and back (Return = Next); closing it leads to the next story screen. A chat file
+		// with no entries closes at once and leads on just the same (mend in GameChat).
 		[Fact]
 		public void ChatPagesAndLeadsToTheNextScreen()
 		{
@@ -70,6 +71,18 @@ namespace PirateMysteries.Tests
 
 			InOrder(lines, lines.IndexOf("level ScreenChat"), "text NameLabel: Mary", "text NameLabel: Old man", "text NameLabel: Mary",
 				"text NameLabel: Old man", "text ButtonNext: Close", "text TextMessage: Then I will be the first.", "level ScreenGame");
+
+			Game.Assets = Game.AssetsWith("Data/dialogs/en/chat-c01.txt", "[DIALOG]\r\nfade=0.7\r\ntype=0\r\nbackground=beach\r\n[CHAT]\r\n#\r\n");
+			try
+			{
+				lines = Game.Run(Script(2, "wait 4"));
+			}
+			finally
+			{
+				Directory.Delete(Game.Assets, true);
+				Game.Assets = null;
+			}
+			InOrder(lines, lines.IndexOf("level ScreenChat"), "text ButtonNext: Close", "level ScreenGame");
 		}
 
 		// Job 4 (and job 3 inside ScreenGame): ch2's start dialog (fade to black), then its start chat, skipped, back to
