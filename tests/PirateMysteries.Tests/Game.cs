@@ -26,16 +26,12 @@ namespace PirateMysteries.Tests
 		// as the game's data files.
 		public static string AssetsWith(string file, string text)
 		{
-			DirectoryInfo d = new DirectoryInfo(AppContext.BaseDirectory);
-			while (!Directory.Exists(Path.Combine(d.FullName, "Assets")))
-			{
-				d = d.Parent;
-			}
-			string from = Path.Combine(d.FullName, "Assets"), to = Directory.CreateTempSubdirectory("assets-").FullName;
+			string from = UnityEngine.Application.dataPath, to = Directory.CreateTempSubdirectory("assets-").FullName;
 			foreach (string f in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
 			{
-				Directory.CreateDirectory(Path.GetDirectoryName(Path.Combine(to, Path.GetRelativePath(from, f))));
-				File.Copy(f, Path.Combine(to, Path.GetRelativePath(from, f)));
+				string copy = Path.Combine(to, Path.GetRelativePath(from, f));
+				Directory.CreateDirectory(Path.GetDirectoryName(copy));
+				File.Copy(f, copy);
 			}
 			File.WriteAllText(Path.Combine(to, file), text, System.Text.Encoding.Unicode);
 			return to;
