@@ -391,7 +391,7 @@ public class Admin
 					
 					Globals.UnloadUnusedAssets();
 					
-					Globals.StartBlackBehindFade("BlackFadeObject", false, false, -8.5f, 0.0f, 1.0f, 0, FadeTimer.Phases[1], 0.0f);
+					Globals.StartBlackBehindFade("BlackFadeObject", false, false, -8.5f, 0.0f, 1.0f, Layers.Default, FadeTimer.Phases[1], 0.0f);
 					
 					switch(FadeType)
 					{
@@ -417,7 +417,7 @@ public class Admin
 						case Globals.FADE_TYPE.MAP:
 							EZAnimator.instance.EndAll();
 
-							Globals.StartBlackBehindFade("BlackFadeObject", true, false, -8.5f, 0.0f, 1.0f, 0, 0.0f, 0.0f);
+							Globals.StartBlackBehindFade("BlackFadeObject", true, false, -8.5f, 0.0f, 1.0f, Layers.Default, 0.0f, 0.0f);
 
 							Globals.LoadGotoScreen("ScreenMap");
 							break;						
@@ -547,14 +547,14 @@ public class Admin
 			// Background screen
 			case "backgroundscene":
 				EZAnimator.instance.EndAll();
-				Globals.StartBlackBehindFade("BlackFadeObject", true, false, -8.5f, 0.0f, 1.0f, 0, 0.0f, 0.0f);
+				Globals.StartBlackBehindFade("BlackFadeObject", true, false, -8.5f, 0.0f, 1.0f, Layers.Default, 0.0f, 0.0f);
 				Globals.LoadGotoScreen("ScreenBackground");
 				break;
 				
 			// Comic Strip screen
 			case "comicstripscene":
 				EZAnimator.instance.EndAll();
-				Globals.StartBlackBehindFade("BlackFadeObject", true, false, -8.5f, 0.0f, 1.0f, 0, 0.0f, 0.0f);				
+				Globals.StartBlackBehindFade("BlackFadeObject", true, false, -8.5f, 0.0f, 1.0f, Layers.Default, 0.0f, 0.0f);				
 				Globals.LoadGotoScreen("ScreenChat");
 				break;
 
@@ -586,7 +586,7 @@ public class Admin
 			// Minigame screen
 			case "minigamescene":
 				EZAnimator.instance.EndAll();
-				Globals.StartBlackBehindFade("BlackFadeObject", true, false, -8.5f, 0.0f, 1.0f, 0, 0.0f, 0.0f);
+				Globals.StartBlackBehindFade("BlackFadeObject", true, false, -8.5f, 0.0f, 1.0f, Layers.Default, 0.0f, 0.0f);
 				
 				string goToMinigameScreen = string.Empty;
 				switch(CurrentStoryScreen.Minigame)
@@ -779,7 +779,7 @@ public class Admin
 		Admin.FadeTimer.AddPhase(1.0f);
 		Admin.FadeTimer.Start();
 		Admin.FadeTimer.NextPhase();
-		Globals.StartBlackBehindFade("BlackFadeObject", false, false, -8.5f, 0.0f, 1.0f, 0, 1.0f, 0.0f);
+		Globals.StartBlackBehindFade("BlackFadeObject", false, false, -8.5f, 0.0f, 1.0f, Layers.Default, 1.0f, 0.0f);
 	}
 	
 	public static void StartNextSceneFade()
@@ -789,7 +789,7 @@ public class Admin
 		Admin.FadeTimer = new Timer(0.5f);
 		Admin.FadeTimer.AddPhase(0.5f);
 		Admin.FadeTimer.Start();
-		Globals.StartBlackBehindFade("BlackFadeObject", true, false, -8.5f, 0.0f, 1.0f, 0, 1.0f, 0.0f);		
+		Globals.StartBlackBehindFade("BlackFadeObject", true, false, -8.5f, 0.0f, 1.0f, Layers.Default, 1.0f, 0.0f);		
         SoundCore.StopMusic(true, 0.75f);
         SoundCore.StopEnvironment(true, 0.75f);
         SoundCore.StopSweetener(true, 0.75f);
@@ -805,7 +805,7 @@ public class Admin
 		Admin.FadeTimer = new Timer(0.5f);
 		Admin.FadeTimer.AddPhase(0.5f);
 		Admin.FadeTimer.Start();
-		Globals.StartBlackBehindFade("BlackFadeObject", true, false, -8.5f, 0.0f, 1.0f, 0, 0.5f, 0.0f);		
+		Globals.StartBlackBehindFade("BlackFadeObject", true, false, -8.5f, 0.0f, 1.0f, Layers.Default, 0.5f, 0.0f);		
 	}
 	
 	public static void StoreHintValues()
@@ -869,7 +869,7 @@ public class Admin
 		Admin.FadeTimer = new Timer(1.0f);
 		Admin.FadeTimer.AddPhase(1.0f);
 		Admin.FadeTimer.Start();
-		Globals.StartBlackBehindFade("BlackFadeObject", true, false, -8.5f, 0.0f, 1.0f, 0, 1.0f, 0.0f);
+		Globals.StartBlackBehindFade("BlackFadeObject", true, false, -8.5f, 0.0f, 1.0f, Layers.Default, 1.0f, 0.0f);
 	}
 	
 	public static HoScene GetHiddenObjectScene(string sceneName)
@@ -1034,7 +1034,7 @@ public class Admin
 		
 		Admin.FadeToScreen = new Timer(1.0f);
 		Admin.FadeToScreen.Start();
-		Globals.StartBlackBehindFade("BlackFadeObject", true, false, -8.5f, 0.0f, 1.0f, 0, 1.0f, 0.0f);
+		Globals.StartBlackBehindFade("BlackFadeObject", true, false, -8.5f, 0.0f, 1.0f, Layers.Default, 1.0f, 0.0f);
         SoundCore.StopMusic(true, 0.75f);
         SoundCore.StopEnvironment(true, 0.75f);
         SoundCore.StopSweetener(true, 0.75f);

@@ -193,7 +193,7 @@ public class GameChat {
 			}
 			
 			chatText.ImageGameObject.transform.parent = images.transform;
-			chatText.ImageGameObject.layer = 8;
+			chatText.ImageGameObject.layer = Layers.MinigameMenu;
 			switch (chatText.Position.ToLower()) {
 				case "left":
 					chatText.ImageGameObject.transform.position = CHARACTER1_POSITION;

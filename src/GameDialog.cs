@@ -74,7 +74,7 @@ public class GameDialog
         Globals.FadeSpriteAlphaOnAll(PanelMessageBox, 1f, 0f, 0.5f, 0f, new EZAnimation.Interpolator(EZAnimation.linear));
         Globals.FadeButtonAlphaOnAll(PanelMessageBox, 1f, 0f, 0.5f, 0f, new EZAnimation.Interpolator(EZAnimation.linear));
         
-        Globals.StartBlackBehindFade(blackObjectName, false, true, 1f, 0f, 0.6f, 0, 1f, 0f);
+        Globals.StartBlackBehindFade(blackObjectName, false, true, 1f, 0f, 0.6f, Layers.Default, 1f, 0f);
       }
       else
       {
@@ -136,11 +136,11 @@ public class GameDialog
     // Play a sound
     Admin.SoundCore.PlaySound(Admin.SoundCore.SoundOpenDialog);                      
 
-    Globals.StartBlackBehindFade(blackObjectName, true, true, 1f, 0f, 0.6f, 0, 1f, 0f);
+    Globals.StartBlackBehindFade(blackObjectName, true, true, 1f, 0f, 0.6f, Layers.Default, 1f, 0f);
 
     Globals.SetGameObjectText(Admin.GameTextCore.GetText("OK"), "PanelMessageBox", "ButtonOK", "uibutton");    
 
-    Globals.SetGameObjectAndChildrenLayer(PanelMessageBox.transform, 8);
+    Globals.SetGameObjectAndChildrenLayer(PanelMessageBox.transform, Layers.MinigameMenu);
   }
         
   #endregion
@@ -410,7 +410,7 @@ public class GameDialog
         {
           GameObject textObjectCopy = (GameObject)(GameObject.Instantiate(textObject));
           textObjectCopy.transform.parent = textParent.transform;
-          textObjectCopy.layer = 8;
+          textObjectCopy.layer = Layers.MinigameMenu;
           SpriteText textScript = (SpriteText)textObjectCopy.GetComponent("SpriteText");
           textScript.Text = linetext;
           textScript.alignment = text.Alignment;
@@ -485,7 +485,7 @@ public class GameDialog
       }
       
       image.ImageGameObject.transform.parent = imageParent.transform;
-      image.ImageGameObject.layer = 8;
+      image.ImageGameObject.layer = Layers.MinigameMenu;
       image.ImageGameObject.transform.position = Globals.GetScreenToWorldPoint(image.X, image.Y, -1f, 0, 0, true);      
       image.ImageGameObject.transform.position = new Vector3((int)image.ImageGameObject.transform.position.x, (int)image.ImageGameObject.transform.position.y, image.ImageGameObject.transform.position.z);
       image.ImageGameObject.transform.position = new Vector3(image.ImageGameObject.transform.position.x + 0.2f, image.ImageGameObject.transform.position.y + 0.2f, image.ImageGameObject.transform.position.z);

@@ -136,7 +136,7 @@ public class HoSceneUI : MonoBehaviour
                 UIPanelManager uiPanelManager = (UIPanelManager)GameObject.Find("UIPanelManager").GetComponent("UIPanelManager");
                 uiPanelManager.BringIn("PanelGameMenu");
 
-                Globals.StartBlackBehindFade("BlackFadeObject", true, true, 2.1f, 0f, 0.6f, 0, 1f, 0f);
+                Globals.StartBlackBehindFade("BlackFadeObject", true, true, 2.1f, 0f, 0.6f, Layers.Default, 1f, 0f);
 
                 Admin.IsShowingMenu = true;
             }

@@ -113,7 +113,7 @@ public class PanelGameMenuUI : MonoBehaviour
                 Admin.IsShowingMenu = false;
                 UiPanelManager.Dismiss();
 
-                Globals.StartBlackBehindFade("BlackFadeObject", false, true, 2.5f, 0f, 0.6f, 0, 1.5f, 0f);
+                Globals.StartBlackBehindFade("BlackFadeObject", false, true, 2.5f, 0f, 0.6f, Layers.Default, 1.5f, 0f);
             }
         }
 
@@ -131,7 +131,7 @@ public class PanelGameMenuUI : MonoBehaviour
                 UiPanelManager.BringIn("PanelOptions");
 
                 GameObject panelOptions = GameObject.Find("PanelOptions");
-                Globals.SetGameObjectAndChildrenLayer(panelOptions.transform, 8);
+                Globals.SetGameObjectAndChildrenLayer(panelOptions.transform, Layers.MinigameMenu);
             }
         }
 
@@ -147,7 +147,7 @@ public class PanelGameMenuUI : MonoBehaviour
                 uiPanelManager.BringIn("PanelHelp");
 
                 GameObject panelHelp = GameObject.Find("PanelHelp");
-                Globals.SetGameObjectAndChildrenLayer(panelHelp.transform, 8);
+                Globals.SetGameObjectAndChildrenLayer(panelHelp.transform, Layers.MinigameMenu);
             }
         }
 
@@ -165,7 +165,7 @@ public class PanelGameMenuUI : MonoBehaviour
                     Admin.StoreHintValues();
                     FadeToExit = new Timer(1f);
                     FadeToExit.Start();
-                    Globals.StartBlackBehindFade("BlackFadeObjectExtra", true, false, -8.5f, 0f, 1f, 8, 1f, 0f);
+                    Globals.StartBlackBehindFade("BlackFadeObjectExtra", true, false, -8.5f, 0f, 1f, Layers.MinigameMenu, 1f, 0f);
 
                     Admin.SoundCore.StopMusic(true, 0.75f);
                     Admin.SoundCore.StopEnvironment(true, 0.75f);

@@ -49,7 +49,7 @@ public class PanelOptionsUI : MonoBehaviour
         if (Application.loadedLevelName == "ScreenTitle")
         {
             panelManager.BringIn("PanelMain");
-            Globals.StartBlackBehindFade("BlackFadeObject", false, true, -1f, 0.0f, 0.6f, 8, 1.5f, 0.0f);
+            Globals.StartBlackBehindFade("BlackFadeObject", false, true, -1f, 0.0f, 0.6f, Layers.MinigameMenu, 1.5f, 0.0f);
             ScreenTitle screen = (ScreenTitle)GameObject.Find("ScreenTitle").GetComponent("ScreenTitle");
             if (screen != null)
             {
@@ -68,7 +68,7 @@ public class PanelOptionsUI : MonoBehaviour
         panelManager.BringIn("PanelCredits");
         // Set up gameobjects to be rendered by iso camera
         GameObject panelCredits = GameObject.Find("PanelCredits");
-        Globals.SetGameObjectAndChildrenLayer(panelCredits.transform, 8);
+        Globals.SetGameObjectAndChildrenLayer(panelCredits.transform, Layers.MinigameMenu);
     }
     private void CheckedCustomCursor()
     {

@@ -42,7 +42,7 @@ public class ScreenArcadeModeUI : MonoBehaviour
                 fadeToScreen = "ScreenGameArcade";
                 fadeTimer = new Timer(1.0f);
                 fadeTimer.Start();
-                Globals.StartBlackBehindFade("BlackFadeObject", true, false, -8.5f, 0.0f, 1.0f, 0, 1.0f, 0.0f);
+                Globals.StartBlackBehindFade("BlackFadeObject", true, false, -8.5f, 0.0f, 1.0f, Layers.Default, 1.0f, 0.0f);
                 Admin.SoundCore.StopMusic(true, 0.75f);
                 Admin.SoundCore.StopEnvironment(true, 0.75f);
                 Admin.SoundCore.StopSweetener(true, 0.75f);
@@ -60,7 +60,7 @@ public class ScreenArcadeModeUI : MonoBehaviour
             fadeToScreen = "ScreenTitle";
             fadeTimer = new Timer(1.0f);
             fadeTimer.Start();
-            Globals.StartBlackBehindFade("BlackFadeObject", true, false, -8.5f, 0.0f, 1.0f, 0, 1.0f, 0.0f);
+            Globals.StartBlackBehindFade("BlackFadeObject", true, false, -8.5f, 0.0f, 1.0f, Layers.Default, 1.0f, 0.0f);
             Admin.SoundCore.StopMusic(true, 0.75f);
             Admin.SoundCore.StopEnvironment(true, 0.75f);
             Admin.SoundCore.StopSweetener(true, 0.75f);

@@ -60,8 +60,8 @@ public class ScreenArcadeMode : MonoBehaviour
             UIBtnChangePanel previousButton = (UIBtnChangePanel)GameObject.Find("ButtonPrevious").GetComponent("UIBtnChangePanel");
             previousButton.controlIsEnabled = false;
             arcadeOver = GameObject.Find("ArcadeOver");
-            Globals.CreateMouseCursor(8);
-            Globals.StartBlackBehindFade("BlackFadeObjectStart", false, false, -8.5f, 0.0f, 1.0f, 0, 1.0f, 0.0f);
+            Globals.CreateMouseCursor(Layers.MinigameMenu);
+            Globals.StartBlackBehindFade("BlackFadeObjectStart", false, false, -8.5f, 0.0f, 1.0f, Layers.Default, 1.0f, 0.0f);
             Admin.SoundCore.StopEverything();
             List<string> musicList = new List<string>();
             musicList.Clear();
@@ -120,8 +120,8 @@ public class ScreenArcadeMode : MonoBehaviour
     }
     private void ShownMessageBox()
     {
-        Globals.SetGameObjectAndChildrenLayer(GameObject.Find("PanelMessageBox").transform, 8);
-        Globals.SetGameObjectAndChildrenLayer(GameObject.Find("BlackFadeObject").transform, 8);
+        Globals.SetGameObjectAndChildrenLayer(GameObject.Find("PanelMessageBox").transform, Layers.MinigameMenu);
+        Globals.SetGameObjectAndChildrenLayer(GameObject.Find("BlackFadeObject").transform, Layers.MinigameMenu);
     }
     private void SetLocalizationText()
     {

@@ -107,7 +107,7 @@ public class ScreenBackground : MonoBehaviour
 				
 				EZAnimator.instance.EndAll();
 				
-				Globals.StartBlackBehindFade("BlackFadeObjectBlack", true, false, -8.5f, 0.0f, 1.0f, 8, 0.0f, 0.0f);
+				Globals.StartBlackBehindFade("BlackFadeObjectBlack", true, false, -8.5f, 0.0f, 1.0f, Layers.MinigameMenu, 0.0f, 0.0f);
 				
 				Admin.NextStoryScreen(false);
 				
@@ -165,7 +165,7 @@ public class ScreenBackground : MonoBehaviour
 					
 					hasStartedVideo = true;
 					
-					Globals.StartBlackBehindFade("BlackFadeObject", false, false, 5.0f, 0.0f, 1.0f, 8, 1.0f, 0.0f);
+					Globals.StartBlackBehindFade("BlackFadeObject", false, false, 5.0f, 0.0f, 1.0f, Layers.MinigameMenu, 1.0f, 0.0f);
 				}
 			}
 			
@@ -364,7 +364,7 @@ public class ScreenBackground : MonoBehaviour
 			this.FadeToExit = new Timer(1.0f);
 			this.FadeToExit.Start();
 
-			Globals.StartBlackBehindFade("BlackFadeObjectExtra", true, false, -8.5f, 0.0f, 1.0f, 8, 1.0f, 0.0f);
+			Globals.StartBlackBehindFade("BlackFadeObjectExtra", true, false, -8.5f, 0.0f, 1.0f, Layers.MinigameMenu, 1.0f, 0.0f);
 			
 			Admin.SoundCore.StopMusic(true, 0.75f);
 			Admin.SoundCore.StopEnvironment(true, 0.75f);
@@ -398,7 +398,7 @@ public class ScreenBackground : MonoBehaviour
 		this.ChapterTimer.AddPhase(1.0f);
 		this.ChapterTimer.Start();
 		
-		Globals.StartBlackBehindFade("BlackFadeObject", false, false, -8.5f, 0.0f, 1.0f, 8, 1.0f, 0.0f);
+		Globals.StartBlackBehindFade("BlackFadeObject", false, false, -8.5f, 0.0f, 1.0f, Layers.MinigameMenu, 1.0f, 0.0f);
 		
 		Admin.SoundCore.StopEverything();
 		Admin.SoundCore.PlaySound(Admin.SoundCore.SoundChapter);
@@ -425,7 +425,7 @@ public class ScreenBackground : MonoBehaviour
 		this.TextTimer.AddPhase(0.5f);
 		this.TextTimer.Start();
 		
-		Globals.StartBlackBehindFade("BlackFadeObject", false, false, -8.5f, 0.0f, 1.0f, 8, 1.0f, 0.0f);
+		Globals.StartBlackBehindFade("BlackFadeObject", false, false, -8.5f, 0.0f, 1.0f, Layers.MinigameMenu, 1.0f, 0.0f);
 		
 		Admin.SoundCore.StopEverything();
 		if (chapter == "text-theend")
@@ -454,7 +454,7 @@ public class ScreenBackground : MonoBehaviour
 		this.ScrollTimer = new Timer(73.0f);
 		this.ScrollTimer.Start();
 		
-		Globals.StartBlackBehindFade("BlackFadeObject", false, false, -8.5f, 0.0f, 1.0f, 8, 1.0f, 0.0f);
+		Globals.StartBlackBehindFade("BlackFadeObject", false, false, -8.5f, 0.0f, 1.0f, Layers.MinigameMenu, 1.0f, 0.0f);
 		
 		Admin.SoundCore.StopEverything();
 		Admin.SoundCore.PlayMusic(Admin.SoundCore.MusicMainMenu, true, false, true);
@@ -468,7 +468,7 @@ public class ScreenBackground : MonoBehaviour
 		GoIntroObjects.SetActiveRecursively(true);
 		GoText.SetActiveRecursively(false);
 		
-		Globals.StartBlackBehindFade("BlackFadeObject", false, false, -8.5f, 0.0f, 1.0f, 8, 1.0f, 0.0f);
+		Globals.StartBlackBehindFade("BlackFadeObject", false, false, -8.5f, 0.0f, 1.0f, Layers.MinigameMenu, 1.0f, 0.0f);
 		Globals.SetGameObjectText(Admin.GameTextCore.GetText("SKIP"), "IntroObjects", "ButtonSkip", "uibutton");
 		
 		// Init subtitles
@@ -481,7 +481,7 @@ public class ScreenBackground : MonoBehaviour
 		currentSubtitleText = (SubtitleText)subtitleList[subtitleListIndex];
 		
 		Admin.SoundCore.StopEverything();
-		Globals.CreateMouseCursor(8);
+		Globals.CreateMouseCursor(Layers.MinigameMenu);
 		Admin.SoundCore.PlaySound(Admin.SoundCore.SoundIntro);
 		
 		GUIIntroVideo.gameObject.active = false;

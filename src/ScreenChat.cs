@@ -169,8 +169,8 @@ public class ScreenChat : MonoBehaviour
 				TheGameChat = null;
 				
 				// Mouse
-				Globals.CreateMouseCursor(0);
-				Globals.StartBlackBehindFade("BlackFadeObjectStart", false, false, -8.5f, 0.0f, 1.0f, 0, 1.0f, 0.0f);
+				Globals.CreateMouseCursor(Layers.Default);
+				Globals.StartBlackBehindFade("BlackFadeObjectStart", false, false, -8.5f, 0.0f, 1.0f, Layers.Default, 1.0f, 0.0f);
 
 				if (Admin.CurrentStoryScreen.Comicstrip == "chat-ending1")
 				{
@@ -248,7 +248,7 @@ public class ScreenChat : MonoBehaviour
 		this.FadeToExit.Start();
 		
 		// Fade out
-		Globals.StartBlackBehindFade("BlackFadeObjectStart", true, false, -8.5f, 0.0f, 1.0f, 0, 1.0f, 1.0f);
+		Globals.StartBlackBehindFade("BlackFadeObjectStart", true, false, -8.5f, 0.0f, 1.0f, Layers.Default, 1.0f, 1.0f);
 		
 		// Sound
 		Admin.SoundCore.StopMusic(true, 1.75f);

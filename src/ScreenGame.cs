@@ -81,7 +81,7 @@ public class ScreenGame : MonoBehaviour
 	void Start()
 	{
 		Admin.Start();
-		Globals.CreateMouseCursor(8);
+		Globals.CreateMouseCursor(Layers.MinigameMenu);
 		
 		// Check loaded game data
 		if (Admin.LoadCurrentGameDialog != string.Empty)

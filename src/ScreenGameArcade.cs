@@ -113,7 +113,7 @@ public class ScreenGameArcade : MonoBehaviour
     // initialization
     void Start()
     {
-        Globals.CreateMouseCursor(8);
+        Globals.CreateMouseCursor(Layers.MinigameMenu);
         Admin.FadeTimer = null;
         Globals.SetAllButtonsClickSound();
     }
@@ -160,7 +160,7 @@ public class ScreenGameArcade : MonoBehaviour
     {
         FadeToExit = new Timer(1.00f);
         FadeToExit.Start();
-        Globals.StartBlackBehindFade("BlackFadeObjectExtra", true, false, -8.50f, 0.0f, 1.0f, 8, 1.0f, 0f);
+        Globals.StartBlackBehindFade("BlackFadeObjectExtra", true, false, -8.50f, 0.0f, 1.0f, Layers.MinigameMenu, 1.0f, 0f);
 
         Admin.SoundCore.StopMusic(true, 0.75f);
         Admin.SoundCore.StopEnvironment(true, 0.75f);

@@ -82,10 +82,10 @@ public class ScreenMap : MonoBehaviour
             }
 
             //--- ---
-            Globals.CreateMouseCursor(8);
+            Globals.CreateMouseCursor(Layers.MinigameMenu);
 
             // fade in
-            Globals.StartBlackBehindFade("BlackFadeObjectStart", false, false, -8.50f, 0.0f, 1.0f, 0, 1.0f, 0f);
+            Globals.StartBlackBehindFade("BlackFadeObjectStart", false, false, -8.50f, 0.0f, 1.0f, Layers.Default, 1.0f, 0f);
 
             // map
             GoMap_c01m01.active = false;
@@ -231,7 +231,7 @@ public class ScreenMap : MonoBehaviour
         fadeTimer = new Timer(1.0f);
         fadeTimer.Start();
 
-        Globals.StartBlackBehindFade("BlackFadeObject", true, true, -8.50f, 0.0f, 1.0f, 0, 1.0f, 0f);
+        Globals.StartBlackBehindFade("BlackFadeObject", true, true, -8.50f, 0.0f, 1.0f, Layers.Default, 1.0f, 0f);
 
         Admin.SoundCore.StopMusic(true, 0.75f);
         Admin.SoundCore.StopEnvironment(true, 0.75f);

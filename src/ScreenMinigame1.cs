@@ -89,8 +89,8 @@ public class ScreenMinigame1 : MonoBehaviour
 			}
 
 			// general
-			Globals.CreateMouseCursor(8);
-			Globals.StartBlackBehindFade("BlackFadeObjectStart", false, false, -8.5f, 0.0f, 1.0f, 8, 1.0f, 0f);
+			Globals.CreateMouseCursor(Layers.MinigameMenu);
+			Globals.StartBlackBehindFade("BlackFadeObjectStart", false, false, -8.5f, 0.0f, 1.0f, Layers.MinigameMenu, 1.0f, 0f);
 			Admin.SoundCore.StopEverything();
 			List<string> listMusic = new List<string>();
 			listMusic.Clear();
@@ -513,16 +513,16 @@ public class ScreenMinigame1 : MonoBehaviour
 				Vector3 particlePosition = Globals.GetScreenToWorldPoint(400f, 300.0f, 2.65f, 0f, 0.78f, true);
 
 				victoryParticle = (GameObject)Instantiate(PrefabParticleMinigameFinished, particlePosition, Quaternion.identity);
-				victoryParticle.layer = 8;
+				victoryParticle.layer = Layers.MinigameMenu;
 				Admin.SoundCore.PlaySound(Admin.SoundCore.SoundPuzzleDone);
 				
 				GameObject panelVictory = GameObject.Find("PanelVictory");
-				Globals.SetGameObjectAndChildrenLayer(panelVictory.transform, 8);
+				Globals.SetGameObjectAndChildrenLayer(panelVictory.transform, Layers.MinigameMenu);
 
 				UIPanelManager panelManager = ((UIPanelManager)GameObject.Find("UIPanelManager").GetComponent("UIPanelManager"));
 				panelManager.BringIn("PanelVictory");
 				
-				Globals.StartBlackBehindFade("BlackFadeObject", true, true, 2.5f, 0.0f, 0.6f, 0, 1.0f, 0f);
+				Globals.StartBlackBehindFade("BlackFadeObject", true, true, 2.5f, 0.0f, 0.6f, Layers.Default, 1.0f, 0f);
 				victoryTimer = new Timer(3.0f);
 				victoryTimer.Start();
 			}
@@ -536,7 +536,7 @@ public class ScreenMinigame1 : MonoBehaviour
 				{
 					FadeToExit = new Timer(1.0f);
 					FadeToExit.Start();
-					Globals.StartBlackBehindFade("BlackFadeObjectStart", true, false, -8.5f, 0.0f, 1.0f, 8, 1.0f, 0f);
+					Globals.StartBlackBehindFade("BlackFadeObjectStart", true, false, -8.5f, 0.0f, 1.0f, Layers.MinigameMenu, 1.0f, 0f);
 					Admin.SoundCore.StopMusic(true, 0.75f);
 					Admin.SoundCore.StopEnvironment(true, 0.75f);
 					Admin.SoundCore.StopSweetener(true, 0.75f);
@@ -553,7 +553,7 @@ public class ScreenMinigame1 : MonoBehaviour
 				UIPanelManager panelManager = ((UIPanelManager)GameObject.Find("UIPanelManager").GetComponent("UIPanelManager"));
 				panelManager.Dismiss(UIPanelManager.MENU_DIRECTION.Forwards);
 				
-				Globals.StartBlackBehindFade("BlackFadeObject", true, true, 2.5f, 0.6f, 0.0f, 0, 1.0f, 0f);
+				Globals.StartBlackBehindFade("BlackFadeObject", true, true, 2.5f, 0.6f, 0.0f, Layers.Default, 1.0f, 0f);
 				ParticleEmitter emitter = (ParticleEmitter)victoryParticle.GetComponent("ParticleEmitter");
 				emitter.emit = false;
 				victoryTimer = null;
@@ -652,9 +652,9 @@ public class ScreenMinigame1 : MonoBehaviour
 		menuButton.controlIsEnabled = false;
 
 		panelManager.BringIn("PanelGameMenu");
-		Globals.StartBlackBehindFade("BlackFadeObject", true, true, 2.5f, 0.0f, 0.6f, 0, 1.0f, 0f);
+		Globals.StartBlackBehindFade("BlackFadeObject", true, true, 2.5f, 0.0f, 0.6f, Layers.Default, 1.0f, 0f);
 		Admin.IsShowingMenu = true;
 		GameObject panelGameMenu = GameObject.Find("PanelGameMenu");
-		Globals.SetGameObjectAndChildrenLayer(panelGameMenu.transform, 8);
+		Globals.SetGameObjectAndChildrenLayer(panelGameMenu.transform, Layers.MinigameMenu);
 	}
 }

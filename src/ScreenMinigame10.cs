@@ -65,8 +65,8 @@ public class ScreenMinigame10 : MonoBehaviour
             go.transform.parent = panelManager;
             go.name = go.name.Replace("(Clone)", string.Empty);
 
-            Globals.CreateMouseCursor(8);
-            Globals.StartBlackBehindFade("BlackFadeObjectStart", false, false, -8.5f,0,1, 8, 1, 0);
+            Globals.CreateMouseCursor(Layers.MinigameMenu);
+            Globals.StartBlackBehindFade("BlackFadeObjectStart", false, false, -8.5f,0,1, Layers.MinigameMenu, 1, 0);
 
             Admin.SoundCore.StopEverything();
 
@@ -301,7 +301,7 @@ public class ScreenMinigame10 : MonoBehaviour
 
                 Vector3 v = Globals.GetScreenToWorldPoint(400,300,2.65f,0,0.78f,true);
                 victoryParticle = (GameObject) Instantiate(PrefabParticleMinigameFinished, v, Quaternion.identity);
-                victoryParticle.layer = (int) 8;
+                victoryParticle.layer = Layers.MinigameMenu;
 
                 HideArrows();
 
@@ -309,7 +309,7 @@ public class ScreenMinigame10 : MonoBehaviour
 
                 //start victory panel
                 GameObject panelVictory = GameObject.Find("PanelVictory");
-                Globals.SetGameObjectAndChildrenLayer(panelVictory.transform, 8);
+                Globals.SetGameObjectAndChildrenLayer(panelVictory.transform, Layers.MinigameMenu);
                 GameObject panelBackground = panelVictory.transform.FindChild("Background").gameObject;
                 GameObject panelText = panelVictory.transform.FindChild("Text").gameObject;
                 panelBackground.transform.position = new Vector3(panelBackground.transform.position.x,
@@ -318,7 +318,7 @@ public class ScreenMinigame10 : MonoBehaviour
                                                            panelText.transform.position.y, -5);
                 UIPanelManager manager = (UIPanelManager) GameObject.Find("UIPanelManager").GetComponent("UIPanelManager");
                 manager.BringIn("PanelVictory");
-                Globals.StartBlackBehindFade("BlackFadeObject", true, true, 2.5f,0,0.6f, 0, 1f, 0);
+                Globals.StartBlackBehindFade("BlackFadeObject", true, true, 2.5f,0,0.6f, Layers.Default, 1f, 0);
                 
                 victoryTimer = new Timer(3);
                 victoryTimer.Start();
@@ -333,7 +333,7 @@ public class ScreenMinigame10 : MonoBehaviour
                 FadeToExit = new Timer(1);
                 FadeToExit.Start();
 
-                Globals.StartBlackBehindFade("BlackFadeObjectStart", true, false, -8.5f,0,1, 8, 1, 0);
+                Globals.StartBlackBehindFade("BlackFadeObjectStart", true, false, -8.5f,0,1, Layers.MinigameMenu, 1, 0);
                 Admin.SoundCore.StopMusic(true, 0.75f);
                 Admin.SoundCore.StopEnvironment(true, 0.75f);
                 Admin.SoundCore.StopSweetener(true, 0.75f);
@@ -347,7 +347,7 @@ public class ScreenMinigame10 : MonoBehaviour
             {
                 UIPanelManager manager = (UIPanelManager)GameObject.Find("UIPanelManager").GetComponent("UIPanelManager");
                 manager.Dismiss(UIPanelManager.MENU_DIRECTION.Forwards);
-                Globals.StartBlackBehindFade("BlackFadeObject", true, true, 2.5f, 0.6f, 0, 0, 1f, 0);
+                Globals.StartBlackBehindFade("BlackFadeObject", true, true, 2.5f, 0.6f, 0, Layers.Default, 1f, 0);
                 ParticleEmitter emitter = (ParticleEmitter) victoryParticle.GetComponent("ParticleEmitter");
                 emitter.emit = false;
                 victoryTimer = null;
@@ -603,11 +603,11 @@ public class ScreenMinigame10 : MonoBehaviour
         UIButton btn = (UIButton) GameObject.Find("ButtonMenu").GetComponent("UIButton");
         btn.controlIsEnabled = false;
         panelManager.BringIn("PanelGameMenu");
-        Globals.StartBlackBehindFade("BlackFadeObject", true, true, 2.5f,0,0.6f, 0, 1f, 0);
+        Globals.StartBlackBehindFade("BlackFadeObject", true, true, 2.5f,0,0.6f, Layers.Default, 1f, 0);
         Admin.IsShowingMenu = true;
 
         GameObject panel = GameObject.Find("PanelGameMenu");
-        Globals.SetGameObjectAndChildrenLayer(panel.transform, 8);
+        Globals.SetGameObjectAndChildrenLayer(panel.transform, Layers.MinigameMenu);
     }
 
     #endregion

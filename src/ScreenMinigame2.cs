@@ -71,9 +71,9 @@ public class ScreenMinigame2 : MonoBehaviour
             go = (GameObject)Instantiate(Admin.PrefabPanelGameMenu); go.transform.parent = parent; go.name = go.name.Replace("(Clone)", string.Empty);
             go = (GameObject)Instantiate(Admin.PrefabPanelVictory); go.transform.parent = parent; go.name = go.name.Replace("(Clone)", string.Empty);
 
-            Globals.CreateMouseCursor(8);
+            Globals.CreateMouseCursor(Layers.MinigameMenu);
 
-            Globals.StartBlackBehindFade("BlackFadeObjectStart", false, false, -8.5f, 0f, 1f, 8, 1f, 0f);
+            Globals.StartBlackBehindFade("BlackFadeObjectStart", false, false, -8.5f, 0f, 1f, Layers.MinigameMenu, 1f, 0f);
             
             Admin.SoundCore.StopEverything();
 
@@ -444,14 +444,14 @@ public class ScreenMinigame2 : MonoBehaviour
 
                 Vector3 particleSpawn = Globals.GetScreenToWorldPoint(400, 300, 2.65f, 0f, 0.78f, true);
                 victoryParticle = (GameObject)Instantiate(PrefabParticleMinigameFinished, particleSpawn, Quaternion.identity);
-                victoryParticle.layer = 8;
+                victoryParticle.layer = Layers.MinigameMenu;
                 Admin.SoundCore.PlaySound(Admin.SoundCore.SoundPuzzleDone);
 
                 GameObject go5 = GameObject.Find("PanelVictory");
-                Globals.SetGameObjectAndChildrenLayer(go5.transform, 8);
+                Globals.SetGameObjectAndChildrenLayer(go5.transform, Layers.MinigameMenu);
                 UIPanelManager pmVictory = (UIPanelManager)GameObject.Find("UIPanelManager").GetComponent("UIPanelManager");
                 pmVictory.BringIn("PanelVictory");
-                Globals.StartBlackBehindFade("BlackFadeObject", true, true, 2.5f, 0f, 0.6f, 0, 1f, 0f);
+                Globals.StartBlackBehindFade("BlackFadeObject", true, true, 2.5f, 0f, 0.6f, Layers.Default, 1f, 0f);
 
                 victoryTimer = new Timer(3f);
                 victoryTimer.Start();
@@ -464,7 +464,7 @@ public class ScreenMinigame2 : MonoBehaviour
             {
                 FadeToExit = new Timer(1f);
                 FadeToExit.Start();
-                Globals.StartBlackBehindFade("BlackFadeObjectStart", true, false, -8.5f, 0f, 1f, 8, 1f, 0f);
+                Globals.StartBlackBehindFade("BlackFadeObjectStart", true, false, -8.5f, 0f, 1f, Layers.MinigameMenu, 1f, 0f);
 
                 Admin.SoundCore.StopMusic(true, 0.75f);
                 Admin.SoundCore.StopEnvironment(true, 0.75f);
@@ -479,7 +479,7 @@ public class ScreenMinigame2 : MonoBehaviour
             {
                 UIPanelManager pmVictory = (UIPanelManager)GameObject.Find("UIPanelManager").GetComponent("UIPanelManager");
                 pmVictory.Dismiss(UIPanelManager.MENU_DIRECTION.Forwards);
-                Globals.StartBlackBehindFade("BlackFadeObject", true, true, 2.5f, 0.6f, 0f, 0, 1f, 0f);
+                Globals.StartBlackBehindFade("BlackFadeObject", true, true, 2.5f, 0.6f, 0f, Layers.Default, 1f, 0f);
                 ParticleEmitter emitter = (ParticleEmitter)victoryParticle.GetComponent("ParticleEmitter");
                 emitter.emit = false;
                 victoryTimer = null;
@@ -678,11 +678,11 @@ public class ScreenMinigame2 : MonoBehaviour
         button.controlIsEnabled = false;
 
         pm.BringIn("PanelGameMenu");
-        Globals.StartBlackBehindFade("BlackFadeObject", true, true, 2.5f, 0f, 0.6f, 0, 1f, 0f);
+        Globals.StartBlackBehindFade("BlackFadeObject", true, true, 2.5f, 0f, 0.6f, Layers.Default, 1f, 0f);
         Admin.IsShowingMenu = true;
 
         GameObject go2 = GameObject.Find("PanelGameMenu");
-        Globals.SetGameObjectAndChildrenLayer(go2.transform, 8);
+        Globals.SetGameObjectAndChildrenLayer(go2.transform, Layers.MinigameMenu);
     }
 
     private void ButtonInstructions()

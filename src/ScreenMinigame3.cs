@@ -75,10 +75,10 @@ public class ScreenMinigame3 : MonoBehaviour
 			AllUIPanels.name = AllUIPanels.name.Replace( "(Clone)", "" );
 			
 			// Create new mouse
-			Globals.CreateMouseCursor( 8 );
+			Globals.CreateMouseCursor( Layers.MinigameMenu );
 			
 			// Fade in the background
-			Globals.StartBlackBehindFade( "BlackFadeObjectStart", false, false, -8.5f, 0f, 1f, 8, 1f, 0f );
+			Globals.StartBlackBehindFade( "BlackFadeObjectStart", false, false, -8.5f, 0f, 1f, Layers.MinigameMenu, 1f, 0f );
 			
 			// Play sound
 			Admin.SoundCore.StopEverything();
@@ -386,7 +386,7 @@ public class ScreenMinigame3 : MonoBehaviour
 				FadeToExit.Start();
 				
 				// Black fade in
-				Globals.StartBlackBehindFade( "BlackFadeObjectStart", true, false, -8.5f, 0f, 1f, 8, 1f, 0f );
+				Globals.StartBlackBehindFade( "BlackFadeObjectStart", true, false, -8.5f, 0f, 1f, Layers.MinigameMenu, 1f, 0f );
 				Admin.SoundCore.StopMusic( true, 0.75f );
 				Admin.SoundCore.StopEnvironment( true, 0.75f );
 				Admin.SoundCore.StopSweetener( true, 0.75f );
@@ -401,7 +401,7 @@ public class ScreenMinigame3 : MonoBehaviour
 				// Dismiss the victory panel
 				UIPanelManager panelManager = ( UIPanelManager )GameObject.Find( "UIPanelManager" ).GetComponent( "UIPanelManager" );
 				panelManager.Dismiss( UIPanelManager.MENU_DIRECTION.Forwards );
-				Globals.StartBlackBehindFade( "BlackFadeObject", true, true, 2.5f, 0.6f, 0.0f, 0, 1f, 0f );
+				Globals.StartBlackBehindFade( "BlackFadeObject", true, true, 2.5f, 0.6f, 0.0f, Layers.Default, 1f, 0f );
 				
 				ParticleEmitter emitter = ( ParticleEmitter )victoryParticle.GetComponent( "ParticleEmitter" );
 				emitter.emit = false;
@@ -456,7 +456,7 @@ public class ScreenMinigame3 : MonoBehaviour
 			Vector3 particlePos = Globals.GetScreenToWorldPoint( 400, 300, 2.65f, 0f, 0.78f, true );
 			
 			victoryParticle = ( GameObject )Instantiate( PrefabParticleMinigameFinished, particlePos, Quaternion.identity );
-			victoryParticle.layer = 8;
+			victoryParticle.layer = Layers.MinigameMenu;
 			
 			Admin.SoundCore.PlaySound( Admin.SoundCore.SoundPuzzleDone );
 			
@@ -464,12 +464,12 @@ public class ScreenMinigame3 : MonoBehaviour
 			
 			// Bring the victory panel early so it is already in the back when the particles appear
 			GameObject victoryPanel = GameObject.Find( "PanelVictory" );
-			Globals.SetGameObjectAndChildrenLayer( victoryPanel.transform, 8 );
+			Globals.SetGameObjectAndChildrenLayer( victoryPanel.transform, Layers.MinigameMenu );
 			
 			UIPanelManager panelManager = ( UIPanelManager )GameObject.Find( "UIPanelManager" ).GetComponent( "UIPanelManager" );
 			panelManager.BringIn( "PanelVictory" );
 
-			Globals.StartBlackBehindFade( "BlackFadeObject", true, true, 2.5f, 0.0f, 0.6f, 0, 1f, 0f );
+			Globals.StartBlackBehindFade( "BlackFadeObject", true, true, 2.5f, 0.0f, 0.6f, Layers.Default, 1f, 0f );
 			
 			// 3 seconds after the finished
 			victoryTimer = new Timer( 3 );
@@ -573,12 +573,12 @@ public class ScreenMinigame3 : MonoBehaviour
 		panelManager.BringIn( "PanelGameMenu" );
 		
 		// Blackfade
-		Globals.StartBlackBehindFade( "BlackFadeObject", true, true, 2.5f, 0.0f, 0.6f, 0, 1f, 0f );
+		Globals.StartBlackBehindFade( "BlackFadeObject", true, true, 2.5f, 0.0f, 0.6f, Layers.Default, 1f, 0f );
 		
 		Admin.IsShowingMenu = true;
 				
 		// Set all PanelGameMenu to the menu layer so they appear above the back
 		GameObject objPanelGameMenu = GameObject.Find( "PanelGameMenu" );
-		Globals.SetGameObjectAndChildrenLayer( objPanelGameMenu.transform, 8 );
+		Globals.SetGameObjectAndChildrenLayer( objPanelGameMenu.transform, Layers.MinigameMenu );
 	}
 }

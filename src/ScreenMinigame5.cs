@@ -53,8 +53,8 @@ public class ScreenMinigame5 : MonoBehaviour
 			newPanel.transform.parent = UIPanelManagerTransform;
 			newPanel.name = newPanel.name.Replace("(Clone)", string.Empty);	
 			
-			Globals.CreateMouseCursor(8);
-			Globals.StartBlackBehindFade("BlackFadeObjectStart", false, false, -8.5f, 0.0f, 1.0f, 8, 1.0f, 0.0f);
+			Globals.CreateMouseCursor(Layers.MinigameMenu);
+			Globals.StartBlackBehindFade("BlackFadeObjectStart", false, false, -8.5f, 0.0f, 1.0f, Layers.MinigameMenu, 1.0f, 0.0f);
 			
 			// music
 			Admin.SoundCore.StopEverything();
@@ -274,17 +274,17 @@ public class ScreenMinigame5 : MonoBehaviour
 				// create victory particle
 				Vector3 position = Globals.GetScreenToWorldPoint(400.0f, 300.0f, 2.65f, 0.0f, 0.78f, true);
 				victoryParticle = (GameObject)Instantiate(PrefabParticleMinigameFinished, position, Quaternion.identity);
-				victoryParticle.layer = 8;
+				victoryParticle.layer = Layers.MinigameMenu;
 				
 				// sound
 				Admin.SoundCore.PlaySound(Admin.SoundCore.SoundPuzzleDone);
 				
 				// show panel
 				GameObject goPanelVictory = GameObject.Find("PanelVictory");
-				Globals.SetGameObjectAndChildrenLayer(goPanelVictory.transform, 8);
+				Globals.SetGameObjectAndChildrenLayer(goPanelVictory.transform, Layers.MinigameMenu);
 				UIPanelManager panelScriptVict = (UIPanelManager)(GameObject.Find("UIPanelManager")).GetComponent("UIPanelManager");			
 				panelScriptVict.BringIn("PanelVictory");
-				Globals.StartBlackBehindFade("BlackFadeObject", true, true, 2.5f, 0.0f, 0.6f, 0, 1.0f, 0.0f);
+				Globals.StartBlackBehindFade("BlackFadeObject", true, true, 2.5f, 0.0f, 0.6f, Layers.Default, 1.0f, 0.0f);
 				
 				victoryTimer = new Timer(3.0f);
 				victoryTimer.Start();
@@ -297,7 +297,7 @@ public class ScreenMinigame5 : MonoBehaviour
 			{
 				FadeToExit = new Timer(1.0f);
 				FadeToExit.Start();
-				Globals.StartBlackBehindFade("BlackFadeObjectStart", true, false, -8.5f, 0.0f, 1.0f, 8, 1.0f, 0.0f);
+				Globals.StartBlackBehindFade("BlackFadeObjectStart", true, false, -8.5f, 0.0f, 1.0f, Layers.MinigameMenu, 1.0f, 0.0f);
 				Admin.SoundCore.StopMusic(true, 0.75f);
 				Admin.SoundCore.StopEnvironment(true, 0.75f);
 				Admin.SoundCore.StopSweetener(true, 0.75f);
@@ -311,7 +311,7 @@ public class ScreenMinigame5 : MonoBehaviour
 			{
 				UIPanelManager panelScript = (UIPanelManager)(GameObject.Find("UIPanelManager")).GetComponent("UIPanelManager");			
 				panelScript.Dismiss(UIPanelManager.MENU_DIRECTION.Forwards);
-				Globals.StartBlackBehindFade("BlackFadeObject", true, true, 2.5f, 0.6f, 0.0f, 0, 1.0f, 0.0f);
+				Globals.StartBlackBehindFade("BlackFadeObject", true, true, 2.5f, 0.6f, 0.0f, Layers.Default, 1.0f, 0.0f);
 				ParticleEmitter ParticleScript = (ParticleEmitter)(victoryParticle.GetComponent("ParticleEmitter"));
 				ParticleScript.emit = false;
 				victoryTimer = null;
@@ -370,9 +370,9 @@ public class ScreenMinigame5 : MonoBehaviour
 		UIButton uibutton = (UIButton)(GameObject.Find("ButtonMenu")).GetComponent("UIButton");			
 		uibutton.controlIsEnabled = false;
 		panelScript.BringIn("PanelGameMenu");
-		Globals.StartBlackBehindFade("BlackFadeObject", true, true, 2.5f, 0.0f, 0.6f, 0, 1.0f, 0.0f);
+		Globals.StartBlackBehindFade("BlackFadeObject", true, true, 2.5f, 0.0f, 0.6f, Layers.Default, 1.0f, 0.0f);
 		Admin.IsShowingMenu = true;
 		GameObject goPanel = GameObject.Find("PanelGameMenu");
-		Globals.SetGameObjectAndChildrenLayer(goPanel.transform, 8);
+		Globals.SetGameObjectAndChildrenLayer(goPanel.transform, Layers.MinigameMenu);
 	}
 }

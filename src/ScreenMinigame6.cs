@@ -93,9 +93,9 @@ public class ScreenMinigame6 : MonoBehaviour
 			go.transform.parent = panelManager;
 			go.name = go.name.Replace("(Clone)", string.Empty);
 
-			Globals.CreateMouseCursor(8);
+			Globals.CreateMouseCursor(Layers.MinigameMenu);
 
-			Globals.StartBlackBehindFade("BlackFadeObjectStart", false, false, -8.5f, 0f, 1f, 8, 1f, 0f);
+			Globals.StartBlackBehindFade("BlackFadeObjectStart", false, false, -8.5f, 0f, 1f, Layers.MinigameMenu, 1f, 0f);
 			
 			Admin.SoundCore.StopEverything();
 			List<string> playlist = new List<string>();
@@ -377,7 +377,7 @@ public class ScreenMinigame6 : MonoBehaviour
 					FadeToExit = new Timer(1f);
 					FadeToExit.Start();
 					
-					Globals.StartBlackBehindFade("BlackFadeObjectStart", true, false, -8.5f, 0f, 1f, 8, 1f, 0f);
+					Globals.StartBlackBehindFade("BlackFadeObjectStart", true, false, -8.5f, 0f, 1f, Layers.MinigameMenu, 1f, 0f);
 					
 					Admin.SoundCore.StopMusic(true, 0.75f);
 					Admin.SoundCore.StopEnvironment(true, 0.75f);
@@ -397,7 +397,7 @@ public class ScreenMinigame6 : MonoBehaviour
 				UIPanelManager panelManager = (UIPanelManager)GameObject.Find("UIPanelManager").GetComponent("UIPanelManager");
 				panelManager.Dismiss(UIPanelManager.MENU_DIRECTION.Auto);
 				
-				Globals.StartBlackBehindFade("BlackFadeObject", true, true, 2.5f, 0.6f, 0f, 0, 1f, 0f);
+				Globals.StartBlackBehindFade("BlackFadeObject", true, true, 2.5f, 0.6f, 0f, Layers.Default, 1f, 0f);
 
 				// turn off victory particle
 				ParticleEmitter pEmitter = (ParticleEmitter)victoryParticle.GetComponent("ParticleEmitter");
@@ -876,18 +876,18 @@ public class ScreenMinigame6 : MonoBehaviour
 		// particle
 		Vector3 thePos = Globals.GetScreenToWorldPoint(400f, 300f, 2.65f, 0f, 0.78f, true);
 		victoryParticle = (GameObject)Instantiate(PrefabParticleMinigameFinished, thePos, Quaternion.identity);
-		victoryParticle.layer = 8;
+		victoryParticle.layer = Layers.MinigameMenu;
 		
 		Admin.SoundCore.PlaySound(Admin.SoundCore.SoundPuzzleDone);
 		
 		// victory panel, should be last thing so my particle effect stays ontop
 		GameObject goVictory = GameObject.Find("PanelVictory");
-		Globals.SetGameObjectAndChildrenLayer(goVictory.transform, 8);
+		Globals.SetGameObjectAndChildrenLayer(goVictory.transform, Layers.MinigameMenu);
 		
 		UIPanelManager panelManager = (UIPanelManager)GameObject.Find("UIPanelManager").GetComponent("UIPanelManager");
 		panelManager.BringIn("PanelVictory");
 		
-		Globals.StartBlackBehindFade("BlackFadeObject", true, true, 2.5f, 0f, 0.6f, 0, 1f, 0f);
+		Globals.StartBlackBehindFade("BlackFadeObject", true, true, 2.5f, 0f, 0.6f, Layers.Default, 1f, 0f);
 
 		victoryTimer = new Timer(3f);
 		victoryTimer.Start();
@@ -992,11 +992,11 @@ public class ScreenMinigame6 : MonoBehaviour
 		uiButton.controlIsEnabled = false;
 
 		panelManager.BringIn("PanelGameMenu");
-		Globals.StartBlackBehindFade("BlackFadeObject", true, true, 2.5f, 0f, 0.6f, 0, 1f, 0f);
+		Globals.StartBlackBehindFade("BlackFadeObject", true, true, 2.5f, 0f, 0.6f, Layers.Default, 1f, 0f);
 		Admin.IsShowingMenu = true;
 		
 		GameObject goPanel = GameObject.Find("PanelGameMenu");
-		Globals.SetGameObjectAndChildrenLayer(goPanel.transform, 8);
+		Globals.SetGameObjectAndChildrenLayer(goPanel.transform, Layers.MinigameMenu);
 	}
 	#endregion
 }

@@ -67,7 +67,7 @@ public class ScreenMinigame7 : MonoBehaviour {
 			tempObject = (GameObject) Instantiate(Admin.PrefabPanelVictory);
 			tempObject.transform.parent = PanelManagerObject;
 			tempObject.name = tempObject.name.Replace("(Clone)", string.Empty);
-			Globals.CreateMouseCursor((int) Layers.MinigameMenu);
+			Globals.CreateMouseCursor(Layers.MinigameMenu);
 			Globals.StartBlackBehindFade("BlackFadeObjectStart", false, false, -8.5f, 0.0f, 1.0f, Layers.MinigameMenu, 1.0f, 0.0f);
 			
 			// Play the music.
@@ -341,12 +341,12 @@ public class ScreenMinigame7 : MonoBehaviour {
 				Quaternion quaternion = Quaternion.identity;
 				// Put the confetti on.
 				this.victoryParticle = (GameObject) Instantiate(this.PrefabParticleMinigameFinished, worldPosition, quaternion);
-				this.victoryParticle.layer = (int) Layers.MinigameMenu;
+				this.victoryParticle.layer = Layers.MinigameMenu;
 				// The sound.
 				Admin.SoundCore.PlaySound(Admin.SoundCore.SoundPuzzleDone);
 				// Show the victory panel.
 				GameObject victoryPanel = GameObject.Find("PanelVictory");
-                Globals.SetGameObjectAndChildrenLayer(victoryPanel.transform, (int) Layers.MinigameMenu);
+                Globals.SetGameObjectAndChildrenLayer(victoryPanel.transform, Layers.MinigameMenu);
                 UIPanelManager panelManager = (UIPanelManager) GameObject.Find("UIPanelManager").GetComponent("UIPanelManager");
 				panelManager.BringIn("PanelVictory");
 				// Fade out the middle menu.
@@ -526,7 +526,7 @@ public class ScreenMinigame7 : MonoBehaviour {
 		Globals.StartBlackBehindFade("BlackFadeObject", true, true, 2.5f, 0.0f, 0.6f, Layers.Default, 1.0f, 0.0f);
 		Admin.IsShowingMenu = true;
 		GameObject panelGameMenu = GameObject.Find("PanelGameMenu");
-		Globals.SetGameObjectAndChildrenLayer(panelGameMenu.transform, (int) Layers.MinigameMenu);
+		Globals.SetGameObjectAndChildrenLayer(panelGameMenu.transform, Layers.MinigameMenu);
 	}
 
 	/// <summary>

@@ -76,9 +76,9 @@ public class ScreenMinigame8 : MonoBehaviour
 			g.transform.parent = t;
 			g.name = g.name.Replace ("(Clone)", string.Empty);
 			
-			Globals.CreateMouseCursor(8);
+			Globals.CreateMouseCursor(Layers.MinigameMenu);
 				
-			Globals.StartBlackBehindFade("BlackFadeObjectStart", false, false, -8.5f, 0f, 1f, 8, 1f, 0f);
+			Globals.StartBlackBehindFade("BlackFadeObjectStart", false, false, -8.5f, 0f, 1f, Layers.MinigameMenu, 1f, 0f);
 				
 			Admin.SoundCore.StopEverything();		
 			List<string> music = new List<string>();	
@@ -355,7 +355,7 @@ public class ScreenMinigame8 : MonoBehaviour
 					FadeToExit = new Timer(1 * 1.00f);
 					FadeToExit.Start();
 					
-					Globals.StartBlackBehindFade("BlackFadeObjectStart", true, false, -8.5f, 0f, 1f, 8, 1f, 0f);
+					Globals.StartBlackBehindFade("BlackFadeObjectStart", true, false, -8.5f, 0f, 1f, Layers.MinigameMenu, 1f, 0f);
 					Admin.SoundCore.StopMusic(true, 0.75f);
 					Admin.SoundCore.StopEnvironment(true, 0.75f);
 					Admin.SoundCore.StopSweetener(true, 0.75f);
@@ -377,7 +377,7 @@ public class ScreenMinigame8 : MonoBehaviour
 				UIPanelManager panelManager = (UIPanelManager)GameObject.Find("UIPanelManager").GetComponent("UIPanelManager");
 				panelManager.Dismiss(UIPanelManager.MENU_DIRECTION.Backwards);
 				
-				Globals.StartBlackBehindFade("BlackFadeObject", true, true, 2.5f, 0.6f, 0f, 0, 1f, 0f);
+				Globals.StartBlackBehindFade("BlackFadeObject", true, true, 2.5f, 0.6f, 0f, Layers.Default, 1f, 0f);
 				
 				ParticleEmitter e = (ParticleEmitter)victoryParticle.GetComponent("ParticleEmitter");
 				e.emit = false;
@@ -418,19 +418,19 @@ public class ScreenMinigame8 : MonoBehaviour
 		// Place a particle above the image.
 		Vector3 v = Globals.GetScreenToWorldPoint(400, 300, 2.65f, 0, 0.78f, true);
 		victoryParticle = (GameObject)Instantiate(PrefabParticleMinigameFinished, v, Quaternion.identity);
-		victoryParticle.layer = 8;
+		victoryParticle.layer = Layers.MinigameMenu;
 		
 		// Play the finish sound.
 		Admin.SoundCore.PlaySound(Admin.SoundCore.SoundPuzzleDone);
 		
 		// Set the victory panel to our layer.
 		GameObject go = GameObject.Find("PanelVictory");
-		Globals.SetGameObjectAndChildrenLayer(go.transform, 8);
+		Globals.SetGameObjectAndChildrenLayer(go.transform, Layers.MinigameMenu);
 		
 		// Bring up the panel now.
 		UIPanelManager panelManager = (UIPanelManager)GameObject.Find("UIPanelManager").GetComponent("UIPanelManager");
 		panelManager.BringIn("PanelVictory");
-		Globals.StartBlackBehindFade("BlackFadeObject", true, true, 2.5f, 0f, 0.6f, 0, 1f, 0f);
+		Globals.StartBlackBehindFade("BlackFadeObject", true, true, 2.5f, 0f, 0.6f, Layers.Default, 1f, 0f);
 		
 		// Start the victory countdown now.
 		victoryTimer = new Timer(3 * 1f);
@@ -525,12 +525,12 @@ public class ScreenMinigame8 : MonoBehaviour
 		
 		// Bring in the game menu and turn on the menu violet fading.
 		panelManager.BringIn("PanelGameMenu");
-		Globals.StartBlackBehindFade("BlackFadeObject", true, true, 2.5f, 0, 0.6f, 0, 1, 0);
+		Globals.StartBlackBehindFade("BlackFadeObject", true, true, 2.5f, 0, 0.6f, Layers.Default, 1, 0);
 		Admin.IsShowingMenu = true;
 		
 		// Also, make sure this panel and its children are placed on the minigame layer so it appears over the blocker.
 		GameObject go = GameObject.Find("PanelGameMenu");
-		Globals.SetGameObjectAndChildrenLayer(go.transform, 8);
+		Globals.SetGameObjectAndChildrenLayer(go.transform, Layers.MinigameMenu);
 	}
     #endregion
 }

@@ -74,8 +74,8 @@ public class ScreenMinigame9 : MonoBehaviour {
             newPanelGO.transform.parent = theManager;
             newPanelGO.name = newPanelGO.name.Replace("(Clone)", "");
 
-            Globals.CreateMouseCursor(8);
-            Globals.StartBlackBehindFade("BlackFadeObjectStart", false, false, -8.5f, 0, 1, 8, 1f, 0f);
+            Globals.CreateMouseCursor(Layers.MinigameMenu);
+            Globals.StartBlackBehindFade("BlackFadeObjectStart", false, false, -8.5f, 0, 1, Layers.MinigameMenu, 1f, 0f);
 
             Admin.SoundCore.StopEverything();
 
@@ -328,15 +328,15 @@ public class ScreenMinigame9 : MonoBehaviour {
 
                 Vector3 newpos = Globals.GetScreenToWorldPoint(400f, 300f, 2.65f, 0, 0.78f, true);
                 victoryParticle = (GameObject)GameObject.Instantiate(PrefabParticleMinigameFinished, newpos, Quaternion.identity);
-                victoryParticle.layer = 8;
+                victoryParticle.layer = Layers.MinigameMenu;
 
                 Admin.SoundCore.PlaySound(Admin.SoundCore.SoundPuzzleDone);
 
                 GameObject PanelVictory = GameObject.Find("PanelVictory");
-                Globals.SetGameObjectAndChildrenLayer(PanelVictory.transform, 8);
+                Globals.SetGameObjectAndChildrenLayer(PanelVictory.transform, Layers.MinigameMenu);
                 UIPanelManager theManager = (UIPanelManager)GameObject.Find("UIPanelManager").GetComponent("UIPanelManager");
                 theManager.BringIn("PanelVictory");
-                Globals.StartBlackBehindFade("BlackFadeObject", true, true, 2.5f, 0, 0.6f, 0, 1f, 0f);
+                Globals.StartBlackBehindFade("BlackFadeObject", true, true, 2.5f, 0, 0.6f, Layers.Default, 1f, 0f);
 
                 // start simple timer to start panel
                 victoryTimer = new Timer(3f); // start the timer
@@ -349,7 +349,7 @@ public class ScreenMinigame9 : MonoBehaviour {
                 if (FadeToExit == null) {
                     FadeToExit = new Timer(1f);
                     FadeToExit.Start();
-                    Globals.StartBlackBehindFade("BlackFadeObjectStart", true, false, -8.5f, 0, 1, 8, 1f, 0f);
+                    Globals.StartBlackBehindFade("BlackFadeObjectStart", true, false, -8.5f, 0, 1, Layers.MinigameMenu, 1f, 0f);
                     Admin.SoundCore.StopMusic (true, 0.75f);
                     Admin.SoundCore.StopEnvironment (true, 0.75f);
                     Admin.SoundCore.StopSweetener (true, 0.75f);
@@ -363,7 +363,7 @@ public class ScreenMinigame9 : MonoBehaviour {
 
                 UIPanelManager theManager = (UIPanelManager)GameObject.Find("UIPanelManager").GetComponent("UIPanelManager");
                 theManager.Dismiss();
-                Globals.StartBlackBehindFade("BlackFadeObject", true, true, 2.5f, 0.6f, 0, 0, 1f, 0f);
+                Globals.StartBlackBehindFade("BlackFadeObject", true, true, 2.5f, 0.6f, 0, Layers.Default, 1f, 0f);
                 ParticleEmitter PEMT = (ParticleEmitter)victoryParticle.GetComponent("ParticleEmitter");
                 PEMT.emit = false;
 
@@ -626,11 +626,11 @@ public class ScreenMinigame9 : MonoBehaviour {
         B.controlIsEnabled = false;
 
         theManager.BringIn("PanelGameMenu");
-        Globals.StartBlackBehindFade("BlackFadeObject", true, true, 2.5f, 0f, 0.6f, 0, 1f, 0f);
+        Globals.StartBlackBehindFade("BlackFadeObject", true, true, 2.5f, 0f, 0.6f, Layers.Default, 1f, 0f);
         Admin.IsShowingMenu = true;
         
         GameObject PanelGameMenu = GameObject.Find("PanelGameMenu");
-        Globals.SetGameObjectAndChildrenLayer(PanelGameMenu.transform, 8);
+        Globals.SetGameObjectAndChildrenLayer(PanelGameMenu.transform, Layers.MinigameMenu);
     }
 
     #endregion

@@ -33,8 +33,8 @@ public class ScreenNag : MonoBehaviour
 
         if (Admin.GameStartLoaded)
         {
-            Globals.CreateMouseCursor(8);
-            Globals.StartBlackBehindFade("BlackFadeObject", false, false, -8.5f, 0, 1, 8, 1, 0);
+            Globals.CreateMouseCursor(Layers.MinigameMenu);
+            Globals.StartBlackBehindFade("BlackFadeObject", false, false, -8.5f, 0, 1, Layers.MinigameMenu, 1, 0);
         }
     }
 
@@ -149,7 +149,7 @@ public class ScreenNag : MonoBehaviour
         this.FadeToExit = new Timer(1.0f);
         this.FadeToExit.Start();
 
-        Globals.StartBlackBehindFade("BlackFadeObject", true, false, -8.5f, 0, 1, 8, 1, 0);
+        Globals.StartBlackBehindFade("BlackFadeObject", true, false, -8.5f, 0, 1, Layers.MinigameMenu, 1, 0);
 
         Admin.SoundCore.StopMusic(true, 0.75f);
         Admin.SoundCore.StopEnvironment(true, 0.75f);
@@ -174,7 +174,7 @@ public class ScreenNag : MonoBehaviour
         UIButton maybeLater = (UIButton)GameObject.Find("ButtonMaybeLater").GetComponent("UIButton");
         maybeLater.controlIsEnabled = false;
 
-        Globals.StartBlackBehindFade("BlackFadeObject", true, true, -1f, 0, 0.6f, 8, 1.5f, 0);
+        Globals.StartBlackBehindFade("BlackFadeObject", true, true, -1f, 0, 0.6f, Layers.MinigameMenu, 1.5f, 0);
 
         UIPanelManager uiPanelManager = (UIPanelManager)GameObject.Find("UIPanelManager").GetComponent("UIPanelManager");
         uiPanelManager.BringIn("PanelKey");
@@ -183,7 +183,7 @@ public class ScreenNag : MonoBehaviour
         textBox.Text = string.Empty;
         UIManager.instance.FocusObject = textBox;
 
-        Globals.SetGameObjectAndChildrenLayer(GameObject.Find("PanelKey").transform, 8);
+        Globals.SetGameObjectAndChildrenLayer(GameObject.Find("PanelKey").transform, Layers.MinigameMenu);
     }
 
     private void ButtonMaybeLater()
@@ -233,7 +233,7 @@ public class ScreenNag : MonoBehaviour
         UIButton maybeLater = (UIButton)GameObject.Find("ButtonMaybeLater").GetComponent("UIButton");
         maybeLater.controlIsEnabled = true;
 
-        Globals.StartBlackBehindFade("BlackFadeObject", false, true, -1f, 0, 0.6f, 8, 1.5f, 0);
+        Globals.StartBlackBehindFade("BlackFadeObject", false, true, -1f, 0, 0.6f, Layers.MinigameMenu, 1.5f, 0);
 
         UIPanelManager uiPanelManager = (UIPanelManager)GameObject.Find("UIPanelManager").GetComponent("UIPanelManager");
         uiPanelManager.Dismiss(UIPanelManager.MENU_DIRECTION.Auto);
@@ -249,7 +249,7 @@ public class ScreenNag : MonoBehaviour
         UIPanelManager uiPanelManager = (UIPanelManager)GameObject.Find("UIPanelManager").GetComponent("UIPanelManager");
         uiPanelManager.BringIn("PanelMessageBoxOK");
 
-        Globals.SetGameObjectAndChildrenLayer(GameObject.Find("PanelMessageBoxOK").transform, 8);
+        Globals.SetGameObjectAndChildrenLayer(GameObject.Find("PanelMessageBoxOK").transform, Layers.MinigameMenu);
     }
 
     private void ButtonMessageBoxOK()

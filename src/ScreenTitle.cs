@@ -49,8 +49,8 @@ public class ScreenTitle : MonoBehaviour
             panel.transform.parent = uiPanelManager;
             panel.name = panel.name.Replace("(Clone)", string.Empty);
 
-            Globals.CreateMouseCursor(8);
-            Globals.StartBlackBehindFade("BlackFadeObject", false, false, -8.5f, 0, 1, 8, 1, 0);
+            Globals.CreateMouseCursor(Layers.MinigameMenu);
+            Globals.StartBlackBehindFade("BlackFadeObject", false, false, -8.5f, 0, 1, Layers.MinigameMenu, 1, 0);
         }
     }
 

@@ -43,7 +43,7 @@ public class ScreenTitleUI : MonoBehaviour {
 					Globals.OnApplicationQuitCheck();					
 				} else {
 					EZAnimator.instance.EndAll();
-					Globals.StartBlackBehindFade("BlackFadeObjectBlack", true, false, -8.5f, 0, 1f, 8, 0, 0);
+					Globals.StartBlackBehindFade("BlackFadeObjectBlack", true, false, -8.5f, 0, 1f, Layers.MinigameMenu, 0, 0);
 					if (fadeToScreen == "ScreenGame") {
 						Globals.ContinuePlay();
 					} else {
@@ -68,7 +68,7 @@ public class ScreenTitleUI : MonoBehaviour {
 				fadeToScreen = "ScreenGame";
 				fadeTimer = new Timer(1);
 				fadeTimer.Start();
-				Globals.StartBlackBehindFade("BlackFadeObject", true, false, -8.5f, 0, 1f, 8, 1, 0);
+				Globals.StartBlackBehindFade("BlackFadeObject", true, false, -8.5f, 0, 1f, Layers.MinigameMenu, 1, 0);
 				Admin.SoundCore.StopMusic(true, 0.75f);
 				Admin.SoundCore.StopEnvironment(true, 0.75f);
 				Admin.SoundCore.StopSweetener(true, 0.75f);
@@ -83,7 +83,7 @@ public class ScreenTitleUI : MonoBehaviour {
 				fadeToScreen = "ScreenArcadeMode";
 				fadeTimer = new Timer(1);
 				fadeTimer.Start();
-				Globals.StartBlackBehindFade("BlackFadeObject", true, false, -8.5f, 0, 1f, 8, 1, 0);
+				Globals.StartBlackBehindFade("BlackFadeObject", true, false, -8.5f, 0, 1f, Layers.MinigameMenu, 1, 0);
 				Admin.SoundCore.StopMusic(true, 0.75f);
 				Admin.SoundCore.StopEnvironment(true, 0.75f);
 				Admin.SoundCore.StopSweetener(true, 0.75f);
@@ -95,7 +95,7 @@ public class ScreenTitleUI : MonoBehaviour {
 		UIPanelManager panelManager = ((UIPanelManager)GameObject.Find("UIPanelManager").GetComponent("UIPanelManager"));
 		if (fadeTimer == null) {
 			if (panelManager.CurrentPanel == null || (panelManager.CurrentPanel != null && panelManager.CurrentPanel.name == "PanelMain")) {
-				Globals.StartBlackBehindFade("BlackFadeObject", true, true, -1f, 0f, 0.6f, 8, 1.5f, 0f);
+				Globals.StartBlackBehindFade("BlackFadeObject", true, true, -1f, 0f, 0.6f, Layers.MinigameMenu, 1.5f, 0f);
 				Globals.SetupOptionsPanel();
 				panelManager.BringIn("PanelOptions");				
 			}
@@ -110,14 +110,14 @@ public class ScreenTitleUI : MonoBehaviour {
 				fadeToScreen = "Exit";
 				fadeTimer = new Timer(1);
 				fadeTimer.Start();
-				Globals.StartBlackBehindFade("BlackFadeObject", true, false, -8.5f, 0, 1f, 8, 1, 0);
+				Globals.StartBlackBehindFade("BlackFadeObject", true, false, -8.5f, 0, 1f, Layers.MinigameMenu, 1, 0);
 			}
 		}
 	}	
 	
 	void ButtonChangePlayer() {
 		if (Admin.CurrentGameDialog != null) return;
-		Globals.StartBlackBehindFade("BlackFadeObject", true, true, -1f, 0f, 0.6f, 8, 1.5f, 0f);
+		Globals.StartBlackBehindFade("BlackFadeObject", true, true, -1f, 0f, 0.6f, Layers.MinigameMenu, 1.5f, 0f);
 		for(int i = 0; i < 6; i++) {
 			if (UserProfileManager.Players.Count > i) {
 				UserProfile p = (UserProfile)UserProfileManager.Players[i];
@@ -201,7 +201,7 @@ public class ScreenTitleUI : MonoBehaviour {
 		
 	}
 	void ButtonPlayersOK() {
-		Globals.StartBlackBehindFade("BlackFadeObject", false, true, -1, 0, 0.6f, 8, 1.5f, 0f);
+		Globals.StartBlackBehindFade("BlackFadeObject", false, true, -1, 0, 0.6f, Layers.MinigameMenu, 1.5f, 0f);
 		CheckMarkedPlayer();
 		UserProfileManager.SetCurrentPlayer(chosenUserProfile);
     	ScreenTitle screenTitle = ((ScreenTitle)GameObject.Find("ScreenTitle").GetComponent("ScreenTitle"));
