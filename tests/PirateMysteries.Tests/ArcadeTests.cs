@@ -6,7 +6,7 @@ using Xunit;
 
 namespace PirateMysteries.Tests
 {
-	// Issue 9: arcade mode. The tiles have no layout here (no scene file): each sits at the screen's centre, so the
+	// Arcade mode. The tiles have no layout here (no scene file): each sits at the screen's centre, so the
 	// mouse there is over the first tile of the page shown.
 	public class ArcadeTests
 	{
@@ -40,7 +40,7 @@ namespace PirateMysteries.Tests
 			return int.Parse(mmss[0]) * 60 + int.Parse(mmss[1]);
 		}
 
-		// Job 1: "swashbuckler" typed on the title (here in two parts) unlocks arcade mode in the profile. The end of the
+		// "swashbuckler" typed on the title (here in two parts) unlocks arcade mode in the profile. The end of the
 		// story unlocks it too: StoryTests.StoryEndUnlocksArcadeAndContinueResumes.
 		[Fact]
 		public void UnlockByCheat()
@@ -51,7 +51,7 @@ namespace PirateMysteries.Tests
 			Assert.Equal("True", Profile()[1]);
 		}
 
-		// Job 2: the start dialog the first time, 30 titled tiles, pages (next stops at the fourth), the tile under
+		// The start dialog the first time, 30 titled tiles, pages (next stops at the fourth), the tile under
 		// the mouse started; the in-game menu's exit returns to the list with no result; Back leads to the title.
 		[Fact]
 		public void ChooseATileOnAPageThenLeave()
@@ -73,7 +73,7 @@ namespace PirateMysteries.Tests
 			Assert.True(lines.IndexOf("level ScreenTitle", list) > list);
 		}
 
-		// Job 3: finding everything ("pirate") ends the scene with its dialog; OK returns to the list showing the
+		// Finding everything ("pirate") ends the scene with its dialog; OK returns to the list showing the
 		// time; after a restart the list shows it again, without the start dialog, and a slower round keeps it.
 		[Fact]
 		public void PlayAgainstTheClockKeepsTheBestTime()

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace PirateMysteries.Tests
 {
-	// Issue 3: hidden-object play (HoScene in ScreenGame) on the story screen "ch1": c01s01 normal (start), c01s02
+	// Hidden-object play (HoScene in ScreenGame) on the story screen "ch1": c01s01 normal (start), c01s02
 	// riddle, c01s03 split, c01s04 dark treasure cave (opened by the key of c01s01), c01s05 place (opened when c01s02 is
 	// done). A click is at the centre of a part's rectangle of Assets/Resources/scenes/c01s0N.xml, in mouse pixels
 	// (y = 600 - the data's y, which counts from the top); list entries are at 200/400/600, 520 (mouse y 80).

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace PirateMysteries.Tests
 {
-	// Issue 8: the title's players, options, the in-game menu with help and credits, the trial nag, logos and exit,
+	// The title's players, options, the in-game menu with help and credits, the trial nag, logos and exit,
 	// and the debug keys.
 	public class MenuTests
 	{

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace PirateMysteries.Tests
 {
-	// Issue 5: minigames 1, 2 and 3, each reached through the title's warp zone (story screens 4, 5 and 6).
+	// Minigames 1, 2 and 3, each reached through the title's warp zone (story screens 4, 5 and 6).
 	public class Minigames123Tests
 	{
 		static List<string> Play(int storyIndex, params string[] moves)

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace PirateMysteries.Tests
 {
-	// Issue 6: minigames 5 (rings), 6 (path of tiles), 7 (glasses), reached through the title's warp zone.
+	// Minigames 5 (rings), 6 (path of tiles), 7 (glasses), reached through the title's warp zone.
 	public class Minigames567Tests
 	{
 		static List<string> Play(int storyIndex, params string[] moves)

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace PirateMysteries.Tests
 {
-	// Issue 7: minigames 8, 9 and 10, reached through the title's warp zone (story screens 10, 11 and 12).
+	// Minigames 8, 9 and 10, reached through the title's warp zone (story screens 10, 11 and 12).
 	public class Minigames8910Tests
 	{
 		static List<string> Play(int screen, params string[] moves)
@@ -24,7 +24,7 @@ namespace PirateMysteries.Tests
 			return lines.Skip(done).FirstOrDefault(l => l.StartsWith("level ") && l != "level ScreenLoad");
 		}
 
-		// Job 1: a click turns a tile a quarter (Minigame8Piece.cs:63 mended to By); all 70 upright win. Random is
+		// A click turns a tile a quarter; all 70 upright win. Random is
 		// seeded, so the start turns of M8-01..M8-70 (quarters, left to right, top to bottom) are the same every run.
 		[Fact]
 		public void TilesTurnedUprightWin()
@@ -46,7 +46,7 @@ namespace PirateMysteries.Tests
 			Assert.Equal("level ScreenMinigame9", WonAfter(Play(10, moves.ToArray()), "sound SoundRotatePiece", 143));
 		}
 
-		// Job 2: a piece with no empty neighbour stays; one next to the empty point slides there; 21 moves put every
+		// A piece with no empty neighbour stays; one next to the empty point slides there; 21 moves put every
 		// piece on its own point. Then minigame 10 follows, which the "pirate" cheat solves.
 		[Fact]
 		public void PiecesSlidHomeWin()
@@ -65,7 +65,7 @@ namespace PirateMysteries.Tests
 			Assert.True(lines.LastIndexOf("sound SoundPuzzleDone") > lines.IndexOf("level ScreenMinigame10"));
 		}
 
-		// Job 3 and the common skeleton: the start dialog (ButtonMenu ignored while it shows), the game menu and back; a
+		// The common skeleton: the start dialog (ButtonMenu ignored while it shows), the game menu and back; a
 		// click on the arrows shifts (the 16 placeholder arrows lie on one spot, so each shift is undone by its opposite
 		// and the puzzle can't be won by clicks); ButtonSkip once the skip button is up 60 s after the dialog, the
 		// victory, the columns, the next story screen.

@@ -5,7 +5,7 @@ namespace PirateMysteries.Tests
 {
 	public class StartTests
 	{
-		// Issue 2: unregistered, the nag comes first with the minutes left; "Maybe later" leads through the loading
+		// Unregistered, the nag comes first with the minutes left; "Maybe later" leads through the loading
 		// screen and the (empty) logo screen to the title, which welcomes the default player; both files are saved.
 		[Fact]
 		public void NagThenTitleWelcomesDefaultPlayer()

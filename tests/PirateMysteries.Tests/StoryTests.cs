@@ -4,7 +4,7 @@ using Xunit;
 
 namespace PirateMysteries.Tests
 {
-	// Issue 4: the story (story.xml: 0 intro, 1 chapter card, 2 chat, 3 ch1 HO, 4-12 minigames, 13 ch2 HO, 14 text
+	// The story (story.xml: 0 intro, 1 chapter card, 2 chat, 3 ch1 HO, 4-12 minigames, 13 ch2 HO, 14 text
 	// card, 15 ending), played from the title behind the nag; warp < 0 starts from the title without the warp zone.
 	public class StoryTests
 	{
@@ -33,7 +33,7 @@ namespace PirateMysteries.Tests
 
 		const string Dialog = "text TextBookAntiqua22(Clone): ";
 
-		// Jobs 1 and 2: New Game opens the story; each screen follows the last and is autosaved as it starts: the intro's
+		// New Game opens the story; each screen follows the last and is autosaved as it starts: the intro's
 		// subtitles, then its (blank) video, which a click ends; the chapter card; the chat.
 		[Fact]
 		public void NewGameFollowsTheStoryScreensInOrderEachAutosaved()
@@ -46,8 +46,8 @@ namespace PirateMysteries.Tests
 				"text GoSubtitleText: The Island", "log Autosaving.", "level ScreenChat", "text NameLabel: Mary");
 		}
 
-		// Job 2: Skip in the second before the intro's video ends the intro without starting the video (mend in
-		// ScreenBackground); the text card ends by itself; Escape ends the credits scroll, the last screen.
+		// Skip in the second before the intro's video ends the intro without starting the video; the
+		// text card ends by itself; Escape ends the credits scroll, the last screen.
 		[Fact]
 		public void BackgroundCardsShowTheirTextsAndLeadOn()
 		{
@@ -61,8 +61,8 @@ namespace PirateMysteries.Tests
 				"text 4-Developed: Developed by Blue Harbor Studio", "text 22-Thanks: Thanks for playing!", "level ScreenTitle");
 		}
 
-		// Job 3: the chat pages forward and back (Return = Next); closing it leads to the next story screen. A chat file
-		// with no entries closes at once and leads on just the same (mend in GameChat).
+		// The chat pages forward and back (Return = Next); closing it leads to the next story screen. A chat file
+		// with no entries closes at once and leads on just the same.
 		[Fact]
 		public void ChatPagesAndLeadsToTheNextScreen()
 		{
@@ -85,9 +85,9 @@ namespace PirateMysteries.Tests
 			InOrder(lines, lines.IndexOf("level ScreenChat"), "text ButtonNext: Close", "level ScreenGame");
 		}
 
-		// Job 4 (and job 3 inside ScreenGame): ch2's start dialog (fade to black), then its start chat, skipped, back to
+		// Ch2's start dialog (fade to black), then its start chat, skipped, back to
 		// the scene; completing it leads to the all-completed minigame. Quitting there and playing on resumes that
-		// minigame, not the finished screen (mend in Globals), which leads on. ch1's open, end and all-completed dialogs
+		// minigame, not the finished screen, which leads on. ch1's open, end and all-completed dialogs
 		// are in HoSceneTests.
 		[Fact]
 		public void DialogsAndChatsChainAsTheStorySays()
@@ -102,7 +102,7 @@ namespace PirateMysteries.Tests
 				"text GoTextText: The End");
 		}
 
-		// Job 5: the globe opens the map: objects left per open scene, "map-s"; hovering a pointer names it, clicking
+		// The globe opens the map: objects left per open scene, "map-s"; hovering a pointer names it, clicking
 		// travels there; the second time no "map-s", and Back returns.
 		[Fact]
 		public void MapShowsOpenScenesAndTravels()
@@ -117,7 +117,7 @@ namespace PirateMysteries.Tests
 			Assert.Single(lines.FindAll(l => l == Dialog + "This is the map of the island."));
 		}
 
-		// Job 6: after the last screen the title shows "arcade-unlocked" and saves the unlock; quitting in a story
+		// After the last screen the title shows "arcade-unlocked" and saves the unlock; quitting in a story
 		// screen and starting again resumes it.
 		[Fact]
 		public void StoryEndUnlocksArcadeAndContinueResumes()
@@ -134,7 +134,7 @@ namespace PirateMysteries.Tests
 			Assert.DoesNotContain(Dialog + "Arcade mode is unlocked!", lines);
 		}
 
-		// Job 7: the warp zone (Ctrl+Shift+F10, a number, Return) jumps to that story screen.
+		// The warp zone (Ctrl+Shift+F10, a number, Return) jumps to that story screen.
 		[Fact]
 		public void WarpZoneJumpsToTheStoryScreen()
 		{
