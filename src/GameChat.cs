@@ -70,7 +70,7 @@ public class GameChat {
 			Globals.FadeButtonAlphaOnAll( PanelChat, 1.0f, 0.0f, 0.5f, 0.0f, new EZAnimation.Interpolator( EZAnimation.linear ) );
 			Globals.StartBlackBehindFade( "BlackFadeObject", false, true,
 				1.0f, 0.0f, 0.7f,
-				0, 1.0f, 0.0f );
+				Layers.Default, 1.0f, 0.0f );
 		}
 	}
 	
@@ -100,7 +100,7 @@ public class GameChat {
 		Globals.FadeButtonAlphaOnAll( PanelChat, 0.0f, 1.0f, 1f, 0f, new EZAnimation.Interpolator( EZAnimation.linear ) );
 		Globals.StartBlackBehindFade( "BlackFadeObject", true, true,
 			1.0f, 0.0f, FadeToBlack,
-			0, 1.0f, 0.0f );
+			Layers.Default, 1.0f, 0.0f );
 
 		NextChatText();
 	}
