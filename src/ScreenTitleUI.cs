@@ -121,7 +121,7 @@ public class ScreenTitleUI : MonoBehaviour {
 		for(int i = 0; i < 6; i++) {
 			if (UserProfileManager.Players.Count > i) {
 				UserProfile p = (UserProfile)UserProfileManager.Players[i];
-				GameObject o = (GameObject)Players[i];
+				GameObject o = Players[i];
 				o.SetActiveRecursively(true);
 				UIRadioBtn radio = (UIRadioBtn)o.GetComponent("UIRadioBtn");
 				radio.Text = p.PlayerName;
@@ -129,7 +129,7 @@ public class ScreenTitleUI : MonoBehaviour {
 					radio.Value = true;
 				}
 			} else {
-				GameObject o = (GameObject)Players[i];
+				GameObject o = Players[i];
 				o.SetActiveRecursively(false);
 			}
 		}
@@ -226,10 +226,10 @@ public class ScreenTitleUI : MonoBehaviour {
 						MessageBoxOKReturnPanel = "PanelPlayers";
 					} else {
 						int playerID = ((UserProfile)UserProfileManager.Players[UserProfileManager.Players.Count - 1]).PlayerID + 1;
-						UserProfile z = UserProfileManager.AddPlayer(playerID, nameInputField.Text);
+						UserProfile newProfile = UserProfileManager.AddPlayer(playerID, nameInputField.Text);
 						Admin.Clear();
 						Admin.ArcadeScenes.Clear();
-						z.Save(false);
+						newProfile.Save(false);
 						UserProfileManager.CurrentPlayer.Load(true);
 						UIRadioBtn radio = (UIRadioBtn)Players[playerID - 1].GetComponent("UIRadioBtn");
 						
@@ -266,7 +266,7 @@ public class ScreenTitleUI : MonoBehaviour {
 	void CheckMarkedPlayer() {
 		for (int i = 0; i <  6; i++) {
 			if (UserProfileManager.Players.Count > i) {				
-				GameObject o = (GameObject)Players[i];
+				GameObject o = Players[i];
 				UIRadioBtn r = (UIRadioBtn)o.GetComponent("UIRadioBtn");
 				if (r.Value == true) {
 					chosenUserProfile = (UserProfile)UserProfileManager.Players[i];
