@@ -151,13 +151,10 @@ public class ScreenMinigame10 : MonoBehaviour
 
     public void LogicCheats()
     {
-        char letter;
-
         // Get the input string and loop over it.
         foreach (char c in Input.inputString)
         {
-            letter = c;
-            cheatString += letter;
+            cheatString += c;
         }
 
         if (cheatString.ToLower().Contains("pirate") == true)
@@ -373,10 +370,8 @@ public class ScreenMinigame10 : MonoBehaviour
     {
         Vector3 point = Camera.mainCamera.WorldToScreenPoint(gameObject.transform.position);
 
-        Vector3 v = point;
-
-        float x1 = (v.x * Globals.SCALE_UP);
-        float y1 = (v.y * Globals.SCALE_UP);
+        float x1 = (point.x * Globals.SCALE_UP);
+        float y1 = (point.y * Globals.SCALE_UP);
 
         const float hw = 56 / 2;
         Rect rect = new Rect((x1 - hw) * Globals.SCALE_DOWN, (y1 - hw) * Globals.SCALE_DOWN, (hw + hw) * Globals.SCALE_DOWN, (hw + hw) * Globals.SCALE_DOWN);

@@ -248,7 +248,7 @@ public class ScreenMinigame8 : MonoBehaviour
 				// Perform a click action if input says to.
 				if (Input.GetMouseButtonDown(0))
 				{
-					if ((p.animateRotation == null) || ((p.animateRotation != null) && (((EZAnimation)p.animateRotation).running == false)))
+					if ((p.animateRotation == null) || ((p.animateRotation != null) && (p.animateRotation.running == false)))
 					{
 						p.NextRotation();
 						Admin.SoundCore.PlaySound(Admin.SoundCore.SoundRotatePiece);
