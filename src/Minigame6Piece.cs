@@ -294,18 +294,18 @@ public class Minigame6Piece {
 	/// </summary>
 	public void SetRotationOnObjects() {
 		// Set the rotation on game objects.
-		Vector3 rotationVector0 = new Vector3(0, 0, -Rotation);
+		Vector3 rotationVector = new Vector3(0, 0, -Rotation);
 		if (gameObject != null) {
-			this.gameObject.transform.eulerAngles = rotationVector0;
+			this.gameObject.transform.eulerAngles = rotationVector;
 		}
 		if (gameObjectMO != null) {
-			this.gameObjectMO.transform.eulerAngles = rotationVector0;
+			this.gameObjectMO.transform.eulerAngles = rotationVector;
 		}
 		if (gameObjectOn != null) {
-			this.gameObjectOn.transform.eulerAngles = rotationVector0;
+			this.gameObjectOn.transform.eulerAngles = rotationVector;
 		}
 		if (gameObjectOnMO != null) {
-			this.gameObjectOnMO.transform.eulerAngles = rotationVector0;
+			this.gameObjectOnMO.transform.eulerAngles = rotationVector;
 		}
 	}
 

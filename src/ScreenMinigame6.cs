@@ -240,7 +240,7 @@ public class ScreenMinigame6 : MonoBehaviour
 		foreach (Minigame6Piece piece in listPieces)
 		{
 			// mouse over
-			if (piece.PieceID >= 4 && piece.PieceID <= 8)
+			if (piece.PieceID >= Minigame6Piece.PIECE_PATH1 && piece.PieceID <= Minigame6Piece.PIECE_PATH5)
 			{
 				if (piece.IsMouseOver() == true)
 				{
@@ -472,44 +472,44 @@ public class ScreenMinigame6 : MonoBehaviour
 		// set pieces x, y on screen
 		foreach (Minigame6Piece piece in listPieces)
 		{
-			piece.X = START_X + (piece.ArrayX * 56f);
-			piece.Y = 600f - (START_Y + (piece.ArrayY * 56f));
+			piece.X = START_X + (piece.ArrayX * Minigame6Piece.WIDTH);
+			piece.Y = 600f - (START_Y + (piece.ArrayY * Minigame6Piece.HEIGHT));
 			Vector3 thePos = Globals.GetScreenToWorldPoint(piece.X, piece.Y, 3.5f, 0.5f, 0.78f, true);
 
 			// instantiate
 			switch (piece.PieceID)
 			{
-				case 4:
+				case Minigame6Piece.PIECE_PATH1:
 					CreateLevelFunction(piece, "01", thePos, PrefabM601, PrefabM601On);
 					break;
 					
-				case 5:
+				case Minigame6Piece.PIECE_PATH2:
 					CreateLevelFunction(piece, "02", thePos, PrefabM602, PrefabM602On);
 					break;
 					
-				case 6:
+				case Minigame6Piece.PIECE_PATH3:
 					CreateLevelFunction(piece, "03", thePos, PrefabM603, PrefabM603On);
 					break;
 					
-				case 7:
+				case Minigame6Piece.PIECE_PATH4:
 					CreateLevelFunction(piece, "04", thePos, PrefabM604, PrefabM604On);
 					break;
 					
-				case 8:
+				case Minigame6Piece.PIECE_PATH5:
 					CreateLevelFunction(piece, "05", thePos, PrefabM605, PrefabM605On);
 					break;
 				
-				case 3:
+				case Minigame6Piece.PIECE_SOLDIER:
 					// Soldier
 					CreateLevelFunction(piece, "Soldier", thePos, PrefabM6Soldier, PrefabM6SoldierOn);
 					break;
 					
-				case 2:
+				case Minigame6Piece.PIECE_EXIT:
 					// NextToExit
 					CreateLevelFunction(piece, "NextToExit", thePos, PrefabM6Exit, PrefabM6ExitOn);
 					break;
 					
-				case 1:
+				case Minigame6Piece.PIECE_START:
 					// Start
 					CreateLevelFunction(piece, "Start", thePos, PrefabM6Start, null);
 					break;
@@ -522,8 +522,8 @@ public class ScreenMinigame6 : MonoBehaviour
 		if (NextToExitPiece != null)
 		{
 			ExitPiece = new Minigame6Piece();
-			ExitPiece.X = START_X + ((NextToExitPiece.ArrayX + 1) * 56f);
-			ExitPiece.Y = 600f - (START_Y + (NextToExitPiece.ArrayY * 56f));
+			ExitPiece.X = START_X + ((NextToExitPiece.ArrayX + 1) * Minigame6Piece.WIDTH);
+			ExitPiece.Y = 600f - (START_Y + (NextToExitPiece.ArrayY * Minigame6Piece.HEIGHT));
 			
 			Vector3 thePos = Globals.GetScreenToWorldPoint(ExitPiece.X, ExitPiece.Y, 3.5f, 0.5f, 0.78f, true);
 			
@@ -704,7 +704,7 @@ public class ScreenMinigame6 : MonoBehaviour
 				foundNextToExitPiece = true;
 				
 				bool[] openPaths = thePiece.GetOpenPaths();
-				if (openPaths[(int)BUTTON_DIRECTION.RIGHT] == true)
+				if (openPaths[BUTTON_DIRECTION.RIGHT] == true)
 				{
 					// turn on last piece (not made yet while CreateLevel checks the level)
 					pathToExitFound = true;
@@ -722,21 +722,21 @@ public class ScreenMinigame6 : MonoBehaviour
 			// add any found as a possible next path and turn them on
 			#region UP
 			theNextPiece = GetPiece(thePiece.ArrayX, (thePiece.ArrayY - 1));
-			if (theNextPiece != null && theNextPiece.PieceID == 3)
+			if (theNextPiece != null && theNextPiece.PieceID == Minigame6Piece.PIECE_SOLDIER)
 			{
 				// danger
 				bool[] openPaths = thePiece.GetOpenPaths();
-				if (openPaths[(int)BUTTON_DIRECTION.UP] == true)
+				if (openPaths[BUTTON_DIRECTION.UP] == true)
 				{
 					theNextPiece.PieceOn = true;
 					foundDangerPiece = true;
 				}
 			}
-			else if (theNextPiece != null && theNextPiece.PieceID == 2)
+			else if (theNextPiece != null && theNextPiece.PieceID == Minigame6Piece.PIECE_EXIT)
 			{
 				// next to exit
 				bool[] openPaths = thePiece.GetOpenPaths();
-				if (openPaths[(int)BUTTON_DIRECTION.UP] == true)
+				if (openPaths[BUTTON_DIRECTION.UP] == true)
 				{
 					theNextPiece.PieceOn = true;
 					foundNextToExitPiece = true;
@@ -750,21 +750,21 @@ public class ScreenMinigame6 : MonoBehaviour
 
 			#region DOWN
 			theNextPiece = GetPiece(thePiece.ArrayX, (thePiece.ArrayY + 1));
-			if (theNextPiece != null && theNextPiece.PieceID == 3)
+			if (theNextPiece != null && theNextPiece.PieceID == Minigame6Piece.PIECE_SOLDIER)
 			{					
 				// danger
 				bool[] openPaths = thePiece.GetOpenPaths();
-				if (openPaths[(int)BUTTON_DIRECTION.DOWN] == true)
+				if (openPaths[BUTTON_DIRECTION.DOWN] == true)
 				{
 					theNextPiece.PieceOn = true;
 					foundDangerPiece = true;
 				}
 			}
-			else if (theNextPiece != null && theNextPiece.PieceID == 2)
+			else if (theNextPiece != null && theNextPiece.PieceID == Minigame6Piece.PIECE_EXIT)
 			{
 				// next to exit
 				bool[] openPaths = thePiece.GetOpenPaths();
-				if (openPaths[(int)BUTTON_DIRECTION.DOWN] == true)
+				if (openPaths[BUTTON_DIRECTION.DOWN] == true)
 				{
 					theNextPiece.PieceOn = true;
 					foundNextToExitPiece = true;
@@ -778,21 +778,21 @@ public class ScreenMinigame6 : MonoBehaviour
 			
 			#region LEFT
 			theNextPiece = GetPiece((thePiece.ArrayX - 1), thePiece.ArrayY);
-			if (theNextPiece != null && theNextPiece.PieceID == 3)
+			if (theNextPiece != null && theNextPiece.PieceID == Minigame6Piece.PIECE_SOLDIER)
 			{
 				// danger
 				bool[] openPaths = thePiece.GetOpenPaths();
-				if (openPaths[(int)BUTTON_DIRECTION.LEFT] == true)
+				if (openPaths[BUTTON_DIRECTION.LEFT] == true)
 				{
 					theNextPiece.PieceOn = true;
 					foundDangerPiece = true;
 				}
 			}
-			else if (theNextPiece != null && theNextPiece.PieceID == 2)
+			else if (theNextPiece != null && theNextPiece.PieceID == Minigame6Piece.PIECE_EXIT)
 			{
 				// next to exit
 				bool[] openPaths = thePiece.GetOpenPaths();
-				if (openPaths[(int)BUTTON_DIRECTION.LEFT] == true)
+				if (openPaths[BUTTON_DIRECTION.LEFT] == true)
 				{
 					theNextPiece.PieceOn = true;
 					foundNextToExitPiece = true;
@@ -806,21 +806,21 @@ public class ScreenMinigame6 : MonoBehaviour
 			
 			#region RIGHT
 			theNextPiece = GetPiece((thePiece.ArrayX + 1), thePiece.ArrayY);
-			if (theNextPiece != null && theNextPiece.PieceID == 3)
+			if (theNextPiece != null && theNextPiece.PieceID == Minigame6Piece.PIECE_SOLDIER)
 			{
 				// danger
 				bool[] openPaths = thePiece.GetOpenPaths();
-				if (openPaths[(int)BUTTON_DIRECTION.RIGHT] == true)
+				if (openPaths[BUTTON_DIRECTION.RIGHT] == true)
 				{
 					theNextPiece.PieceOn = true;
 					foundDangerPiece = true;
 				}
 			}
-			else if (theNextPiece != null && theNextPiece.PieceID == 2)
+			else if (theNextPiece != null && theNextPiece.PieceID == Minigame6Piece.PIECE_EXIT)
 			{
 				// next to exit
 				bool[] openPaths = thePiece.GetOpenPaths();
-				if (openPaths[(int)BUTTON_DIRECTION.RIGHT] == true)
+				if (openPaths[BUTTON_DIRECTION.RIGHT] == true)
 				{
 					theNextPiece.PieceOn = true;
 					foundNextToExitPiece = true;

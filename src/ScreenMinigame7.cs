@@ -338,9 +338,8 @@ public class ScreenMinigame7 : MonoBehaviour {
 					theButton.controlIsEnabled = false;
 				}
 				Vector3 worldPosition = Globals.GetScreenToWorldPoint(400, 300, 2.65f, 0.0f, 0.78f, true);
-				Quaternion quaternion = Quaternion.identity;
 				// Put the confetti on.
-				this.victoryParticle = (GameObject) Instantiate(this.PrefabParticleMinigameFinished, worldPosition, quaternion);
+				this.victoryParticle = (GameObject) Instantiate(this.PrefabParticleMinigameFinished, worldPosition, Quaternion.identity);
 				this.victoryParticle.layer = Layers.MinigameMenu;
 				// The sound.
 				Admin.SoundCore.PlaySound(Admin.SoundCore.SoundPuzzleDone);
