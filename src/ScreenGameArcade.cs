@@ -105,7 +105,7 @@ public class ScreenGameArcade : MonoBehaviour
         MusicList.Add("really_scary_hidden_loft");
         MusicList.Add("really_scary_hidden_room");
         MusicList.Add("really_scary_prison");
-        Admin.SoundCore.PlayMusicList(MusicList, false, 10f);
+        Admin.SoundCore.PlayMusicList(MusicList, false, SoundCore.MUSICLIST_WAIT);
 
         Globals.SetLocalizationTextGame();
     }
