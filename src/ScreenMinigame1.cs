@@ -504,10 +504,10 @@ public class ScreenMinigame1 : MonoBehaviour
 				FadeSprite.Do(mapSprite, EZAnimation.ANIM_MODE.To, new Color(1.0f, 1.0f, 1.0f, 1.0f), EZAnimation.linear, 1.0f, 4.5f, null, null);
 				
 				Vector3 fromPoint = new Vector3(400 + 90.0f, 600 + 30.0f - 200.0f, 0.95f);
-				Vector3 todPoint = new Vector3(97.0f, 600 - 647.0f, 0.95f);
+				Vector3 toPoint = new Vector3(97.0f, 600 - 647.0f, 0.95f);
 				SwordObject.transform.position = fromPoint;
 				SwordObject.active = true;
-				AnimatePosition.Do(SwordObject, EZAnimation.ANIM_MODE.FromTo, fromPoint, todPoint, EZAnimation.quadraticIn, 0.75f / Time.timeScale, 5.5f, null, PlaySoundSwordLanding);
+				AnimatePosition.Do(SwordObject, EZAnimation.ANIM_MODE.FromTo, fromPoint, toPoint, EZAnimation.quadraticIn, 0.75f / Time.timeScale, 5.5f, null, PlaySoundSwordLanding);
 				
 				// -- victory
 				Vector3 particlePosition = Globals.GetScreenToWorldPoint(400f, 300.0f, 2.65f, 0f, 0.78f, true);

@@ -447,8 +447,8 @@ public class ScreenMinigame2 : MonoBehaviour
                 victoryParticle.layer = Layers.MinigameMenu;
                 Admin.SoundCore.PlaySound(Admin.SoundCore.SoundPuzzleDone);
 
-                GameObject go5 = GameObject.Find("PanelVictory");
-                Globals.SetGameObjectAndChildrenLayer(go5.transform, Layers.MinigameMenu);
+                GameObject panelVictory = GameObject.Find("PanelVictory");
+                Globals.SetGameObjectAndChildrenLayer(panelVictory.transform, Layers.MinigameMenu);
                 UIPanelManager pmVictory = (UIPanelManager)GameObject.Find("UIPanelManager").GetComponent("UIPanelManager");
                 pmVictory.BringIn("PanelVictory");
                 Globals.StartBlackBehindFade("BlackFadeObject", true, true, 2.5f, 0f, 0.6f, Layers.Default, 1f, 0f);
@@ -490,12 +490,12 @@ public class ScreenMinigame2 : MonoBehaviour
     // Animate the pieces of every type whose pieces are all in one connected group on the board.
     private void SetGlowing()
     {
-        bool[] groupBroken = new bool[NUM_PIECE_TYPES + 1];
+        bool[] groupConnected = new bool[NUM_PIECE_TYPES + 1];
         ArrayList[] originalList = new ArrayList[NUM_PIECE_TYPES + 1];
         ArrayList[] workingList = new ArrayList[NUM_PIECE_TYPES + 1];
         for (int i = 1; i < (NUM_PIECE_TYPES + 1); i++)
         {
-            groupBroken[i] = true;
+            groupConnected[i] = true;
             originalList[i] = new ArrayList();
             workingList[i] = new ArrayList();
         }
@@ -555,18 +555,18 @@ public class ScreenMinigame2 : MonoBehaviour
         {
             if (originalList[i].Count == workingList[i].Count)
             {
-                groupBroken[i] = true;
+                groupConnected[i] = true;
             }
             else
             {
-                groupBroken[i] = false;
+                groupConnected[i] = false;
             }
         }
 
         foreach (MiniGame2Piece piece in piecesList)
         {
             piece.moGameObject.active = false;
-            if (groupBroken[piece.ImageID])
+            if (groupConnected[piece.ImageID])
             {
                 PackedSprite ps = (PackedSprite)piece.gameObject.GetComponent("PackedSprite");
                 ps.PlayAnim(0);
@@ -635,11 +635,9 @@ public class ScreenMinigame2 : MonoBehaviour
 
     public void LogicCheats()
     {
-        char elem;
         foreach (char letter in Input.inputString) {
             // Add letter to any string you want, or process it right away
-            elem = letter;
-            cheatString += elem;
+            cheatString += letter;
         }
         if (cheatString.ToLower().Contains("pirate"))
         {
@@ -681,8 +679,8 @@ public class ScreenMinigame2 : MonoBehaviour
         Globals.StartBlackBehindFade("BlackFadeObject", true, true, 2.5f, 0f, 0.6f, Layers.Default, 1f, 0f);
         Admin.IsShowingMenu = true;
 
-        GameObject go2 = GameObject.Find("PanelGameMenu");
-        Globals.SetGameObjectAndChildrenLayer(go2.transform, Layers.MinigameMenu);
+        GameObject panelGameMenu = GameObject.Find("PanelGameMenu");
+        Globals.SetGameObjectAndChildrenLayer(panelGameMenu.transform, Layers.MinigameMenu);
     }
 
     private void ButtonInstructions()

@@ -51,28 +51,28 @@ public class ScreenMinigame3 : MonoBehaviour
 		if ( Admin.GameStartLoaded ) {
 			
 			// Create all the panels for this scene straight away, optimisation
-			Transform UIPanelManager = GameObject.Find( "UIPanelManager" ).transform;
-			GameObject AllUIPanels = null;
+			Transform panelManagerTransform = GameObject.Find( "UIPanelManager" ).transform;
+			GameObject panel = null;
 			
-			AllUIPanels = (GameObject) Instantiate( Admin.PrefabPanelCredits );
-			AllUIPanels.transform.parent = UIPanelManager;
-			AllUIPanels.name = AllUIPanels.name.Replace( "(Clone)", "" );
+			panel = (GameObject) Instantiate( Admin.PrefabPanelCredits );
+			panel.transform.parent = panelManagerTransform;
+			panel.name = panel.name.Replace( "(Clone)", "" );
 			
-			AllUIPanels = (GameObject) Instantiate( Admin.PrefabPanelOptions );
-			AllUIPanels.transform.parent = UIPanelManager;
-			AllUIPanels.name = AllUIPanels.name.Replace( "(Clone)", "" );
+			panel = (GameObject) Instantiate( Admin.PrefabPanelOptions );
+			panel.transform.parent = panelManagerTransform;
+			panel.name = panel.name.Replace( "(Clone)", "" );
 			
-			AllUIPanels = (GameObject) Instantiate( Admin.PrefabPanelHelp );
-			AllUIPanels.transform.parent = UIPanelManager;
-			AllUIPanels.name = AllUIPanels.name.Replace( "(Clone)", "" );
+			panel = (GameObject) Instantiate( Admin.PrefabPanelHelp );
+			panel.transform.parent = panelManagerTransform;
+			panel.name = panel.name.Replace( "(Clone)", "" );
 						
-			AllUIPanels = (GameObject) Instantiate( Admin.PrefabPanelGameMenu );
-			AllUIPanels.transform.parent = UIPanelManager;
-			AllUIPanels.name = AllUIPanels.name.Replace( "(Clone)", "" );
+			panel = (GameObject) Instantiate( Admin.PrefabPanelGameMenu );
+			panel.transform.parent = panelManagerTransform;
+			panel.name = panel.name.Replace( "(Clone)", "" );
 			
-			AllUIPanels = (GameObject) Instantiate( Admin.PrefabPanelVictory );
-			AllUIPanels.transform.parent = UIPanelManager;
-			AllUIPanels.name = AllUIPanels.name.Replace( "(Clone)", "" );
+			panel = (GameObject) Instantiate( Admin.PrefabPanelVictory );
+			panel.transform.parent = panelManagerTransform;
+			panel.name = panel.name.Replace( "(Clone)", "" );
 			
 			// Create new mouse
 			Globals.CreateMouseCursor( Layers.MinigameMenu );

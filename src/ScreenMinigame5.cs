@@ -329,12 +329,12 @@ public class ScreenMinigame5 : MonoBehaviour
 				if(rect.Contains(new Vector2(theX, theY)) == true)
 				{
 					// got a match, pixel perfect
-					Rect Rect1 = Globals.GetSpriteRect(spriteInstance, go.transform.position, 0);
-					Rect Rect2 = new Rect(theX - 2, theY - 2, 5, 5);
-					Rect resultRect = Globals.IntersectRects(Rect1, Rect2);
+					Rect spriteRect = Globals.GetSpriteRect(spriteInstance, go.transform.position, 0);
+					Rect clickRect = new Rect(theX - 2, theY - 2, 5, 5);
+					Rect resultRect = Globals.IntersectRects(spriteRect, clickRect);
 					resultRect.width = Mathf.RoundToInt(resultRect.width);
 					resultRect.height = Mathf.RoundToInt(resultRect.height);
-					if((Globals.CheckPositionTexturePixel(resultRect, spriteInstance, Rect1, (Texture2D)go.renderer.sharedMaterial.mainTexture) == true))
+					if((Globals.CheckPositionTexturePixel(resultRect, spriteInstance, spriteRect, (Texture2D)go.renderer.sharedMaterial.mainTexture) == true))
 					{
 						// RUN ROTATION ANIMATE ON THIS
 						AnimateRotation.Do(go, EZAnimation.ANIM_MODE.By, new Vector3(0, 0, -90), EZAnimation.linear, 0.5f, 0.0f, null, null);
