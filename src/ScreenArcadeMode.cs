@@ -94,7 +94,7 @@ public class ScreenArcadeMode : MonoBehaviour
             musicList.Add("really_scary_hidden_loft");
             musicList.Add("really_scary_hidden_room");
             musicList.Add("really_scary_prison");
-            Admin.SoundCore.PlayMusicList(musicList, false, 1.0f);
+            Admin.SoundCore.PlayMusicList(musicList, false, SoundCore.MUSICLIST_NOTGAME_WAIT);
             SetLocalizationText();
             showingNewScreens = new Timer(1.5f);
             showingNewScreens.Start();

@@ -162,7 +162,7 @@ public class ScreenChat : MonoBehaviour
 				
 				// Sound
 				Admin.SoundCore.StopEverything();
-				Admin.SoundCore.PlayMusicList(musicList, false, 1.0f);
+				Admin.SoundCore.PlayMusicList(musicList, false, SoundCore.MUSICLIST_NOTGAME_WAIT);
 				
 				// Clear
 				TheGameChat.Clear();

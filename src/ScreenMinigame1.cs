@@ -123,7 +123,7 @@ public class ScreenMinigame1 : MonoBehaviour
 			listMusic.Add("really_scary_hidden_loft");
 			listMusic.Add("really_scary_hidden_room");
 			listMusic.Add("really_scary_prison");
-			Admin.SoundCore.PlayMusicList(listMusic, false, 1.0f);
+			Admin.SoundCore.PlayMusicList(listMusic, false, SoundCore.MUSICLIST_NOTGAME_WAIT);
 			GoSkipButton.SetActiveRecursively(false);
 			Globals.SetLocalizationTextMinigame();
 		}

@@ -110,7 +110,7 @@ public class ScreenMinigame2 : MonoBehaviour
             TempList.Add("really_scary_hidden_loft");
             TempList.Add("really_scary_hidden_room");
             TempList.Add("really_scary_prison");
-            Admin.SoundCore.PlayMusicList(TempList, false, 1f);
+            Admin.SoundCore.PlayMusicList(TempList, false, SoundCore.MUSICLIST_NOTGAME_WAIT);
             
             GoSkipButton.SetActiveRecursively(false);
 

@@ -121,7 +121,7 @@ public class ScreenMinigame3 : MonoBehaviour
 			objList.Add( "really_scary_hidden_room" );
 			objList.Add( "really_scary_prison" );
 
-			Admin.SoundCore.PlayMusicList( objList, false, 1f );
+			Admin.SoundCore.PlayMusicList( objList, false, SoundCore.MUSICLIST_NOTGAME_WAIT );
             GoSkipButton.SetActiveRecursively(false); 
 			
 			// Set all text

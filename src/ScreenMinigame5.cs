@@ -89,7 +89,7 @@ public class ScreenMinigame5 : MonoBehaviour
 			MusicList.Add("really_scary_hidden_loft");
 			MusicList.Add("really_scary_hidden_room");
 			MusicList.Add("really_scary_prison");
-			Admin.SoundCore.PlayMusicList(MusicList, false, 1.0f);
+			Admin.SoundCore.PlayMusicList(MusicList, false, SoundCore.MUSICLIST_NOTGAME_WAIT);
 			
 			// hide skip
 			GoSkipButton.SetActiveRecursively(false);

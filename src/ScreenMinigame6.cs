@@ -129,7 +129,7 @@ public class ScreenMinigame6 : MonoBehaviour
 			playlist.Add("really_scary_hidden_loft");
 			playlist.Add("really_scary_hidden_room");
 			playlist.Add("really_scary_prison");
-			Admin.SoundCore.PlayMusicList(playlist, false, 1f);
+			Admin.SoundCore.PlayMusicList(playlist, false, SoundCore.MUSICLIST_NOTGAME_WAIT);
 
 			GoSkipButton.SetActiveRecursively(false);
 			Globals.SetLocalizationTextMinigame();

@@ -103,7 +103,7 @@ public class ScreenMinigame7 : MonoBehaviour {
 			musicList.Add("really_scary_hidden_loft");
 			musicList.Add("really_scary_hidden_room");
 			musicList.Add("really_scary_prison");
-			Admin.SoundCore.PlayMusicList(musicList, false, 1f);
+			Admin.SoundCore.PlayMusicList(musicList, false, SoundCore.MUSICLIST_NOTGAME_WAIT);
 
 			GoSkipButton.SetActiveRecursively(false);
 			Globals.SetLocalizationTextMinigame();

@@ -112,7 +112,7 @@ public class ScreenMinigame8 : MonoBehaviour
 			music.Add("really_scary_hidden_loft");
 			music.Add("really_scary_hidden_room");
 			music.Add("really_scary_prison");
-			Admin.SoundCore.PlayMusicList(music, false, 1f);		
+			Admin.SoundCore.PlayMusicList(music, false, SoundCore.MUSICLIST_NOTGAME_WAIT);		
 			
 			GoSkipButton.SetActiveRecursively(false);
 			

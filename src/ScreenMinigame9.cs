@@ -110,7 +110,7 @@ public class ScreenMinigame9 : MonoBehaviour {
             list.Add("really_scary_hidden_loft");
             list.Add("really_scary_hidden_room");
             list.Add("really_scary_prison");
-            Admin.SoundCore.PlayMusicList(list, false, 1f);
+            Admin.SoundCore.PlayMusicList(list, false, SoundCore.MUSICLIST_NOTGAME_WAIT);
 
             GoSkipButton.SetActiveRecursively(false);
             Globals.SetLocalizationTextMinigame();
